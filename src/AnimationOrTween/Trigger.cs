@@ -1,0 +1,14 @@
+namespace AnimationOrTween
+{
+	// Triggers
+	public enum Trigger
+	{
+		OnClick,
+		OnHover, OnPress,
+		OnHoverTrue, OnHoverFalse,
+		OnPressTrue, OnPressFalse,
+		OnActivate, OnActivateTrue, OnActivateFalse,
+		OnDoubleClick,
+		OnSelect, OnSelectTrue, OnSelectFalse,
+	}
+}

@@ -1,0 +1,13 @@
+/*
+ * Destroys its object on the first frame it has no child transforms.
+ */
+using UnityEngine;
+
+public class CFX_AutodestructWhenNoChildren : MonoBehaviour
+{
+	private void Update()
+	{
+		if (transform.GetChildCount() == 0)
+			Destroy(gameObject);
+	}
+}

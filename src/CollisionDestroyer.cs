@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class CollisionDestroyer : MonoBehaviour
+{
+
+void OnTriggerEnter (Collider c)
+	{
+		if (c.gameObject.name == "SquadPref(Clone)" || c.gameObject.name == "UnitPref(Clone)") {
+				Destroy (c.gameObject);
+		}
+}
+
+void OnCollisionEnter (Collision c)
+	{
+		if (c.gameObject.name == "SquadPref(Clone)" || c.gameObject.name == "UnitPref(Clone)") {
+				Destroy (c.gameObject);
+		}
+}
+}

@@ -1,0 +1,38 @@
+/*
+ * Pop-up text driven through static fields. Start stores this component and its UILabel, then
+ * hides the object. Show sets the text, fades it in from alpha 0 over one second, and starts Hide,
+ * which fades it out over two seconds once three seconds have passed. Start must have run before
+ * Show is called.
+ */
+using UnityEngine;
+using System.Collections;
+
+public class ColonFlyText : MonoBehaviour {
+	public static UILabel instance;
+	public static ColonFlyText ins;
+	
+	void Start () {
+		ins = this;
+		instance = gameObject.GetComponent<UILabel> ();
+		gameObject.active = false;
+	}
+	
+	public static void Show(string text) {
+		instance.text = text;
+		instance.alpha = 0;
+		instance.gameObject.active = true;
+		Color col = instance.color;
+		col.a = 1;
+		TweenColor.Begin(instance.gameObject, 1, col);
+		// Started by name so the coroutine receives 3 as its wait time.
+		ins.StartCoroutine ("Hide", 3);
+	}
+	
+	IEnumerator Hide(float time) {
+		
+		yield return new WaitForSeconds(time);
+		Color nCol = instance.color;
+		nCol.a = 0;
+		TweenColor.Begin(instance.gameObject, 2, nCol);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DevButtonClick : MonoBehaviour {
+	void OnClick() {
+
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FadeLabScript : MonoBehaviour {
+	void OnClick() {
+		ItemInfo.HideTooltip();
+		ShopManager.ReturnAllToStart();
+	}
+}

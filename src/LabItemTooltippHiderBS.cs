@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LabItemTooltippHiderBS : MonoBehaviour
+{
+	void OnMouseDown() {
+		
+	}
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+public class QuestsManager : MonoBehaviour
+{	
+	public GameObject questItemPref;
+	public static QuestsManager instance;
+	
+	public QuestWindowScript _questWindow;
+	public QuestWindowScript questWindow
+	{
+		get { 
+			if (_questWindow == null)
+				_questWindow = WindowManager.GetWindow("QuestWindow") as QuestWindowScript;
+			return _questWindow;
+		}
+	}
+	
+	// Use this for initialization
+	void Start () 
+	{
+		instance = this;
+		
+		InitQuestPanel();
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		
+	}
+	
+	public void InitQuestPanel()
+	{
+		gameObject.SetActiveRecursively(false);		
+		
+		foreach (NUserData.QuestItemData data in QuestsData.allQuests)
+		{
+			var questItem = Instantiate(questItemPref) as GameObject;
+			QuestItemScript qItemScipt = questItem.GetComponent<QuestItemScript>();
+			qItemScipt.id = data.id;
+			qItemScipt.Type = data.type;
+			qItemScipt.transform.parent = transform;
+			qItemScipt.transform.localScale = new Vector3(1, 1, 1);
+			
+			if (data.current >= data.total)			
+				qItemScipt.State = QuestItemScript.QUEST_STATE.COMPLETED;			
+			else
+			if (int.Parse(UserDataStorage.IsLabItemOpened (LabInfo.GetLabItemByQuestType(data.type, 1).id)) > 0)
+			{				
+				qItemScipt.State = QuestItemScript.QUEST_STATE.OPENED;					
+			}
+			else			
+				qItemScipt.State = QuestItemScript.QUEST_STATE.LOCKED;								
+		}
+		gameObject.AddComponent<SpaceEvenly>();
+		
+		gameObject.AddComponent<UITable>();
+		gameObject.GetComponent<UITable>().pivot = UIWidget.Pivot.Center;
+		gameObject.GetComponent<UITable>().cellAlignment = UITable.Alignment.TopLeft;
+		gameObject.GetComponent<UITable>().columns = 1;	
+		gameObject.GetComponent<UITable>().backgroundUITable = transform.parent.GetComponent<UITable>();
+		
+		gameObject.SetActiveRecursively(true);
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RotateToCameraBS : MonoBehaviour {
+	
+	void Start () {
+	
+	}
+	
+	void Update () {
+	    
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public struct Skill{
+	public string id;
+	public float skill_value;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SpecPlaceBS : MonoBehaviour {
+	public SpecPlaceData.SpecPlaceType _type = SpecPlaceData.SpecPlaceType.DAMAGE;
+	SpecPlaceData _dataobj;
+	// Called when another collider hits
+	void OnTriggerEnter (Collider c) {
+		if(c.gameObject.name == "SquadPref(Clone)") {
+			SquadBS _connect_to = c.gameObject.GetComponent<SquadBS>();
+			_dataobj = new SpecPlaceData();
+			_dataobj.Type = _type;
+			_connect_to.ApplySpecPlace(_dataobj);
+		}
+	}	
+}

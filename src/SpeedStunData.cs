@@ -1,0 +1,6 @@
+public class SpeedStunData : StunData {
+	public SpeedStunData() {
+		_timer 			= 100f;
+		_speed_effect	= 2f;
+	}
+}

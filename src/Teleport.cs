@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class Teleport : MonoBehaviour {
+
+    public Transform TeleportPoint;
+
+    Vector3 tPos;
+
+    Quaternion tRot;
+
+    void Start()
+    {
+    }
+    void OnTriggerEnter(Collider c)
+    {
+        Debug.Log("trigger  ");
+        if (c.transform.name.StartsWith("pl_"))
+        {
+            Replace(c.transform,tPos, tRot);
+       }
+    }
+    void Update()
+    {
+      
+    }
+    void Replace(Transform t, Vector3 pos, Quaternion rotation)
+    {
+        t.position=pos;
+       
+    }
+}
