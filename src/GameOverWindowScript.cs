@@ -762,7 +762,7 @@ public class GameOverWindowScript : BaseWindowScript
 		lines = null;
 	}
 	
-	public void AddLineData(string _title, string _value, int _exp, bool _total, bool need_value_show=true)
+	public void AddLineData(string _title, string _value, int _exp, bool _total = false, bool need_value_show=true)
 	{
 		LineData[] _lines = new LineData[lines != null ? lines.Length + 1 : 1];
 		

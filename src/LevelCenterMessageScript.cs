@@ -66,7 +66,7 @@ public class LevelCenterMessageScript : MonoBehaviour
     //если не режим тутор и на сцене есть объект StandartMovie
     private static bool shouldShowMessage {
         get {
-            return UserDataStorage.mode != CurrentLevelData.LevelMode.tutorial
+            return TutorialScript.Complete
 				&& GameObject.Find("StandartMovie") != null;
         }
     }

@@ -172,14 +172,14 @@ public class LevelInitiator : MonoBehaviour
 		}
 
         current = Movie.GetMovie(level_number + "Movie");
-        if (current != null && !current.IsShown && !UserDataStorage.IsMovieComplete(level_number) && !UserDataStorage.IsTutorialComplete(level_number) && UserDataStorage.mode == Level.LevelMode.NORMAL)
+        if (current != null && !current.IsShown && !UserDataStorage.IsMovieComplete(level_number) && !UserDataStorage.IsTutorialComplete(level_number) && UserDataStorage.mode == Level.LevelMode.DEFAULT)
         {
             DestroyStandartMovie();
             set_ui = false;
             Movie.StartMovie(level_number + "Movie");
             return;
         }
-        else if (UserDataStorage.mode != Level.LevelMode.NORMAL)
+        else if (UserDataStorage.mode != Level.LevelMode.DEFAULT)
         {
             Movie.DestroyMovie(level_number + "Movie");
             DestroyTutorial();

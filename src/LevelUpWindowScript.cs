@@ -62,12 +62,12 @@ public class LevelUpWindowScript : BaseWindowScript
         transform.Find("OkBtn").transform.Find("Label").gameObject.GetComponent<UILabel>().text = button_title;
 
         base.Show(
-            1.5f,
+            1.5f, new GameObject[] {
             GetChild("gold"),
             GetChild("kristall"),
             GetChild("icon1"),
             GetChild("icon2"),
-            GetChild("icon3")
+            GetChild("icon3") }
         );
     }
     //после появдения

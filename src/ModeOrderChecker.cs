@@ -10,7 +10,7 @@ using System.Collections;
 
 public class ModeOrderChecker{
 	
-	public static Level.LevelMode[] first_group = new Level.LevelMode[1]{Level.LevelMode.STANDART};
+	public static Level.LevelMode[] first_group = new Level.LevelMode[1]{Level.LevelMode.DEFAULT};
 	public static Level.LevelMode[] second_group = new Level.LevelMode[5]{Level.LevelMode.ATTACK, Level.LevelMode.DEFENCE, Level.LevelMode.KING_OF_THE_HILL, Level.LevelMode.CHESS, Level.LevelMode.PAZZLE};
 	public static Level.LevelMode[] third_group = new Level.LevelMode[4]{Level.LevelMode.NEED_FOR_SPEED, Level.LevelMode.ABLEPSIA, Level.LevelMode.COLONIZATION, Level.LevelMode.KILL_THE_BOSS};
 	public static Level.LevelMode[] fourth_group = new Level.LevelMode[3]{Level.LevelMode.HELL, Level.LevelMode.BOBBY_FISHER_MODE, Level.LevelMode.NOT_ONE_STEP_BACK};
@@ -65,7 +65,7 @@ public class ModeOrderChecker{
                }
             
             // Modes that are not on this level never count against a group. For example, with
-            // STANDART and ATTACK on the level and only STANDART completed, group 0 is complete,
+            // DEFAULT and ATTACK on the level and only DEFAULT completed, group 0 is complete,
             // group 1 is not, and group 2 is skipped with count 0, so last_completed_group becomes
             // 0.
             if(completed_modes.IndexOf(m) == -1 && contains_mode)
@@ -81,12 +81,12 @@ public class ModeOrderChecker{
    }
 	
    /// <summary>
-   /// STANDART is never locked. For any other mode the lock depends only on whether the gating
+   /// DEFAULT is never locked. For any other mode the lock depends only on whether the gating
    /// level reported by LevelData is itself locked.
    /// </summary>
    public static bool NewIsLockedMode(int level_num, Level.LevelMode mode)
    {
-      if(mode == Level.LevelMode.STANDART)
+      if(mode == Level.LevelMode.DEFAULT)
          return false;
       
       int lock_on_level = LevelData.GetLockLevelForMode(level_num, mode);
@@ -112,8 +112,8 @@ public class ModeOrderChecker{
    
    /// <summary>
    /// Walks the groups in order and remembers the uncompleted on-level modes of the latest group
-   /// that had any modes on the level. For example, with STANDART, ATTACK and HELL on the level,
-   /// STANDART completed and mode HELL, the result is empty after group 0, becomes [ATTACK] at
+   /// that had any modes on the level. For example, with DEFAULT, ATTACK and HELL on the level,
+   /// DEFAULT completed and mode HELL, the result is empty after group 0, becomes [ATTACK] at
    /// group 1, is unchanged at group 2, and the walk stops at group 3, so HELL is locked.
    /// </summary>
    public static bool OldIsLockedMode(Level.LevelMode mode, Level.LevelMode[] modes_on_level)

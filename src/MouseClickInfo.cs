@@ -167,7 +167,7 @@ public class MouseClickInfo : MonoBehaviour {
 
     public GameObject[] GetInfo()
     {
-        MouseObjectInfo moi = Util.GetMouseObjectInfo(camera);
+        Util.MouseObjInfo moi = Util.GetMouseObjectInfo(camera);
         return moi.gameObjs;
     }
 }

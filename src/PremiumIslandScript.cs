@@ -49,11 +49,11 @@ public class PremiumIslandScript : MonoBehaviour
 			Level lvl = location.Value as Level;
 			
 			if (lvl.State == Level.StateType.UNLOCKED) continue;
-			if (lvl.State == Level.StateType.COMPLITED) continue;
+			if (lvl.State == Level.StateType.CAPTURED) continue;
 			
 			if (lvl.unlockIsland == 5
 			&& (lvl.type == Level.Type.VILLAGE || lvl.prev_level == null
-			|| lvl.prev_level.State == Level.StateType.COMPLITED))
+			|| lvl.prev_level.State == Level.StateType.CAPTURED))
 			{
 				lvl.State = Level.StateType.UNLOCKED;
 			}

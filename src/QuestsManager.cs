@@ -33,19 +33,19 @@ public class QuestsManager : MonoBehaviour
 	{
 		gameObject.SetActiveRecursively(false);		
 		
-		foreach (NUserData.QuestItemData data in QuestsData.allQuests)
+		foreach (NUserData.QuestItemData data in UserDataStorage.UserQuests)
 		{
 			var questItem = Instantiate(questItemPref) as GameObject;
 			QuestItemScript qItemScipt = questItem.GetComponent<QuestItemScript>();
-			qItemScipt.id = data.id;
-			qItemScipt.Type = data.type;
+			qItemScipt.id = data.quest_id;
+			qItemScipt.Type = QuestsData.GetType(data.quest_id);
 			qItemScipt.transform.parent = transform;
 			qItemScipt.transform.localScale = new Vector3(1, 1, 1);
 			
-			if (data.current >= data.total)			
+			if (data.completed)			
 				qItemScipt.State = QuestItemScript.QUEST_STATE.COMPLETED;			
 			else
-			if (int.Parse(UserDataStorage.IsLabItemOpened (LabInfo.GetLabItemByQuestType(data.type, 1).id)) > 0)
+			if (int.Parse("" + UserDataStorage.IsLabItemOpened (LabInfo.GetLabItemByQuestType(QuestsData.GetType(data.quest_id), 1).id)) > 0)
 			{				
 				qItemScipt.State = QuestItemScript.QUEST_STATE.OPENED;					
 			}

@@ -128,7 +128,7 @@ public class SkillLevel : MonoBehaviour
 
     public static bool ActiveSkill( Type type,SquadData.OwnerType owner)
     {
-        if (owner == SquadData.OwnerType.NONE)
+        if (owner == SquadData.OwnerType.NEUTRAL)
             return false;
         return (GetSkill(type, owner).timer > 0);
     }

@@ -618,7 +618,7 @@ public class UserDataStorage: MonoBehaviour{
 		if(!_dataobj.HasLevelModesData(level_number, mode)){
 			return false;
 		}else{
-			NUserData.LevelStarsData data = _dataobj.GetLevelModeStarsData(level_number, mode);
+			NUserData.LevelModeData data = _dataobj.GetLevelModeStarsData(level_number, mode);
 			return (data.stars_count>0);
 		}
     }
@@ -627,7 +627,7 @@ public class UserDataStorage: MonoBehaviour{
 		if(!_dataobj.HasLevelModesData(level_number, mode)){
 			return 0;
 		}else{
-			NUserData.LevelStarsData data = _dataobj.GetLevelModeStarsData(level_number, mode);
+			NUserData.LevelModeData data = _dataobj.GetLevelModeStarsData(level_number, mode);
 			return data.stars_count;
 		}
 	}
