@@ -18,6 +18,9 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
+		// The data files use '.' decimals, read with the current culture.
+		System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		Engine.Reset();
 		StaticState.Restore();
 		PlayerPrefs.path = prefsFile;
