@@ -1,8 +1,7 @@
 /*
  * Keeps a static list of potions in production and updates it through a request queue. Each public
  * call appends a block holding a name and its arguments, and MakeRequest runs the queued blocks in
- * order. Incomplete potions stay in the list, and a potion leaves it once it reports complete or
- * accepts a shared ingredient.
+ * order. Incomplete potions stay in the list, and a potion leaves it once it reports complete.
  */
 using UnityEngine; 
 using System.Collections;
@@ -134,8 +133,8 @@ public class Alchemy {
 			Potion te = _production_list[0] as Potion;
 			_production_list.RemoveAt(0);
 			
-			// Potions that accepted the ingredient are dropped; only those that refused it are
-			// kept.
+			// AddIngredient answers whether the potion is complete: those it completed are
+			// dropped.
 			if( false == te.AddIngredient(data_)) {
 				new_list.Add(te);
 			}

@@ -15,5 +15,6 @@ public class ResetButtonScript : MonoBehaviour {
 	
 	void OnClick()
 	{				
+		UserDataStorage.ResetUser();
 	}
 }

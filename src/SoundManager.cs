@@ -175,9 +175,10 @@ public class SoundManager : MonoBehaviour
 			source = so.AddComponent<AudioSource>();
 			source.clip = clip;
 			source.playOnAwake = false;
-			if(sounds.ContainsKey(sound_name))
-				sounds.Remove(sound_name);
-			sounds.Add(sound_name,source);
+			Hashtable cache = IsMusic(sound_name) ? musics : sounds;
+			if(cache.ContainsKey(sound_name))
+				cache.Remove(sound_name);
+			cache.Add(sound_name,source);
 		}
 		
 		// A source that is still playing is not restarted, so repeated calls do not stack.

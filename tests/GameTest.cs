@@ -82,13 +82,12 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Makes a test prefab: an inactive object that Resources.Load gives back under the path.
+	/// Makes a test prefab: an object kept out of the scene that Resources.Load gives back under
+	/// the path.
 	/// </summary>
 	protected static GameObject Prefab(string resourcePath, string name)
 	{
 		GameObject go = new GameObject(name);
-		go.active = false;
-		UnityEngine.Object.DontDestroyOnLoad(go);
 		Resources.Put(resourcePath, go);
 		return go;
 	}
