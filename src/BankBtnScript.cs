@@ -155,6 +155,7 @@ public class BankBtnScript : MonoBehaviour
 		ErrorWindowScript.ShowErrorWindow(ErrorWindowScript.ERROR_TYPE.PURCHASE_FAILED);
 		
 		IABAndroidManager.purchaseFailedEvent -= onServerFailedBuy;
+		IABAndroidManager.purchaseSucceededEvent -= onServerAnswerBuy;
 	}
 	
 	private GameObject particle;

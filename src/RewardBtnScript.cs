@@ -23,6 +23,8 @@ public class RewardBtnScript : MonoBehaviour
 		}
 		
 		private bool AdAlreadyRecieved;
+		private System.Action fbLoginSucceeded;
+		private System.Action<string> fbLoginFailed;
 		
 		
 		
@@ -126,10 +128,12 @@ void onRewardBtnClick ()
 						"publish_stream"
 				});
 			
-				FacebookManager.loginSucceededEvent += () => {
+				FacebookManager.loginSucceededEvent -= fbLoginSucceeded;
+				FacebookManager.loginFailedEvent -= fbLoginFailed;
+				FacebookManager.loginSucceededEvent += fbLoginSucceeded = () => {
 						Facebook.instance.postMessageWithLinkAndLinkToImage (loc.Get (postText), link, loc.Get (linkName), iconLink, "OutFight", OnFbSuccess);
 				};
-				FacebookManager.loginFailedEvent += (string reason) => {
+				FacebookManager.loginFailedEvent += fbLoginFailed = (string reason) => {
 						string[] answers = {
 								"OK"
 						};

@@ -781,7 +781,7 @@ public class UserDataStorage: MonoBehaviour{
 	/// </summary>
 	public static void AddQuestProgress(QuestsData.QUEST_TYPE quest_type, int progress, int val_2=0, int val_3=0)
     {
-        for (int i = 0; i < _dataobj.user_quests.Count; i++)
+        for (int i = 0; i < UserQuests.Count; i++)
         {
             NUserData.QuestItemData uquest = _dataobj.user_quests[i];
             if (QuestsData.GetType(uquest.quest_id) == quest_type)
@@ -792,6 +792,7 @@ public class UserDataStorage: MonoBehaviour{
                 if (!uquest.completed && (val_2 == val2 || val2==0) && (val_3 == val3 || val3==0))
                 {
                     uquest.progress = Math.Min(uquest.progress + progress, val_1);
+                    _dataobj.user_quests[i] = uquest;
                     if (uquest.progress == val_1)
                     {
 						Debug.Log("QUEST "+uquest.quest_id+ " IS COMPLETED");
@@ -808,6 +809,8 @@ public class UserDataStorage: MonoBehaviour{
         NUserData.QuestItemData quest = GetQuest(quest_id);
         // Sets the flag and saves even when the quest was already completed.
         quest.completed = true;
+        int idx = _dataobj.user_quests.IndexOf(GetQuest(quest_id));
+        if (idx > -1) _dataobj.user_quests[idx] = quest;
 		Debug.LogWarning("QUEST COMPLETED: "+quest_id);
         SaveUser();
     }
