@@ -621,7 +621,7 @@ public class DomeBehaviourScript : MonoBehaviour
 		{
 			return;
 		}
-		if (defaultBulletType == BulletData.BulletType.NONE)
+		if (defaultBulletType == BulletData.BulletType.NONE || _cannon == null)
 		{
 			return;
 		}

@@ -885,7 +885,7 @@ public class GameOverWindowScript : BaseWindowScript
 	{
 		current_star = 0;
 		
-		if(star_number <= 0) return;
+		if(star_number <= 0) { OnLineComplete(); return; }
 		
 		ShowStar(stars[current_star]);
 	}

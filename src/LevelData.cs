@@ -49,7 +49,7 @@ public class LevelData
 		{
 			LevelData.Init();
 		}
-		if (LevelData.helpers[mode] == null)
+		if (!LevelData.helpers.ContainsKey(mode))
 		{
 			return null;
 		}

@@ -111,7 +111,7 @@ public class LocationMapManager : MonoBehaviour {
 
         foreach (DictionaryEntry lvl in _levels) {
             Level l = lvl.Value as Level;
-            if (UserDataStorage.isIslandOpened(l.unlockIsland)) {
+            if (UserDataStorage.isIslandOpened(l.unlockIsland) && l.State != Level.StateType.CAPTURED) {
                 if (!l._prev_level || l._prev_level.State == Level.StateType.CAPTURED) {
                     l.State = Level.StateType.UNLOCKED;
                 }
@@ -146,7 +146,7 @@ public class LocationMapManager : MonoBehaviour {
     public void OpenLockedByPremium() {
         Level lockedByPremium = lockedByPremiumLevel;
         if (lockedByPremium != null) {
-            if ( lockedByPremium.prev_level == null || lockedByPremium.prev_level.State == Level.StateType.CAPTURED) {
+            if ( lockedByPremium.State != Level.StateType.CAPTURED && (lockedByPremium.prev_level == null || lockedByPremium.prev_level.State == Level.StateType.CAPTURED)) {
                 lockedByPremium.State = Level.StateType.UNLOCKED;
             }
         }

@@ -151,6 +151,7 @@ public class NGameWindowScript : BaseWindowScript {
 		}
 		
 		// default selected not first mode of a level, but next after Completed
+		_selectedIcon = null;
 		for (int i = 0; i < icons.Length; i++) {
 			NGameWindowIcon ngwi = icons[i];
 			// The first unlocked mode without stars is preselected. If there is none, DEFAULT is

@@ -58,7 +58,7 @@ public class StartScreenTests : GameTest
 	}
 
 	[Fact]
-	public void M2_Play_WithTheMapAlreadyThere_StartsTheLocationAndDestroysTheStartScreen()
+	public void PlayButton_WithTheMapAlreadyThere_StartsTheLocationAndDestroysTheStartScreen()
 	{
 		UserDataStorage.WatchedStartMovie = true;
 		OnLoadStartScreen start = BuildStartScreen();

@@ -1,0 +1,325 @@
+// B17–B23: birds, teleports, hazards, tower cannons, battle labels, decoration and the first-level tutorial.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Owner = SquadData.OwnerType;
+using Kind = SquadData.SquadType;
+
+public class BattleExtrasTests : BattleGroundTest
+{
+	static readonly Vector3 Still = Vector3.up;
+
+	static Object[] Bullets()
+	{
+		return Object.FindObjectsOfType(typeof(BulletBS));
+	}
+
+	[Fact]
+	public void B17_Birds_FlyAcrossTheFrameAndATapCountsAHit()
+	{
+		Battle();
+		GameObject bird = Prefab("Birds/Bird", "Bird");
+		BirdTap tap = bird.AddComponent<BirdTap>();
+		tap.prefabReward = Prefab("Birds/Reward", "Reward");
+		Child(tap.prefabReward, "Label").AddComponent<UILabel>();
+		tap.plumage = Child(bird, "Plumage");
+		Child(tap.plumage, "feather").AddComponent<ParticleAnimator>();
+		BirdTrajectoryMaker frame = Add<BirdTrajectoryMaker>("BirdFrame");
+		frame.TL = Make("BirdFrame/TL");
+		(frame.TR = Make("BirdFrame/TR")).transform.position = new Vector3(100, 0, 0);
+		(frame.BL = Make("BirdFrame/BL")).transform.position = new Vector3(0, 0, -60);
+		(frame.BR = Make("BirdFrame/BR")).transform.position = new Vector3(100, 0, -60);
+		BirdController birds = Add<BirdController>("Birds");
+		birds.birdPrefabs = new[] { bird };
+		birds.btm = frame;
+		birds.min_seconds_bird_fly = 2;
+		birds.max_seconds_bird_fly = 1;
+		birds.min_time_delay = 3;
+		Frames(1);
+
+		Assert.NotNull(frame.transform.Find("MOBT2/Bird(Clone)"));
+		Transform first = frame.transform.Find("MOBT0/Bird(Clone)");
+		Vector3 start = first.position;
+		Seconds(0.5f);
+		Assert.NotEqual(start, first.position);
+		first.SendMessage("_OnMouseUp");
+		Assert.Equal(1, CurrentLevelData.current.birds_hited);
+		Assert.False(first.gameObject.active);
+		Assert.True(first.GetComponent<BirdTap>().plumage.active);
+
+		Seconds(3);
+		Assert.Null(frame.transform.Find("MOBT0"));
+		Assert.Null(GameObject.Find("Reward(Clone)"));
+		Transform later = frame.transform.Find("MOBT3/Bird(Clone)");
+		PauseBS.Pause = true;
+		later.SendMessage("_OnMouseUp");
+		Assert.Equal(1, CurrentLevelData.current.birds_hited);
+		PauseBS.Pause = false;
+		Seconds(4);
+		Assert.Null(frame.transform.Find("MOBT1"));
+		Assert.Empty(Engine.errors);
+	}
+
+	// A portal pair as the scene sets it: the squad walks in and out whole.
+	static TeleportBS Portal(string path, Vector3 at)
+	{
+		Add<MeshRenderer>(path + "/Teleport_portal_prt3");
+		TeleportBS t = Add<TeleportBS>(path + "/teleport_trigger_collider");
+		t.gameObject.AddComponent<SphereCollider>();
+		WalkInOutBS walk = t.gameObject.AddComponent<WalkInOutBS>();
+		walk.kill_when_in_place = false;
+		walk.push_in_storage = false;
+		Make(path).transform.position = at;
+		return t;
+	}
+
+	[Fact]
+	public void B18_Teleport_TakesTheSquadInAndLetsItOutOfTheExitPortal()
+	{
+		Battle();
+		TeleportBS entry = Portal("Teleports/A", new Vector3(10, 0, 0));
+		TeleportBS exit = Portal("Teleports/B", new Vector3(200, 0, 200));
+		entry._way_out = exit.gameObject;
+		exit._way_out = entry.gameObject;
+		SquadBS squad = Squad(Owner.PLAYER, Kind.MELEE, 3, Vector3.zero, new Vector3(100, 0, 0));
+		Frames(1);
+		entry.SendMessage("OnTriggerEnter", squad.collider);
+		Seconds(2.5f);
+
+		float away = Vector3.Distance(exit.transform.position, squad.transform.position);
+		Assert.InRange(away, 2f, 10f);
+		Assert.Equal(3, squad.GetUnitList().Count);
+		Assert.All(squad.GetUnitList().Cast<GameObject>(), u => Assert.True(u.active));
+		Assert.False(squad.teleportable);
+		Assert.True(squad.can_kill);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void B19_Hazards_KillDestroyOrDamageTheSquadsThatTouchThem()
+	{
+		Battle();
+		SquadBS tank = Squad(Owner.PLAYER, Kind.MELEE, 4, new Vector3(0, 0, 0), Still);
+		SquadBS plane = Squad(Owner.PLAYER, Kind.AIR, 4, new Vector3(20, 0, 0), Still);
+		SquadBS eaten = Squad(Owner.ENEMY, Kind.SHOOTING, 3, new Vector3(40, 0, 0), Still);
+		SquadBS hurt = Squad(Owner.ENEMY, Kind.MELEE, 5, new Vector3(60, 0, 0), Still);
+		SquadBS lost = Squad(Owner.ENEMY, Kind.MELEE, 5, new Vector3(80, 0, 0), Still);
+		GameObject thorns = Add<CollisionKiller>("thorns_1").gameObject;
+		GameObject boss = Add<BossCollisionChecker>("Boss").gameObject;
+		GameObject place = Add<SpecPlaceBS>("DamagePlace").gameObject;
+		GameObject pit = Add<CollisionDestroyer>("Destroyer").gameObject;
+		Frames(1);
+
+		thorns.SendMessage("OnTriggerEnter", plane.collider);
+		thorns.SendMessage("OnTriggerEnter", tank.collider);
+		boss.SendMessage("OnTriggerEnter", eaten.collider);
+		place.SendMessage("OnTriggerEnter", hurt.collider);
+		pit.SendMessage("OnTriggerEnter", lost.collider);
+		Frames(1);
+		Assert.Equal(4, plane.Units);
+		Assert.Equal(0, tank.Units);
+		Assert.False(tank.isAlive);
+		Assert.False(eaten.isAlive);
+		Assert.Equal(3, hurt.Units);
+		Assert.Equal(3, hurt.GetUnitList().Count);
+		Assert.True(lost == null);
+		Seconds(2);
+		Assert.True(tank == null);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void B20_TowerCannon_ShootsAnEnemySquadInRange()
+	{
+		Battle();
+		GameObject manager = Managers();
+		Dome("Domes/Tower", Owner.PLAYER, 10, manager, BulletData.BulletType.SPLASH);
+		Frames(2);
+		SquadBS squad = Squad(Owner.ENEMY, Kind.MELEE, 4, new Vector3(18, 0, 0), Vector3.zero);
+		manager.SendMessage("ConnectSquad", squad);
+		GameObject bullet = null;
+		for (int i = 0; i < 200 && bullet == null; i++)
+		{
+			Frames(1);
+			bullet = GameObject.Find("Bullet(Clone)");
+		}
+
+		Assert.NotNull(bullet);
+		Assert.True(bullet.rigidbody.velocity.x > 0);
+		bullet.SendMessage("OnTriggerEnter", squad.collider);
+		Assert.Equal(3, squad.Units);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void B20_TowerFire_OnlyAtEnemiesInRangeAfterReloadAndFromACannon()
+	{
+		Battle();
+		GameObject manager = Managers();
+		Dome("Domes/Tower", Owner.PLAYER, 10, manager, BulletData.BulletType.SPLASH);
+		Dome("Domes/Bare", Owner.PLAYER, 10, manager, BulletData.BulletType.SPLASH).transform.position = new Vector3(0, 0, 100);
+		Add<MeshRenderer>("Domes/Bare/BunkerTowerGray");
+		SquadBS own = Squad(Owner.PLAYER, Kind.MELEE, 3, new Vector3(5, 0, 0), Still);
+		SquadBS enemy = Squad(Owner.ENEMY, Kind.MELEE, 3, new Vector3(40, 0, 0), Still);
+		SquadBS atBare = Squad(Owner.ENEMY, Kind.MELEE, 3, new Vector3(0, 0, 105), Still);
+		Frames(2);
+		foreach (SquadBS s in new[] { own, enemy, atBare }) manager.SendMessage("ConnectSquad", s);
+		Seconds(2.5f);
+		Assert.Empty(Bullets());
+
+		enemy.transform.position = new Vector3(15, 0, 0);
+		Frames(2);
+		Assert.Single(Bullets());
+		Seconds(2.5f);
+		Assert.Single(Bullets());
+		Seconds(1);
+		Assert.Equal(2, Bullets().Length);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void B21_BattleLabels_ShowUnitsBalanceHighlightsAndRightOrWrong()
+	{
+		Battle();
+		GameObject manager = Managers();
+		SimpleStateBar bar = Add<SimpleStateBar>("UI/bottomUI/StatePanel/Bar");
+		bar.max_scale = 100;
+		bar.rigth_edge = Make("UI/bottomUI/StatePanel/Bar/Edge");
+		manager.GetComponent<DomeAttackBS>().statePanel = Make("UI/bottomUI/StatePanel");
+		DomeBehaviourScript ours = Dome("Domes/Ours", Owner.PLAYER, 10, manager);
+		Dome("Domes/Theirs", Owner.ENEMY, 30, manager).defaultMaxUnits = 30;
+		UILabel said = Add<UILabel>("UI/centerUI/CorrectWrong");
+		Add<CorrectWrongText>("UI/centerUI/CorrectWrong");
+		Seconds(1);
+
+		UILabel[] labels = DomeInfoHolder.GetInstance().GetComponentsInChildren<UILabel>();
+		Assert.Equal(new[] { "10", "30" }, labels.Select(l => l.text));
+		Assert.InRange(bar.transform.localScale.x, 24.9f, 25.1f);
+		Seconds(2);
+		Assert.Equal("11", labels[0].text);
+
+		GameObject body = ours.transform.Find("BunkerTowerGray/Body").gameObject;
+		HilightDomeScript.HilightByType(Kind.AIR, Kind.MELEE, body);
+		Assert.Equal("Glass_1", body.renderer.material.name);
+		HilightDomeScript.HilightByType(Kind.SHOOTING, Kind.MELEE, body);
+		Assert.Equal("Glass_3", body.renderer.material.name);
+		GameObject cursor = ours.transform.Find("arrow/Arrow_cursor").gameObject;
+		HilightDomeScript.HilightArrowByType(Kind.MELEE, Kind.AIR, cursor);
+		Assert.Equal("Arrow_2", cursor.renderer.materials[1].name);
+		HilightDomeScript.HilightArrowWhite(cursor);
+		Assert.Single(cursor.renderer.materials);
+
+		CorrectWrongText.ShowCorrect(false);
+		Assert.Equal(Localization.instance.Get("#wrong"), said.text);
+		Assert.Equal(Color.red, said.color);
+		Seconds(2.1f);
+		Assert.Equal(0, said.alpha);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void B21_PopUpTexts_FadeInThenOut()
+	{
+		Battle();
+		UILabel colon = Add<UILabel>("UI/centerUI/ColonText");
+		Add<ColonFlyText>("UI/centerUI/ColonText");
+		UILabel skill = Add<UILabel>("UI/rightUI/SkillText");
+		SkillText skillText = Add<SkillText>("UI/rightUI/SkillText");
+		Frames(1);
+		Assert.False(colon.gameObject.active);
+		Assert.False(skill.gameObject.active);
+
+		ColonFlyText.Show("+15");
+		skillText.Show();
+		Seconds(1.2f);
+		Assert.Equal("+15", colon.text);
+		Assert.Equal(1, colon.alpha, 2);
+		Assert.Equal(1, skill.alpha, 2);
+		Assert.Equal(-30, skill.transform.localPosition.y, 2);
+		Seconds(5);
+		Assert.Equal(0, colon.alpha, 2);
+		Assert.Equal(0, skill.alpha, 2);
+		Assert.Equal(5, skill.transform.localPosition.y, 2);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void B22_Decoration_EachScriptDoesItsPart()
+	{
+		Battle();
+		Add<CFX_AutodestructWhenNoChildren>("Fx");
+		GameObject spark = Make("Fx/Spark");
+		Light flash = Add<Light>("Flash");
+		CFX_LightIntensityFade fade = Add<CFX_LightIntensityFade>("Flash");
+		fade.autodestruct = true;
+		ParticleSystem smoke = Add<ParticleSystem>("Smoke");
+		Add<CFX_AutoDestructShuriken>("Smoke");
+		Add<UISprite>("Sky/Cloud");
+		Add<CloudBS>("Sky/Cloud").SendMessage("SetDeathDistance", 30f);
+		Transform pulse = Add<Pulse>("Pulse").transform;
+		Add<Rigidbody>("Rock");
+		RandomSpin spin = Add<RandomSpin>("Rock");
+		spin.minAngularVelocity = 1;
+		spin.maxAngularVelocity = 2;
+		Transform logo = Add<SizeFixerBS>("Logo").transform;
+		CapsuleCollider capsule = Add<CapsuleCollider>("Tower");
+		CangeColliderHardCode sizes = Add<CangeColliderHardCode>("Tower");
+		sizes.height = 7;
+		sizes.radius = 3;
+		Add<CameraBug>("Bug");
+		Frames(1);
+
+		Assert.Equal(21, Util.GetCamByName("Camera").depth);
+		Assert.Equal(7, capsule.height);
+		Assert.Equal(3, capsule.radius);
+		Assert.Equal(1424f / 980f, logo.localScale.x, 3);
+		Vector3 spinning = GameObject.Find("Rock").rigidbody.angularVelocity;
+		Assert.InRange(Mathf.Abs(spinning.y), 1, 2);
+		spin.Pause();
+		Assert.Equal(Vector3.zero, GameObject.Find("Rock").rigidbody.angularVelocity);
+		Assert.Contains(GameObject.Find("Sky/Cloud").GetComponent<UISprite>().spriteName, new[] { "cloud_1", "cluod_2", "cloud_3", "cloud_4" });
+
+		Seconds(0.5f);
+		Assert.InRange(flash.intensity, 0.4f, 0.6f);
+		Object.Destroy(spark);
+		smoke.Stop();
+		float biggest = 0;
+		for (int i = 0; i < 200; i++)
+		{
+			Frames(1);
+			biggest = Mathf.Max(biggest, pulse.localScale.x);
+		}
+		Assert.Equal(1.06f, biggest, 3);
+		Assert.Equal(1, pulse.localScale.x, 3);
+		foreach (string gone in new[] { "Fx", "Flash", "Smoke", "Sky/Cloud" }) Assert.Null(GameObject.Find(gone));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void B23_FirstLevelTutorial_AcceptsOnlyTheAskedMoveThenEveryMove()
+	{
+		Battle(Level.LevelMode.DEFAULT, false);
+		Add<TutorialScript>("Tutorial");
+		FirstLevelTutorial guide = Add<FirstLevelTutorial>("Tutorial");
+		guide.second_dome = Make("Domes/Second");
+		GameObject other = Make("Domes/Other");
+		GameObject pointer = Make("UI/Hand/Pointer");
+		Add<HandHelper>("UI/Hand");
+		Begin();
+		Frames(1);
+		Assert.False(TutorialScript.Complete);
+		Assert.True(pointer.active);
+
+		FirstLevelTutorial.MouseUpCheck(other);
+		Assert.False(FirstLevelTutorial.RightSecondDome());
+		FirstLevelTutorial.MouseUpCheck(guide.second_dome);
+		Assert.True(FirstLevelTutorial.RightSecondDome());
+		Assert.True(TutorialScript.Complete);
+		Frames(1);
+		Assert.False(pointer.active);
+
+		FirstLevelTutorial.MouseUpCheck(other);
+		Assert.True(FirstLevelTutorial.RightSecondDome());
+		Assert.Empty(Engine.errors);
+	}
+}
