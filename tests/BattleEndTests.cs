@@ -386,7 +386,7 @@ public class BattleEndTests : BattleGroundTest
 		Battle(Mode.DEFAULT, false);
 		Add<DomeAttackBS>("Level/GameManagers/DomeAttackManager");
 		Add<LevelUIManager>("Level");
-		Make("UI/centerUI/Fade");
+		Add<UISprite>("UI/centerUI/Fade");
 		Make("UI/centerUI/mainTitleTF");
 		Make("UI/bottomUI/StatePanel");
 		for (int i = 1; i <= 3; i++) Skill("UI/rightUI/Skills/Skill" + i);

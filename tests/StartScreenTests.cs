@@ -34,6 +34,7 @@ public class StartScreenTests : GameTest
 
 		Assert.Equal("Play", start.playBtnTF.text);
 		Assert.Equal(Localization.instance.Get("#support"), start.supportTF.text);
+		Assert.Equal(Localization.instance.Get("#mutliplayer"), start.multiplTF.text);
 		Assert.NotEqual("#support", start.supportTF.text);
 		Assert.False(start.loadingTF.gameObject.active);
 		AudioSource music = GameObject.Find("SOUND_" + SoundManager.TRACK3).GetComponent<AudioSource>();

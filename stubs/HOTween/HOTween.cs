@@ -139,7 +139,7 @@ namespace Holoville.HOTween
 			}
 			catch (Exception e)
 			{
-				Debug.LogError(e.ToString());
+				Engine.LogException(e);
 			}
 		}
 

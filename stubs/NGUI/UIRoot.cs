@@ -39,7 +39,7 @@ public class UIRoot : MonoBehaviour
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogError(e.InnerException != null ? e.InnerException.ToString() : e.ToString());
+				Engine.LogException(e.InnerException ?? e);
 			}
 		}
 	}
