@@ -35,8 +35,8 @@ public class DailyButtonScript : MonoBehaviour
 		{
 			return;
 		}
-		// The window needs its manager and the texts.
-		if (WindowManager.GetInstance() == null || WindowManager.GetWindow("DailyWindow") == null || Localization.instance == null)
+		// The window needs its manager.
+		if (WindowManager.GetInstance() == null || WindowManager.GetWindow("DailyWindow") == null)
 		{
 			return;
 		}
