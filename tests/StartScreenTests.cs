@@ -126,8 +126,10 @@ public class StartScreenTests : GameTest
 		Assert.Equal("Leaving already?", EtceteraAndroid.lastAlert.title);
 		EtceteraAndroid.PressAlertButton("No");
 		Assert.False(Application.isQuitting);
+		Assert.DoesNotContain("onEndSession", FlurryAndroid.calls);
 		EtceteraAndroid.PressAlertButton("Yes");
 		Assert.True(Application.isQuitting);
+		Assert.Contains("onEndSession", FlurryAndroid.calls);
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Application and AsyncOperation: level loads end the current scene's objects
-// (scenes themselves are not built, so the new one starts empty); quitting and opening a URL are
-// only recorded.
+// (scenes themselves are not built, so the new one starts empty); quitting sends OnApplicationQuit
+// to every live script and is recorded; opening a URL is only recorded.
 using System.Collections.Generic;
 using System.IO;
 
@@ -57,6 +57,7 @@ namespace UnityEngine
 		{
 			isQuitting = true;
 			Debug.Log("Application.Quit");
+			Engine.CallAll("OnApplicationQuit");
 		}
 
 		public static void CancelQuit()

@@ -147,6 +147,13 @@ namespace UnityEngine
 				if (mb.m_started && IsLive(mb)) Call(mb, message);
 		}
 
+		// A message to every live script at once (Application.Quit sends OnApplicationQuit).
+		internal static void CallAll(string message)
+		{
+			foreach (MonoBehaviour mb in LiveScripts())
+				if (IsLive(mb)) Call(mb, message);
+		}
+
 		// Life cycle
 
 		// Tells the components of go and of its children whether they are now active in the hierarchy.
