@@ -146,21 +146,26 @@ public class ProfileSettingsTests : GameTest
 	}
 
 	[Fact]
-	public void M35_LanguageSelection_SwitchesTheLanguageAndTheTexts()
+	public void M35_LanguageSelection_SwitchesToRussianAndBack()
 	{
-		Resources.Put("Deutsch", new TextAsset("#play = Spielen") { name = "Deutsch" });
-		Localization.languageNames.Add("Deutsch");
 		UILabel label = Add<UILabel>("UI/PlayLabel");
 		Add<UILocalize>("UI/PlayLabel").key = "#play";
 		UIPopupList list = Add<LanguageSelection>("UI/Languages").GetComponent<UIPopupList>();
 		Frames(1);
-		Assert.Equal(new[] { "English", "Deutsch" }, list.items);
+		Assert.Equal(new[] { "English", "Russian" }, list.items);
 		Assert.Equal("Play", label.text);
 
-		list.selection = "Deutsch";
+		list.selection = "Russian";
 
-		Assert.Equal("Deutsch", Localization.instance.currentLanguage);
-		Assert.Equal("Spielen", label.text);
+		Assert.Equal("Russian", Localization.instance.currentLanguage);
+		Assert.Equal("Играть", label.text);
+		NewProcess();
+		Assert.Equal("Russian", PlayerPrefs.GetString("Language"));
+
+		list.selection = "English";
+
+		Assert.Equal("English", Localization.instance.currentLanguage);
+		Assert.Equal("Play", label.text);
 		Assert.Empty(Engine.errors);
 	}
 

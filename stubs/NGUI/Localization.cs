@@ -5,8 +5,9 @@ using UnityEngine;
 
 public class Localization : MonoBehaviour
 {
-	// Names of the language assets that languages holds by default.
-	public static List<string> languageNames = new List<string> { "English" };
+	// Names of the language assets that languages holds by default, as a scene's Localization lists
+	// the game's language files.
+	public static List<string> languageNames = new List<string> { "English", "Russian" };
 
 	static Localization mInstance;
 
