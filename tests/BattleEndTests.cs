@@ -15,9 +15,9 @@ public abstract class BattleGroundTest : GameTest
 
 	protected void Battle(Mode mode = Mode.DEFAULT, bool begin = true)
 	{
-		Application.LoadLevel("AnimatterWars_level_" + LevelNo);
 		UserDataStorage.mode = mode;
-		CurrentLevelData.InitNewLevel(LevelNo);
+		CurrentLevelData.LoadLevel(LevelNo);
+		Frames(1);
 		GameObject map = new GameObject("Map");
 		map.active = false;
 		Level level = Child(map, "MapLevel1").AddComponent<Level>();
@@ -304,7 +304,7 @@ public class BattleEndTests : BattleGroundTest
 		Assert.Equal("+21", Text("line6/ExpLineTF"));
 		Assert.True(Button("Star_3").active);
 		Click(Button("BtnResume"));
-		Assert.Equal("AnimatterWars_locations", Application.loadedLevelName);
+		Assert.Equal("locations", Scene());
 		Assert.Empty(Engine.errors);
 	}
 
@@ -357,7 +357,7 @@ public class BattleEndTests : BattleGroundTest
 
 		int restarts = TutorialScript.restart_count;
 		Click(Button("BtnRestart_Defeat"));
-		Assert.Equal("AnimatterWars_level_" + LevelNo, Application.loadedLevelName);
+		Assert.Equal("level_" + LevelNo, Scene());
 		Assert.Equal(0, CurrentLevelData.current.produced);
 		Assert.Equal(restarts + 1, TutorialScript.restart_count);
 		Assert.Empty(Engine.errors);
@@ -421,7 +421,7 @@ public class BattleEndTests : BattleGroundTest
 		Seconds(2);
 		Click(GameObject.Find(p + "From_Bottom_Objects/ButtonMap"));
 		Assert.False(PauseBS.Pause);
-		Assert.Equal("AnimatterWars_locations", Application.loadedLevelName);
+		Assert.Equal("locations", Scene());
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -132,7 +132,7 @@ public class BattleTests : DomeBattleTest
 	{
 		UserDataStorage.mode = global::Level.LevelMode.CHESS;
 		CurrentLevelData.LoadLevel(2);
-		Assert.Equal("AnimatterWars_level_2", Application.loadedLevelName);
+		Assert.Equal("level_2", Scene());
 		Field();
 		LevelInitiator init = Add<LevelInitiator>("Level");
 		Seconds(0.5f);
@@ -153,7 +153,7 @@ public class BattleTests : DomeBattleTest
 		Assert.Equal(2, UserDataStorage.GetSkillCount(SkillLevel.Type.BOOST_UNIT));
 		Assert.NotSame(old, CurrentLevelData.current);
 		Assert.Equal(2, CurrentLevelData.current.level_number);
-		Assert.Equal("AnimatterWars_level_2", Application.loadedLevelName);
+		Assert.Equal("level_2", Scene());
 		Assert.Null(GameObject.Find("Level"));
 		NoErrors();
 	}

@@ -82,6 +82,23 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// The loaded scene's name after its first underscore: "locations", "level_31".
+	/// </summary>
+	protected static string Scene()
+	{
+		string name = Application.loadedLevelName;
+		return name.Substring(name.IndexOf('_') + 1);
+	}
+
+	/// <summary>
+	/// The map scene, requested as the pause window's map button does.
+	/// </summary>
+	protected static void ToMap()
+	{
+		Add<PauseWindowScript>("PauseWindow").SendMessage("OnMenuBtnClicked");
+	}
+
+	/// <summary>
 	/// Makes a test prefab: an object kept out of the scene that Resources.Load gives back under
 	/// the path.
 	/// </summary>

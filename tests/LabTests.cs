@@ -346,7 +346,7 @@ public class LabTests : SceneShellTest
 
 		Assert.Equal(515 - 10, UserDataStorage.crystals);
 		Assert.Empty(Saved().active_lab_items);
-		Assert.Equal("AnimatterWars_locations", Application.loadedLevelName);
+		Assert.Equal("locations", Scene());
 		Assert.Empty(Engine.errors);
 	}
 

@@ -256,7 +256,7 @@ public class MapTests : GameTest
 		Assert.Equal(0, UserDataStorage.Just_Completed_Level);
 
 		Won(32);
-		Application.LoadLevel("AnimatterWars_locations");
+		ToMap();
 		BuildMap("timeBorn");
 		Frames(2);
 		Assert.Equal(SceneManager.Scene.LABORATORY, SceneManager.curScene);
@@ -303,7 +303,7 @@ public class MapTests : GameTest
 		Click(win.startBtn);
 		Assert.Equal(Level.LevelMode.ATTACK, UserDataStorage.mode);
 		Seconds(1f);
-		Assert.Equal("AnimatterWars_level_31", Application.loadedLevelName);
+		Assert.Equal("level_31", Scene());
 		Assert.Equal(31, CurrentLevelData.current.level_number);
 		Assert.Empty(Engine.errors);
 	}

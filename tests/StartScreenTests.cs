@@ -54,7 +54,7 @@ public class StartScreenTests : GameTest
 		Assert.True(start.loadingTF.gameObject.active);
 		Assert.False(start.playBtnTF.transform.parent.gameObject.active);
 		Assert.False(start.supportTF.transform.parent.gameObject.active);
-		Assert.Equal("AnimatterWars_locations", Application.loadedLevelName);
+		Assert.Equal("locations", Scene());
 		Assert.Empty(Engine.errors);
 	}
 
@@ -111,7 +111,7 @@ public class StartScreenTests : GameTest
 
 		Assert.True(UserDataStorage.WatchedStartMovie);
 		Assert.Equal(31, CurrentLevelData.current.level_number);
-		Assert.Equal("AnimatterWars_level_31", Application.loadedLevelName);
+		Assert.Equal("level_31", Scene());
 		Assert.Empty(Engine.errors);
 	}
 

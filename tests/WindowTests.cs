@@ -123,7 +123,7 @@ public class WindowTests : GameTest
 	[Fact]
 	public void ErrorWindow_NoInternetOnTheMap_ClosesTheOtherWindows_OkQuits()
 	{
-		Application.LoadLevel("AnimatterWars_locations");
+		ToMap();
 		iPhoneSettings.internetReachability = iPhoneNetworkReachability.NotReachable;
 		BuildWindows();
 		WindowManager.ShowWindow("NoMoneyWindow");
