@@ -42,6 +42,20 @@ public class AchievesTableScript : MonoBehaviour
 	
 	private void SetIcons1()
 	{
+		icons = new GameObject[picons.Length];
+		for (int i = 0; i < picons.Length; i++)
+		{
+			GameObject icon = (GameObject)Instantiate(picons[i]);
+			icon.transform.parent = transform;
+			icon.transform.localPosition = new Vector3(i * paddingX, 0, 0);
+			icon.transform.localScale = scale;
+			foreach (UIWidget widget in icon.GetComponentsInChildren<UIWidget>())
+			{
+				widget.color = color;
+			}
+			icon.active = false;
+			icons[i] = icon;
+		}
 	}
 	
 	private void ShowAppearance()

@@ -152,6 +152,9 @@ public class ItemInfo : MonoBehaviour {
 
                         (target as LabItemBS).buyLabItem();
                     }
+                    if(target is ShopItemScript) {
+                        (target as ShopItemScript).buyItem();
+                    }
                     
 				}else {
                     if(UserDataStorage.crystals >= UserDataStorage.ResetLabCrystalPrice) {

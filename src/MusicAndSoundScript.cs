@@ -100,7 +100,7 @@ public class MusicAndSoundScript : MonoBehaviour {
 			} else {
 				SoundManager.resumeMusic();
 			}
-		} else {
+		} else if (!music) {
 			SoundManager.stopMusic();
 		}
 		SoundManager.play_music = music;

@@ -44,14 +44,8 @@ public class OnLoadStartScreen : MonoBehaviour
 		loadingTF.gameObject.active = false;
         TapjoyAndroid.init("YOUR_TAPJOY_APP_ID", "YOUR_TAPJOY_SECRET_KEY", true);
         TapjoyAndroid.getTapPoints();
-        TapjoyAndroidManager.getUpdatePointsEvent += (obj) =>
-        {
-            if (obj != 0)
-            {
-                UserDataStorage.crystals += obj;
-                TapjoyAndroid.spendTapPoints(obj);
-            }
-        };
+        TapjoyAndroidManager.getUpdatePointsEvent -= OnUpdatePoints;
+        TapjoyAndroidManager.getUpdatePointsEvent += OnUpdatePoints;
 
 		Localization loc = Localization.instance;
 		EtceteraAndroid.askForReview(3, 3, 3, loc.Get("#RateAppTitle"), loc.Get("#RateAppMessage"), "com.example.game", false);
@@ -60,6 +54,14 @@ public class OnLoadStartScreen : MonoBehaviour
         FlurryAndroid.onStartSession(NUserData.APP_ID_FOR_FLURRY, true, FlurryAndroid.useTestAds);
         FlurryAndroid.setLogEnabled(true);
         Screen.sleepTimeout = -1;
+    }
+    static void OnUpdatePoints(int obj)
+    {
+        if (obj != 0)
+        {
+            UserDataStorage.crystals += obj;
+            TapjoyAndroid.spendTapPoints(obj);
+        }
     }
     public void showLoadingLabel()
     {

@@ -118,13 +118,15 @@ public class SoundManager : MonoBehaviour
 	{
 		for(int i =0; i < sound_names.Length; i++)
 		{
+			if((AudioSource)sounds[sound_names[i]] != null)
+				continue;
 			AudioClip clip = (AudioClip)Resources.Load("Sounds/"+sound_names[i]);
 			GameObject so = new GameObject("SOUND_"+sound_names[i]);
 			AudioSource source = so.AddComponent<AudioSource>();
 			source.clip = clip;
 			source.playOnAwake = false;
-			// Removing before Add lets the duplicate "buy" entry and repeated calls replace a
-			// source instead of making Hashtable.Add throw.
+			// A source still there is kept (above); removing before Add lets one destroyed by a scene
+			// change be replaced instead of making Hashtable.Add throw.
 			if(sounds.ContainsKey(sound_names[i]))
 				sounds.Remove(sound_names[i]);
 			sounds.Add(sound_names[i],source);
@@ -132,6 +134,8 @@ public class SoundManager : MonoBehaviour
 		
 		for(int j =0; j < music_names.Length; j++)
 		{
+			if((AudioSource)musics[music_names[j]] != null)
+				continue;
 			AudioClip clip = (AudioClip)Resources.Load("Sounds/"+music_names[j]);
 			GameObject so = new GameObject("SOUND_"+music_names[j]);
 			AudioSource source = so.AddComponent<AudioSource>();

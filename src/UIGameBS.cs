@@ -8,7 +8,8 @@
  * and the dome labels fading back in, a shown cut-scene fade fading out. Then ui_ready is set and
  * the battle starts: the level clock runs (LevelTimer.StartTime), and the pre-battle laboratory
  * window shows where the laboratory window says it should (it stops the clock until it is closed);
- * else the level's tutorial, if one runs, gets its first hint at once (ShowFirstTutorialWindow).
+ * else, as when that window closes, the level's tutorial, if one runs, gets its first hint after a
+ * second (ShowFirstTutorialWindow) and the skill panel is set up (InitSkillPanel).
  * FadeFast drops the cut-scene fade at once. The atlases are the ones the windows' fade sprite
  * switches between.
  */
@@ -176,7 +177,8 @@ public class UIGameBS : MonoBehaviour {
 			// Closing the window resumes the clock and then starts ShowFirstTutorialWindow.
 			WindowManager.ShowWindow("LaboratoryLevelWindow", true);
 		} else {
-			StartCoroutine(ShowFirstTutorialWindow(0));
+			StartCoroutine(ShowFirstTutorialWindow(1f));
+			if(rightButtonsTestScript.instance != null) rightButtonsTestScript.instance.InitSkillPanel();
 		}
 	}
 	

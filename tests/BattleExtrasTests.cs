@@ -108,6 +108,8 @@ public class BattleExtrasTests : BattleGroundTest
 		GameObject boss = Add<BossCollisionChecker>("Boss").gameObject;
 		GameObject place = Add<SpecPlaceBS>("DamagePlace").gameObject;
 		GameObject pit = Add<CollisionDestroyer>("Destroyer").gameObject;
+		boss.AddComponent<BossBS>();
+		boss.GetComponent<BossCollisionChecker>()._killer = thorns.GetComponent<CollisionKiller>()._killer = boss;
 		Frames(1);
 
 		thorns.SendMessage("OnTriggerEnter", plane.collider);
@@ -125,6 +127,15 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.True(lost == null);
 		Seconds(2);
 		Assert.True(tank == null);
+
+		// The boss counts the enemy squads it eats, not the player's nor the thorns' kills; five pay a line.
+		boss.SendMessage("OnTriggerEnter", Squad(Owner.PLAYER, Kind.MELEE, 2, new Vector3(100, 0, 0), Still).collider);
+		for (int i = 0; i < 4; i++) boss.SendMessage("OnTriggerEnter", Squad(Owner.ENEMY, Kind.MELEE, 2, new Vector3(120 + 20 * i, 0, 0), Still).collider);
+		Assert.Equal(5, CurrentLevelData.current.enemy_killed_by_boss);
+		CurrentLevelData.ShowGameOver(true);
+		Seconds(15);
+		int line = Enumerable.Range(1, 8).Single(i => Text("line" + i + "/NameLineTF") == "Eaten by the boss: 5");
+		Assert.Equal("+3", Text("line" + line + "/ExpLineTF"));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -306,7 +317,7 @@ public class BattleExtrasTests : BattleGroundTest
 		GameObject pointer = Make("UI/Hand/Pointer");
 		Add<HandHelper>("UI/Hand");
 		Begin();
-		Frames(1);
+		Seconds(1.1f);
 		Assert.False(TutorialScript.Complete);
 		Assert.True(pointer.active);
 

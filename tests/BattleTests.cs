@@ -482,6 +482,11 @@ public class BattleTests : DomeBattleTest
 		Dome(ENEMY, MELEE, 10, 60);
 		GameObject panel = SkillPanel();
 		StartClock();
+		// No lab item, so no laboratory window: the panel is set up at once, a premium player's empty skills topped up.
+		Assert.Equal(1, UserDataStorage.GetSkillCount(SkillLevel.Type.TOWER_GOD_MODE));
+		Assert.Equal(5f, panel.transform.Find("SkillsPlayer").localPosition.x);
+		Seconds(1.1f);
+		Assert.Equal(0f, panel.transform.Find("SkillsPlayer").localPosition.x);
 		// Physics casts hit nothing on the stand-in: the clicked button goes to the handler Update gives it to.
 		GameObject button = GameObject.Find("UI/RightButtons/SkillsPlayer/Skill2/skill");
 		panel.SendMessage("UseSkill", button);
@@ -505,6 +510,7 @@ public class BattleTests : DomeBattleTest
 	[Fact]
 	public void B12_UseSkill_RefusedInCooldownOrWithoutChargeAndBoostsProduction()
 	{
+		NUserData.defPremium = 0;
 		UserDataStorage.AddSkillToStorage(SkillLevel.Type.BOOST_PRODUCTION, 2);
 		Battle(3);
 		Prefab("Effects/BoostProduction_fx", "BoostProduction_fx");

@@ -200,6 +200,7 @@ public class MoneyTests : GameTest
 	public void M14_ShopBuyingSkills_PaysThePriceAndAddsTheCharges()
 	{
 		Info();
+		Window<NoMoneyWindowScript>("NoMoneyWindow");
 		NUserData.GetInstance().AddLabItem("X2Unlock_1", 1);
 		ShopItemScript item = ShopItem("Shop/X2", 30, UserDataStorage.MoneyType.STARS, SkillLevel.Type.BOOST_UNIT);
 		item.count = 2;
@@ -209,7 +210,7 @@ public class MoneyTests : GameTest
 		item.OnMouseClick();
 		Assert.Same(item, ItemInfo.instance.target);
 		Assert.True(ItemInfo.itemShown);
-		Assert.True(item.buyItem());
+		ItemInfo.instance.SendMessage("ButtonClick", Make("UI/ItemInfo/Tooltip/BuyBtn"));   // as BuyBtn's ButtonListener forwards its click
 		Frames(1);
 
 		Assert.Equal(50 - 30, UserDataStorage.stars);

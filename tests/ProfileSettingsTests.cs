@@ -112,9 +112,10 @@ public class ProfileSettingsTests : GameTest
 			Add<UISprite>("SoundAndMusicPanel/" + b + "/Background");
 			Add<ButtonListener>("SoundAndMusicPanel/" + b).receiver = panel.gameObject;
 		}
-		Frames(1);
 		SoundManager.Play(SoundManager.TRACK3, 0, true, SoundManager.music_volume, null);
 		AudioSource music = GameObject.Find("SOUND_" + SoundManager.TRACK3).GetComponent<AudioSource>();
+		Frames(1);
+		// The music that played before the panel started plays on, and is the one the button stops.
 		Assert.True(music.isPlaying);
 
 		Click(panel.musicBtn);

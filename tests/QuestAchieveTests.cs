@@ -141,6 +141,33 @@ public class QuestAchieveTests : SceneShellTest
 		Assert.Equal(new[] { true, true, false }, new[] { "Grade1", "Grade2", "Grade3" }.Select(g => got.transform.Find(g).gameObject.active));
 		Assert.Equal("0", Text(none, "GradeTF"));
 		Assert.False(none.transform.Find("Grade1").gameObject.active);
+
+		// A table of two items: each icon comes in after the one before, its XP text flies, its exp is passed on.
+		AchievesTableScript table = Add<AchievesTableScript>("Scenes/AchieveList/Achieves");
+		List<float> paid = new List<float>();
+		table.callBack = v => paid.Add(v);
+		AchievesTableScript.Data[] items = new AchievesTableScript.Data[2];
+		for (int i = 0; i < 2; i++)
+		{
+			items[i].icon = Add<UISprite>("Icons/Icon" + i).gameObject;
+			Add<UILabel>("Icons/Icon" + i + "/Title").gameObject.active = false;
+			items[i].expValue = 10 * (i + 1);
+		}
+		table.Init(items, new Vector3(2, 2, 1), Color.gray);
+		Transform first = table.transform.Find("Icon0(Clone)"), second = table.transform.Find("Icon1(Clone)");
+		Assert.True(first.gameObject.active);
+		Assert.False(second.gameObject.active);
+		Assert.Equal(new Vector3(5, 0, 0), second.localPosition);
+		Assert.Equal(Color.gray, second.GetComponent<UISprite>().color);
+		Seconds(0.6f);
+		Assert.Equal(new Vector3(2, 2, 1), first.localScale);
+		Assert.Equal("10XP", first.Find("Title").GetComponent<UILabel>().text);
+		Seconds(0.5f);
+		Assert.Equal(new[] { 10f }, paid);
+		Assert.True(second.gameObject.active);
+		Seconds(1.1f);
+		Assert.Equal("20XP", second.Find("Title").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { 10f, 20f }, paid);
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -41,6 +41,13 @@ public class StartScreenTests : GameTest
 		Assert.True(music.isPlaying);
 		Assert.True(FlurryAndroid.sessionStarted);
 		Assert.Equal(crystals + 7, UserDataStorage.crystals);
+
+		// Back at the start screen in the same session: the next report is credited once.
+		TapjoyAndroid.testPoints = 9;
+		Application.LoadLevel("startScreen");
+		BuildStartScreen();
+		Frames(3);
+		Assert.Equal(crystals + 7 + 9, UserDataStorage.crystals);
 		Assert.Empty(Engine.errors);
 	}
 
