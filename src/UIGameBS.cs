@@ -178,7 +178,7 @@ public class UIGameBS : MonoBehaviour {
 			WindowManager.ShowWindow("LaboratoryLevelWindow", true);
 		} else {
 			StartCoroutine(ShowFirstTutorialWindow(1f));
-			if(rightButtonsTestScript.instance != null) rightButtonsTestScript.instance.InitSkillPanel();
+			rightButtonsTestScript.instance.InitSkillPanel();
 		}
 	}
 	

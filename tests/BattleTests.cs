@@ -49,6 +49,27 @@ public abstract class DomeBattleTest : GameTest
 		Unit("Prefabs/Warrior_Tank_test");
 		Unit("Prefabs/warrior_electro_test");
 		Unit("Prefabs/warrior_flying_test");
+		SkillPanel(uiCam);
+	}
+
+	// The skill panel: SkillsPlayer and SkillsEnemy with a Skill1..3 slot each, as the HUD holds them.
+	static void SkillPanel(Camera cam)
+	{
+		GameObject panel = Make("UI/RightButtons");
+		foreach (string side in new[] { "SkillsPlayer", "SkillsEnemy" })
+			for (int i = 1; i <= 3; i++)
+			{
+				string slot = "UI/RightButtons/" + side + "/Skill" + i;
+				Add<SkillScript>(slot);
+				Make(slot + "/particles");
+				Add<UILabel>(slot + "/TimeTF");
+				Add<UILabel>(slot + "/countTF");
+				Add<UIImageButton>(slot + "/skill");
+				Add<UISprite>(slot + "/skill/Background");
+				Make(slot + "/countBG");
+				Add<CoolDownScript>(slot + "/CoolDown");
+			}
+		panel.AddComponent<rightButtonsTestScript>()._cam = cam;
 	}
 
 	static void Unit(string path)
@@ -149,8 +170,9 @@ public class BattleTests : DomeBattleTest
 
 		CurrentLevelData old = CurrentLevelData.current;
 		old.used_skill[SkillLevel.Type.BOOST_UNIT] = 2;
+		int units = UserDataStorage.GetSkillCount(SkillLevel.Type.BOOST_UNIT);
 		CurrentLevelData.RestartLevel();
-		Assert.Equal(2, UserDataStorage.GetSkillCount(SkillLevel.Type.BOOST_UNIT));
+		Assert.Equal(units + 2, UserDataStorage.GetSkillCount(SkillLevel.Type.BOOST_UNIT));
 		Assert.NotSame(old, CurrentLevelData.current);
 		Assert.Equal(2, CurrentLevelData.current.level_number);
 		Assert.Equal("level_2", Scene());
@@ -452,27 +474,6 @@ public class BattleTests : DomeBattleTest
 		NoErrors();
 	}
 
-	// The skill panel: SkillsPlayer and SkillsEnemy with a Skill1..3 slot each, as the HUD holds them.
-	static GameObject SkillPanel()
-	{
-		GameObject panel = Make("UI/RightButtons");
-		foreach (string side in new[] { "SkillsPlayer", "SkillsEnemy" })
-			for (int i = 1; i <= 3; i++)
-			{
-				string slot = "UI/RightButtons/" + side + "/Skill" + i;
-				Add<SkillScript>(slot);
-				Make(slot + "/particles");
-				Add<UILabel>(slot + "/TimeTF");
-				Add<UILabel>(slot + "/countTF");
-				Add<UIImageButton>(slot + "/skill");
-				Add<UISprite>(slot + "/skill/Background");
-				Make(slot + "/countBG");
-				Add<CoolDownScript>(slot + "/CoolDown");
-			}
-		panel.AddComponent<rightButtonsTestScript>();
-		return panel;
-	}
-
 	[Fact]
 	public void B12_UseSkill_SpendsASavedChargeRunsTheEffectThenCoolsDown()
 	{
@@ -480,7 +481,7 @@ public class BattleTests : DomeBattleTest
 		Battle(3);
 		Dome(PLAYER, MELEE, 10, 0);
 		Dome(ENEMY, MELEE, 10, 60);
-		GameObject panel = SkillPanel();
+		GameObject panel = GameObject.Find("UI/RightButtons");
 		StartClock();
 		// No lab item, so no laboratory window: the panel is set up at once, a premium player's empty skills topped up.
 		Assert.Equal(1, UserDataStorage.GetSkillCount(SkillLevel.Type.TOWER_GOD_MODE));
@@ -516,7 +517,7 @@ public class BattleTests : DomeBattleTest
 		Prefab("Effects/BoostProduction_fx", "BoostProduction_fx");
 		DomeBehaviourScript dome = Dome(PLAYER, MELEE, 1, 0);
 		Dome(ENEMY, MELEE, 10, 60);
-		GameObject panel = SkillPanel();
+		GameObject panel = GameObject.Find("UI/RightButtons");
 		StartClock();
 		panel.SendMessage("UseSkill", GameObject.Find("UI/RightButtons/SkillsPlayer/Skill1/skill"));
 		panel.SendMessage("UseSkill", GameObject.Find("UI/RightButtons/SkillsPlayer/Skill1/skill"));
