@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop (no Unity type of this name): the host and the tests drive the
-// game with Step. It keeps the scene's objects, runs their life cycle and coroutines, carries out
-// Destroy and level loads at the end of the frame, and sends messages by name.
+// game with Step. It keeps the scene's objects, runs their life cycle and coroutines, has Physics
+// send its contacts and mouse presses, carries out Destroy and level loads at the end of the frame,
+// and sends messages by name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,6 +46,8 @@ namespace UnityEngine
 					Call(mb, "Start");
 				}
 				CallAll(scripts, "FixedUpdate");
+				Physics.Contacts();
+				Physics.MouseDown();
 				CallAll(scripts, "Update");
 				RunCoroutines();
 				Raise(OnFrame);
@@ -95,6 +98,7 @@ namespace UnityEngine
 			Input.Clear();
 			Time.Clear();
 			Application.Clear();
+			Physics.Clear();
 			iPhoneSettings.internetReachability = iPhoneNetworkReachability.ReachableViaWiFiNetwork;
 			errors.Clear();
 			Raise(OnReset);
@@ -485,8 +489,9 @@ namespace UnityEngine
 			if (routine != null && !mb.m_destroyed && mb.m_go.activeInHierarchy) mb.StartCoroutine(routine);
 		}
 
-		// SendMessage and its kin: every script of every active object given.
-		internal static void Send(IList<GameObject> targets, string message, bool hasArg, object value)
+		// SendMessage and its kin: every script of every active object given; a message that the
+		// engine itself sends (physics, mouse) may have no receiver.
+		internal static void Send(IList<GameObject> targets, string message, bool hasArg, object value, bool required = true)
 		{
 			bool received = false;
 			foreach (GameObject go in targets)
@@ -503,7 +508,7 @@ namespace UnityEngine
 					Invoke(mb, m, args);
 				}
 			}
-			if (!received)
+			if (!received && required)
 			{
 				string on = targets.Count > 0 ? targets[0].m_name : "";
 				Debug.LogError("SendMessage " + message + " has no receiver! (" + on + ")");

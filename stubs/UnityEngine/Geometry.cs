@@ -1,5 +1,7 @@
 // Stand-in for Unity's Rect, Bounds, Ray, RaycastHit and Physics.
-// Physics is plain: there is no collision world, so every cast hits nothing.
+// Physics is plain: casts and contacts answer from the boxes of the enabled colliders of active
+// objects (Collider.bounds); nothing moves by physics.
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace UnityEngine
@@ -59,6 +61,39 @@ namespace UnityEngine
 		public Vector3 min { get { return m_center - m_extents; } }
 		public Vector3 max { get { return m_center + m_extents; } }
 
+		public bool Contains(Vector3 point)
+		{
+			Vector3 a = min, b = max;
+			return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
+		}
+
+		public bool Intersects(Bounds other)
+		{
+			Vector3 a = min, b = max, c = other.min, d = other.max;
+			return a.x <= d.x && c.x <= b.x && a.y <= d.y && c.y <= b.y && a.z <= d.z && c.z <= b.z;
+		}
+
+		// Where a ray from outside the box enters it, as a distance along the normalized direction.
+		internal bool IntersectRay(Vector3 origin, Vector3 direction, float maxDistance, out float distance)
+		{
+			float near = 0f, far = maxDistance;
+			float[] o = { origin.x, origin.y, origin.z }, d = { direction.x, direction.y, direction.z };
+			float[] a = { min.x, min.y, min.z }, b = { max.x, max.y, max.z };
+			for (int i = 0; i < 3; i++)
+			{
+				if (Mathf.Abs(d[i]) < 1e-7f)
+				{
+					if (o[i] < a[i] || o[i] > b[i]) { distance = 0f; return false; }
+					continue;
+				}
+				float t1 = (a[i] - o[i]) / d[i], t2 = (b[i] - o[i]) / d[i];
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
+			}
+			distance = near;
+			return near <= far;
+		}
+
 		public override string ToString()
 		{
 			return "Center: " + m_center + ", Extents: " + m_extents;
@@ -91,6 +126,14 @@ namespace UnityEngine
 		Vector3 m_normal;
 		float m_distance;
 
+		internal RaycastHit(Collider collider, Vector3 point, float distance)
+		{
+			m_collider = collider;
+			m_point = point;
+			m_normal = Vector3.zero;
+			m_distance = distance;
+		}
+
 		public Collider collider { get { return m_collider; } }
 		public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
 		public Vector3 point { get { return m_point; } set { m_point = value; } }
@@ -101,23 +144,116 @@ namespace UnityEngine
 	public static class Physics
 	{
 		static Vector3 m_gravity = new Vector3(0f, -9.81f, 0f);
+		static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
 
 		public static Vector3 gravity { get { return m_gravity; } set { m_gravity = value; } }
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			List<RaycastHit> hits = Cast(ray.origin, ray.direction, float.PositiveInfinity);
+			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+			return hits.Count > 0;
 		}
 
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
 		{
-			hitInfo = new RaycastHit();
-			return false;
+			Vector3 line = end - start;
+			List<RaycastHit> hits = Cast(start, line.normalized, line.magnitude);
+			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+			return hits.Count > 0;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray.origin, ray.direction, float.PositiveInfinity).ToArray(); }
 
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(new Ray(origin, direction)); }
+
+		// The enabled colliders of active objects.
+		static List<Collider> Colliders()
+		{
+			List<Collider> list = new List<Collider>();
+			foreach (GameObject go in Engine.Objects())
+			{
+				if (go.m_destroyed || !go.activeInHierarchy) continue;
+				foreach (Component c in go.m_components)
+				{
+					Collider col = c as Collider;
+					if ((object)col != null && !col.m_destroyed && col.enabled) list.Add(col);
+				}
+			}
+			return list;
+		}
+
+		// Every collider that the ray enters within maxDistance, nearest first; as in Unity, one
+		// that the ray starts inside is not hit.
+		static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float maxDistance)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider col in Colliders())
+			{
+				Bounds box = col.bounds;
+				float distance;
+				if (box.Contains(origin) || !box.IntersectRay(origin, direction, maxDistance, out distance)) continue;
+				hits.Add(new RaycastHit(col, origin + direction * distance, distance));
+			}
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits;
+		}
+
+		// Run by each frame step: a pair whose boxes begin to overlap gets OnTriggerEnter where one
+		// is a trigger and OnCollisionEnter where neither is, if one of the two has a Rigidbody.
+		internal static void Contacts()
+		{
+			List<Collider> all = Colliders();
+			HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+			List<(Collider, Collider)> begun = new List<(Collider, Collider)>();
+			for (int i = 0; i < all.Count; i++)
+			{
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					Collider a = all[i], b = all[j];
+					if ((object)a.gameObject == b.gameObject || !a.bounds.Intersects(b.bounds)) continue;
+					Rigidbody ra = Body(a.transform), rb = Body(b.transform);
+					if (((object)ra == null && (object)rb == null) || (object)ra == rb) continue;
+					touching.Add((a, b));
+					if (!s_touching.Contains((a, b))) begun.Add((a, b));
+				}
+			}
+			s_touching = touching;
+			foreach ((Collider a, Collider b) in begun)
+			{
+				if (a.isTrigger || b.isTrigger)
+				{
+					Engine.Send(new[] { a.gameObject }, "OnTriggerEnter", true, b, false);
+					Engine.Send(new[] { b.gameObject }, "OnTriggerEnter", true, a, false);
+				}
+				else
+				{
+					Engine.Send(new[] { a.gameObject }, "OnCollisionEnter", true, new Collision(b.gameObject), false);
+					Engine.Send(new[] { b.gameObject }, "OnCollisionEnter", true, new Collision(a.gameObject), false);
+				}
+			}
+		}
+
+		// Run by each frame step: a press of the left button is OnMouseDown to the object of the
+		// nearest collider under the mouse.
+		internal static void MouseDown()
+		{
+			RaycastHit hit;
+			Camera cam = Camera.main;
+			if (Input.GetMouseButtonDown(0) && cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit))
+				Engine.Send(new[] { hit.collider.gameObject }, "OnMouseDown", false, null, false);
+		}
+
+		static Rigidbody Body(Transform t)
+		{
+			for (; (object)t != null; t = t.m_parent)
+			{
+				Rigidbody body = t.m_go.GetComponent<Rigidbody>();
+				if (body != null) return body;
+			}
+			return null;
+		}
+
+		internal static void Clear() { s_touching.Clear(); }
 	}
 }

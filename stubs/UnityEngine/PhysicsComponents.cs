@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics components: Collider, BoxCollider, SphereCollider, CapsuleCollider,
-// Rigidbody, Collision and PrimitiveType. They keep what the code sets; nothing is simulated.
+// Rigidbody, Collision and PrimitiveType. They keep what the code sets; Physics answers from the
+// colliders' boxes, and nothing is simulated.
 namespace UnityEngine
 {
 	public enum PrimitiveType
@@ -60,7 +61,7 @@ namespace UnityEngine
 		public float mass { get; set; } = 1f;
 	}
 
-	// What OnCollisionEnter receives. Stand-in: a test builds one for the other object.
+	// What OnCollisionEnter receives: the frame step builds one for the other object.
 	public class Collision
 	{
 		public Collision(GameObject other)
