@@ -12,15 +12,22 @@ public abstract class DomeBattleTest : GameTest
 	protected NAIManager ai;
 	protected DomeAttackBS attacks;
 
-	// Cameras, the HUD with its clock and dome labels, the managers, and the prefabs.
+	// Cameras (the main one looking down on the field), the ground "Plane", the HUD with its clock,
+	// dome labels and right/wrong text, the managers, and the prefabs.
 	protected void Field()
 	{
-		Add<Camera>("MainCamera").gameObject.tag = "MainCamera";
+		Camera cam = Add<Camera>("MainCamera");
+		cam.gameObject.tag = "MainCamera";
+		cam.orthographicSize = 50;
+		cam.transform.position = new Vector3(0, 100, 0);
+		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+		Add<BoxCollider>("Plane").size = new Vector3(1000, 0, 1000);
 		Camera uiCam = Add<Camera>("UI/Camera");
 		Add<UIGameBS>("UI");
 		Add<UILabel>("UI/Timer");
 		Add<LevelTimer>("UI/Timer");
 		Add<DomeInfoHolder>("UI/DomeInfoHolder")._cam = uiCam;
+		Add<UILabel>("UI/CorrectWrong").gameObject.AddComponent<CorrectWrongText>();
 		ai = Add<NAIManager>("GameManagers/AIManager");
 		attacks = Add<DomeAttackBS>("GameManagers/DomeAttackManager");
 		Make("Domes");
@@ -37,6 +44,7 @@ public abstract class DomeBattleTest : GameTest
 
 		GameObject squad = Prefab("Prefabs/SquadPref", "SquadPref");
 		squad.AddComponent<BoxCollider>();
+		squad.AddComponent<Rigidbody>();
 		SquadBS sbs = squad.AddComponent<SquadBS>();
 		sbs.tfPrefub = tip;
 		sbs.battleSmokePrefab = Prefab("Smoke", "Smoke");
@@ -88,17 +96,24 @@ public abstract class DomeBattleTest : GameTest
 		return go;
 	}
 
-	// A dome under "Domes", as the level's scene holds one, with the towers, wall, text and arrow it finds.
+	// A dome under "Domes", as the level's scene holds one: a trigger box that squads walk into, and
+	// the towers (with their bodies), wall, text and arrow it finds, built in place and then moved.
 	protected DomeBehaviourScript Dome(SquadData.OwnerType owner, SquadData.SquadType type, float units, float x, float max = 30)
 	{
 		GameObject go = Child(GameObject.Find("Domes"), "NeutralDomePref");
-		go.transform.position = new Vector3(x, 0, 0);
-		go.AddComponent<BoxCollider>();
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(10, 10, 10);
+		box.isTrigger = true;
 		foreach (string tower in new[] { "BunkerTowerGray", "BeaconTowerGray", "ControlTowerGray" })
-			Child(go, tower).AddComponent<MeshRenderer>();
+		{
+			GameObject t = Child(go, tower);
+			t.AddComponent<MeshRenderer>();
+			Child(t, "Body").AddComponent<MeshRenderer>();
+		}
 		Child(go, "DomeWall");
 		Child(go, "DomeText");
-		Child(Child(go, "arrow"), "Arrow_cursor");
+		Child(Child(go, "arrow"), "Arrow_cursor").AddComponent<MeshRenderer>();
+		go.transform.position = new Vector3(x, 0, 0);
 		DomeBehaviourScript dome = go.AddComponent<DomeBehaviourScript>();
 		dome.defaultOwner = owner;
 		dome.defaultType = type;

@@ -11,15 +11,33 @@ public class SquadTests : DomeBattleTest
 		return pool == null ? 0 : pool.transform.childCount;
 	}
 
+	// The player presses the mouse over one dome, drags it over another and lets go, a frame each.
+	static void Drag(Component from, Component to)
+	{
+		Input.mousePosition = Camera.main.WorldToScreenPoint(from.transform.position);
+		Input.SetMouseButton(0, true);
+		Frames(1);
+		Input.mousePosition = Camera.main.WorldToScreenPoint(to.transform.position);
+		Frames(1);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+	}
+
+	// Frame steps carry the squad until its box meets the other's, and one more tells the contact.
+	static void Walk(SquadBS squad, Component into)
+	{
+		for (int i = 0; i < 1000 && !squad.collider.bounds.Intersects(into.collider.bounds); i++) Frames(1);
+		Frames(1);
+	}
+
 	[Fact]
-	public void B6_SendSquad_LeavesWithRoundedUnitsPartTowardsTheTarget()
+	public void B6_DragFromOwnDomeToAnother_SendsRoundedUnitsPartTowardsTheTarget()
 	{
 		Battle(3);
 		DomeBehaviourScript player = Dome(PLAYER, MELEE, 9, 0, 9);
 		DomeBehaviourScript enemy = Dome(ENEMY, SHOOTING, 4, 60, 4);
 		StartClock();
-		// The drag's raycasts hit nothing on the stand-in, so the release starts at the send it ends in.
-		player.SendSquad(enemy.transform.position, enemy);
+		Drag(player, enemy);
 
 		SquadBS squad = Sent(player);
 		Assert.Equal(Mathf.Round(9 * Constants.UnitsPart), squad.Units);
@@ -33,7 +51,7 @@ public class SquadTests : DomeBattleTest
 
 		player.Units = 0;
 		GameObject last = player.lastUnit;
-		player.SendSquad(enemy.transform.position, enemy);
+		Drag(player, enemy);
 		Assert.Same(last, player.lastUnit);
 		NoErrors();
 	}
@@ -93,12 +111,12 @@ public class SquadTests : DomeBattleTest
 		UILabel text = Add<UILabel>("UI/FirstCapture");
 		text.gameObject.AddComponent<FirstCaptureTextBS>();
 		DomeBehaviourScript player = Dome(PLAYER, MELEE, 10, 0, 10);
-		DomeBehaviourScript neutral = Dome(NEUTRAL, SHOOTING, 2, 60, 2);
+		DomeBehaviourScript neutral = Dome(NEUTRAL, SHOOTING, 2, 12, 2);
 		Dome(ENEMY, MELEE, 5, 200, 5);
 		StartClock();
 		player.SendSquad(neutral.transform.position, neutral);
 		SquadBS squad = Sent(player);
-		Enter(neutral, squad);
+		Walk(squad, neutral);
 
 		Assert.Equal(PLAYER, neutral.Owner);
 		Assert.Equal(4, squad.Units);
@@ -120,26 +138,24 @@ public class SquadTests : DomeBattleTest
 	{
 		Battle(3);
 		DomeBehaviourScript player = Dome(PLAYER, MELEE, 10, 0, 10);
-		DomeBehaviourScript other = Dome(PLAYER, SHOOTING, 1, -60, 1);
-		DomeBehaviourScript enemy = Dome(ENEMY, MELEE, 4, 60, 4);
+		DomeBehaviourScript other = Dome(PLAYER, SHOOTING, 1, -12, 1);
+		DomeBehaviourScript enemy = Dome(ENEMY, MELEE, 4, 12, 4);
 		StartClock();
 		player.SendSquad(other.transform.position, other);
-		Enter(other, Sent(player));
-		Seconds(1);
-		Assert.Equal(6, other.Units);
-		Assert.True(Sent(player).walking_in);
-
 		enemy.SendSquad(player.transform.position, player);
-		Enter(player, Sent(enemy));
+		Walk(Sent(enemy), player);
 		Assert.Equal(3, player.Units);
 		Assert.Equal(0, Sent(enemy).Units);
 		Assert.Equal(2, CurrentLevelData.current.killed);
 		Assert.Equal(2, CurrentLevelData.current.lost);
+		Seconds(1);
+		Assert.Equal(6, other.Units);
+		Assert.True(Sent(player).walking_in);
 
 		SkillLevel.Init();
 		SkillLevel.UseSkill(SkillLevel.Type.TOWER_GOD_MODE, ENEMY);
 		player.SendSquad(enemy.transform.position, enemy);
-		Enter(enemy, Sent(player));
+		Walk(Sent(player), enemy);
 		Assert.Equal(2, enemy.Units);
 		Assert.Equal(ENEMY, enemy.Owner);
 		Assert.Equal(0, Sent(player).Units);
@@ -156,9 +172,7 @@ public class SquadTests : DomeBattleTest
 		player.SendSquad(enemy.transform.position, enemy);
 		enemy.SendSquad(player.transform.position, player);
 		SquadBS mine = Sent(player), theirs = Sent(enemy);
-		Frames(1);
-		mine.SendMessage("OnTriggerEnter", theirs.collider);
-		theirs.SendMessage("OnTriggerEnter", mine.collider);
+		Walk(mine, theirs);
 
 		Assert.Equal(3, mine.Units);
 		Assert.Equal(3, mine.GetUnitList().Count);
@@ -176,26 +190,29 @@ public class SquadTests : DomeBattleTest
 	{
 		Battle(3);
 		DomeBehaviourScript player = Dome(PLAYER, MELEE, 8, 0, 8);
-		DomeBehaviourScript ally = Dome(PLAYER, MELEE, 8, -60, 8);
-		DomeBehaviourScript enemy = Dome(ENEMY, MELEE, 8, 60, 8);
+		DomeBehaviourScript ally = Dome(PLAYER, MELEE, 8, -30, 8);
+		DomeBehaviourScript enemy = Dome(ENEMY, MELEE, 8, 30, 8);
 		StartClock();
-		player.SendSquad(enemy.transform.position, enemy);
-		ally.SendSquad(enemy.transform.position, enemy);
-		Sent(player).SendMessage("OnTriggerEnter", Sent(ally).collider);
+		player.SendSquad(ally.transform.position, ally);
+		ally.SendSquad(player.transform.position, player);
+		Walk(Sent(player), Sent(ally));
 		Assert.Equal(4, Sent(player).Units);
 		Assert.Equal(4, Sent(ally).Units);
 
+		player.Units = 8;
+		player.SendSquad(enemy.transform.position, enemy);
 		enemy.SendSquad(player.transform.position, player);
-		Sent(player).SendMessage("OnTriggerEnter", Sent(enemy).collider);
+		Walk(Sent(player), Sent(enemy));
 		Assert.Equal(0, Sent(player).Units);
 		Assert.Equal(0, Sent(enemy).Units);
 
 		SkillLevel.Init();
 		SkillLevel.UseSkill(SkillLevel.Type.BOOST_UNIT, ENEMY);
-		enemy.Units = 8;
+		player.Units = enemy.Units = 8;
+		player.SendSquad(enemy.transform.position, enemy);
 		enemy.SendSquad(player.transform.position, player);
-		Sent(ally).SendMessage("OnTriggerEnter", Sent(enemy).collider);
-		Assert.Equal(0, Sent(ally).Units);
+		Walk(Sent(player), Sent(enemy));
+		Assert.Equal(0, Sent(player).Units);
 		Assert.Equal(2, Sent(enemy).Units);
 		NoErrors();
 	}
