@@ -163,6 +163,21 @@ public abstract class DomeBattleTest : GameTest
 
 public class BattleTests : DomeBattleTest
 {
+	// The player's tap on a skill button: the buttons stand in a column in front of the UI camera,
+	// each with its box; the mouse goes where the camera shows the button, the left button is
+	// pressed for a frame and released.
+	static void TapSkill(int slot)
+	{
+		Transform button = GameObject.Find("UI/RightButtons/SkillsPlayer/Skill" + slot + "/skill").transform;
+		button.localPosition = new Vector3(0, -2 * slot, 1);
+		if (button.collider == null) button.gameObject.AddComponent<BoxCollider>();
+		Input.mousePosition = GameObject.Find("UI/Camera").camera.WorldToScreenPoint(button.position);
+		Input.SetMouseButton(0, true);
+		Frames(1);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+	}
+
 	[Fact]
 	public void B1_LoadLevel_InitiatorFixesModeAddsChessTimerHudAndAiThenRestartKeepsSkills()
 	{
@@ -503,9 +518,7 @@ public class BattleTests : DomeBattleTest
 		Assert.Equal(5f, panel.transform.Find("SkillsPlayer").localPosition.x);
 		Seconds(1.1f);
 		Assert.Equal(0f, panel.transform.Find("SkillsPlayer").localPosition.x);
-		// Physics casts hit nothing on the stand-in: the clicked button goes to the handler Update gives it to.
-		GameObject button = GameObject.Find("UI/RightButtons/SkillsPlayer/Skill2/skill");
-		panel.SendMessage("UseSkill", button);
+		TapSkill(2);
 
 		Assert.Equal(1, UserDataStorage.GetSkillCount(SkillLevel.Type.BOOST_UNIT));
 		UserDataStorage.LoadUser();
@@ -532,12 +545,11 @@ public class BattleTests : DomeBattleTest
 		Prefab("Effects/BoostProduction_fx", "BoostProduction_fx");
 		DomeBehaviourScript dome = Dome(PLAYER, MELEE, 1, 0);
 		Dome(ENEMY, MELEE, 10, 60);
-		GameObject panel = GameObject.Find("UI/RightButtons");
 		StartClock();
-		panel.SendMessage("UseSkill", GameObject.Find("UI/RightButtons/SkillsPlayer/Skill1/skill"));
-		panel.SendMessage("UseSkill", GameObject.Find("UI/RightButtons/SkillsPlayer/Skill1/skill"));
+		TapSkill(1);
+		TapSkill(1);
 		Assert.Equal(1, UserDataStorage.GetSkillCount(SkillLevel.Type.BOOST_PRODUCTION));
-		panel.SendMessage("UseSkill", GameObject.Find("UI/RightButtons/SkillsPlayer/Skill3/skill"));
+		TapSkill(3);
 		Assert.False(SkillLevel.ActiveSkill(SkillLevel.Type.TOWER_GOD_MODE, PLAYER));
 
 		Seconds(3.1f);
