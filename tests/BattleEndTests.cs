@@ -4,9 +4,10 @@ using Xunit;
 using Owner = SquadData.OwnerType;
 using Mode = Level.LevelMode;
 
-// A battle scene with the objects that the battle's code looks up: the cameras, the HUD "UI" with
-// its clock, dome labels, skill panel and windows (the result window among them), the map left
-// from the map scene, and the prefabs that domes, squads and bullets instantiate.
+// A battle scene with the objects that the battle's code looks up: the cameras (the main one looks
+// down on the field), the HUD "UI" with its clock, dome labels, skill panel and windows (the result
+// window among them), the map left from the map scene, and the prefabs that domes, squads and
+// bullets instantiate, with the colliders and rigidbodies they carry.
 public abstract class BattleGroundTest : GameTest
 {
 	protected const int LevelNo = 31;
@@ -26,14 +27,18 @@ public abstract class BattleGroundTest : GameTest
 		LocationMapManager._instance = map.AddComponent<LocationMapManager>();
 		LocationMapManager._instance._levels[LevelNo] = level;
 
-		Add<Camera>("MainCamera").gameObject.tag = "MainCamera";
+		Camera cam = Add<Camera>("MainCamera");
+		cam.gameObject.tag = "MainCamera";
+		cam.orthographicSize = 60;
+		cam.transform.position = new Vector3(50, 100, 0);
+		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 		Add<UIGameBS>("UI");
-		Add<DomeInfoHolder>("UI/DomeInfo")._cam = Add<Camera>("UI/Camera");
+		Camera uiCam = Add<DomeInfoHolder>("UI/DomeInfo")._cam = Add<Camera>("UI/Camera");
 		clock = Add<UILabel>("UI/topUI/Time");
 		Add<LevelTimer>("UI/topUI/Time");
 		foreach (string side in new[] { "SkillsPlayer", "SkillsEnemy" })
 			for (int i = 1; i <= 3; i++) Skill("UI/rightUI/" + side + "/Skill" + i);
-		Add<rightButtonsTestScript>("UI/rightUI");
+		Add<rightButtonsTestScript>("UI/rightUI")._cam = uiCam;
 		Add<UISprite>("UI/centerUI/Panel/Fade");
 		over = ResultWindow("UI/centerUI/Panel/");
 		Add<WindowManager>("UI/centerUI");
@@ -52,9 +57,14 @@ public abstract class BattleGroundTest : GameTest
 		number._txt = Child(number.gameObject, "Label").AddComponent<UILabel>();
 		number._playerFlag = Child(number.gameObject, "PlayerFlag");
 		number._enemyFlag = Child(number.gameObject, "EnemyFlag");
+		SquadBS squad = Prefab("Prefabs/SquadPref", "SquadPref").AddComponent<SquadBS>();
+		squad.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		squad.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		squad.death_prefab = death;
+		squad.tfPrefub = number.gameObject;
 		Prefab("Prefabs/Bigcannon", "Cannon");
 		BulletBS bullet = Prefab("Prefabs/Bullet", "Bullet").AddComponent<BulletBS>();
-		bullet.gameObject.AddComponent<SphereCollider>();
+		bullet.gameObject.AddComponent<SphereCollider>().isTrigger = true;
 		bullet.garbage = Prefab("Prefabs/Garbage", "Garbage");
 		bullet.garbage_eff = Prefab("Effects/Splash", "Splash");
 		if (begin) Begin();
@@ -139,12 +149,7 @@ public abstract class BattleGroundTest : GameTest
 	// A squad on its way from at towards a point, its units taken from the pool.
 	protected static SquadBS Squad(Owner owner, SquadData.SquadType type, int units, Vector3 at, Vector3 towards)
 	{
-		GameObject go = new GameObject(SquadBS.COLLIDER_NAME);
-		go.AddComponent<BoxCollider>();
-		go.transform.position = at;
-		SquadBS s = go.AddComponent<SquadBS>();
-		s.death_prefab = (GameObject)Resources.Load("Prefabs/Death");
-		s.tfPrefub = Resources.Load("Prefabs/SquadNumber");
+		SquadBS s = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/SquadPref"), at, Quaternion.identity)).GetComponent<SquadBS>();
 		s.Owner = owner;
 		s.Type = type;
 		s.Units = units;

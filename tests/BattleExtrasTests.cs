@@ -14,11 +14,26 @@ public class BattleExtrasTests : BattleGroundTest
 		return Object.FindObjectsOfType(typeof(BulletBS));
 	}
 
+	// The player's finger goes down on one point of the field, moves to another (or stays, for a tap)
+	// and is lifted there.
+	static void Drag(Vector3 from, Vector3 to)
+	{
+		Input.mousePosition = Camera.main.WorldToScreenPoint(from);
+		Input.SetMouseButton(0, true);
+		Frames(1);
+		Input.mousePosition = Camera.main.WorldToScreenPoint(to);
+		Frames(1);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+	}
+
 	[Fact]
 	public void B17_Birds_FlyAcrossTheFrameAndATapCountsAHit()
 	{
 		Battle();
+		Add<MouseClickInfo>("MainCamera");
 		GameObject bird = Prefab("Birds/Bird", "Bird");
+		bird.AddComponent<BoxCollider>();
 		BirdTap tap = bird.AddComponent<BirdTap>();
 		tap.prefabReward = Prefab("Birds/Reward", "Reward");
 		Child(tap.prefabReward, "Label").AddComponent<UILabel>();
@@ -42,7 +57,7 @@ public class BattleExtrasTests : BattleGroundTest
 		Vector3 start = first.position;
 		Seconds(0.5f);
 		Assert.NotEqual(start, first.position);
-		first.SendMessage("_OnMouseUp");
+		Drag(first.position, first.position);
 		Assert.Equal(1, CurrentLevelData.current.birds_hited);
 		Assert.False(first.gameObject.active);
 		Assert.True(first.GetComponent<BirdTap>().plumage.active);
@@ -52,7 +67,7 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.Null(GameObject.Find("Reward(Clone)"));
 		Transform later = frame.transform.Find("MOBT3/Bird(Clone)");
 		PauseBS.Pause = true;
-		later.SendMessage("_OnMouseUp");
+		Drag(later.position, later.position);
 		Assert.Equal(1, CurrentLevelData.current.birds_hited);
 		PauseBS.Pause = false;
 		Seconds(4);
@@ -65,7 +80,7 @@ public class BattleExtrasTests : BattleGroundTest
 	{
 		Add<MeshRenderer>(path + "/Teleport_portal_prt3");
 		TeleportBS t = Add<TeleportBS>(path + "/teleport_trigger_collider");
-		t.gameObject.AddComponent<SphereCollider>();
+		t.gameObject.AddComponent<SphereCollider>().isTrigger = true;
 		WalkInOutBS walk = t.gameObject.AddComponent<WalkInOutBS>();
 		walk.kill_when_in_place = false;
 		walk.push_in_storage = false;
@@ -82,9 +97,7 @@ public class BattleExtrasTests : BattleGroundTest
 		entry._way_out = exit.gameObject;
 		exit._way_out = entry.gameObject;
 		SquadBS squad = Squad(Owner.PLAYER, Kind.MELEE, 3, Vector3.zero, new Vector3(100, 0, 0));
-		Frames(1);
-		entry.SendMessage("OnTriggerEnter", squad.collider);
-		Seconds(2.5f);
+		Seconds(3);
 
 		float away = Vector3.Distance(exit.transform.position, squad.transform.position);
 		Assert.InRange(away, 2f, 10f);
@@ -95,29 +108,38 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.Empty(Engine.errors);
 	}
 
+	// A squad walking along its lane z from x 0 into what lies ahead of it.
+	static SquadBS Walker(Owner owner, Kind kind, int units, float z)
+	{
+		return Squad(owner, kind, units, new Vector3(0, 0, z), new Vector3(100, 0, z));
+	}
+
+	// A hazard at x 8 across the lanes from z - depth / 2 to z + depth / 2.
+	static GameObject Hazard<T>(string name, float z, float depth) where T : Component
+	{
+		GameObject go = Add<T>(name).gameObject;
+		go.transform.position = new Vector3(8, 0, z);
+		go.AddComponent<BoxCollider>().size = new Vector3(2, 2, depth);
+		return go;
+	}
+
 	[Fact]
 	public void B19_Hazards_KillDestroyOrDamageTheSquadsThatTouchThem()
 	{
 		Battle();
-		SquadBS tank = Squad(Owner.PLAYER, Kind.MELEE, 4, new Vector3(0, 0, 0), Still);
-		SquadBS plane = Squad(Owner.PLAYER, Kind.AIR, 4, new Vector3(20, 0, 0), Still);
-		SquadBS eaten = Squad(Owner.ENEMY, Kind.SHOOTING, 3, new Vector3(40, 0, 0), Still);
-		SquadBS hurt = Squad(Owner.ENEMY, Kind.MELEE, 5, new Vector3(60, 0, 0), Still);
-		SquadBS lost = Squad(Owner.ENEMY, Kind.MELEE, 5, new Vector3(80, 0, 0), Still);
-		GameObject thorns = Add<CollisionKiller>("thorns_1").gameObject;
-		GameObject boss = Add<BossCollisionChecker>("Boss").gameObject;
-		GameObject place = Add<SpecPlaceBS>("DamagePlace").gameObject;
-		GameObject pit = Add<CollisionDestroyer>("Destroyer").gameObject;
+		SquadBS tank = Walker(Owner.PLAYER, Kind.MELEE, 4, 0);
+		SquadBS plane = Walker(Owner.PLAYER, Kind.AIR, 4, 10);
+		SquadBS eaten = Walker(Owner.ENEMY, Kind.SHOOTING, 3, 30);
+		SquadBS hurt = Walker(Owner.ENEMY, Kind.MELEE, 5, 50);
+		SquadBS lost = Walker(Owner.ENEMY, Kind.MELEE, 5, 70);
+		GameObject thorns = Hazard<CollisionKiller>("thorns_1", 5, 14);
+		GameObject boss = Hazard<BossCollisionChecker>("Boss", 30, 2);
+		Hazard<SpecPlaceBS>("DamagePlace", 50, 2);
+		Hazard<CollisionDestroyer>("Destroyer", 70, 2);
 		boss.AddComponent<BossBS>();
 		boss.GetComponent<BossCollisionChecker>()._killer = thorns.GetComponent<CollisionKiller>()._killer = boss;
-		Frames(1);
+		Seconds(1);
 
-		thorns.SendMessage("OnTriggerEnter", plane.collider);
-		thorns.SendMessage("OnTriggerEnter", tank.collider);
-		boss.SendMessage("OnTriggerEnter", eaten.collider);
-		place.SendMessage("OnTriggerEnter", hurt.collider);
-		pit.SendMessage("OnTriggerEnter", lost.collider);
-		Frames(1);
 		Assert.Equal(4, plane.Units);
 		Assert.Equal(0, tank.Units);
 		Assert.False(tank.isAlive);
@@ -129,8 +151,9 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.True(tank == null);
 
 		// The boss counts the enemy squads it eats, not the player's nor the thorns' kills; five pay a line.
-		boss.SendMessage("OnTriggerEnter", Squad(Owner.PLAYER, Kind.MELEE, 2, new Vector3(100, 0, 0), Still).collider);
-		for (int i = 0; i < 4; i++) boss.SendMessage("OnTriggerEnter", Squad(Owner.ENEMY, Kind.MELEE, 2, new Vector3(120 + 20 * i, 0, 0), Still).collider);
+		for (int i = 0; i < 5; i++)
+			Squad(i == 0 ? Owner.PLAYER : Owner.ENEMY, Kind.MELEE, 2, boss.transform.position + Quaternion.Euler(0, 72 * i, 0) * new Vector3(8, 0, 0), boss.transform.position);
+		Seconds(1);
 		Assert.Equal(5, CurrentLevelData.current.enemy_killed_by_boss);
 		CurrentLevelData.ShowGameOver(true);
 		Seconds(15);
@@ -157,7 +180,7 @@ public class BattleExtrasTests : BattleGroundTest
 
 		Assert.NotNull(bullet);
 		Assert.True(bullet.rigidbody.velocity.x > 0);
-		bullet.SendMessage("OnTriggerEnter", squad.collider);
+		Seconds(2);
 		Assert.Equal(3, squad.Units);
 		Assert.Empty(Engine.errors);
 	}
@@ -306,14 +329,29 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.Empty(Engine.errors);
 	}
 
+	// A dome on the field under the name of the level's prefab, with the collider that taps and the arrow find.
+	static Vector3 FieldDome(string place, Owner owner, Vector3 at, GameObject manager)
+	{
+		DomeBehaviourScript d = Dome("Domes/" + place + "/NeutralDomePref", owner, 10, manager);
+		d.transform.position = at;
+		d.gameObject.AddComponent<BoxCollider>().size = new Vector3(8, 8, 8);
+		return at;
+	}
+
 	[Fact]
 	public void B23_FirstLevelTutorial_AcceptsOnlyTheAskedMoveThenEveryMove()
 	{
 		Battle(Level.LevelMode.DEFAULT, false);
+		GameObject manager = Managers();
+		Vector3 home = FieldDome("Home", Owner.PLAYER, new Vector3(20, 0, 0), manager);
+		Vector3 asked = FieldDome("Asked", Owner.NEUTRAL, new Vector3(60, 0, 0), manager);
+		Vector3 other = FieldDome("Other", Owner.NEUTRAL, new Vector3(20, 0, -40), manager);
+		BoxCollider ground = Add<BoxCollider>("Plane");
+		ground.size = new Vector3(200, 1, 200);
+		ground.center = new Vector3(50, -0.5f, 0);
 		Add<TutorialScript>("Tutorial");
 		FirstLevelTutorial guide = Add<FirstLevelTutorial>("Tutorial");
-		guide.second_dome = Make("Domes/Second");
-		GameObject other = Make("Domes/Other");
+		guide.second_dome = GameObject.Find("Domes/Asked/NeutralDomePref");
 		GameObject pointer = Make("UI/Hand/Pointer");
 		Add<HandHelper>("UI/Hand");
 		Begin();
@@ -321,16 +359,18 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.False(TutorialScript.Complete);
 		Assert.True(pointer.active);
 
-		FirstLevelTutorial.MouseUpCheck(other);
+		Drag(home, other);
 		Assert.False(FirstLevelTutorial.RightSecondDome());
-		FirstLevelTutorial.MouseUpCheck(guide.second_dome);
+		Assert.Empty(Object.FindObjectsOfType(typeof(SquadBS)));
+		Drag(home, asked);
 		Assert.True(FirstLevelTutorial.RightSecondDome());
 		Assert.True(TutorialScript.Complete);
 		Frames(1);
 		Assert.False(pointer.active);
 
-		FirstLevelTutorial.MouseUpCheck(other);
+		Drag(home, other);
 		Assert.True(FirstLevelTutorial.RightSecondDome());
+		Assert.Equal(2, Object.FindObjectsOfType(typeof(SquadBS)).Length);
 		Assert.Empty(Engine.errors);
 	}
 }

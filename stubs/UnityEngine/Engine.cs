@@ -652,8 +652,8 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(flags))
 				{
 					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					// As in Unity, a component's private field that is not serialized keeps the clone's own value.
-					if (from is Component && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					// As in Unity, a script's private field that is not serialized keeps the clone's own value.
+					if (from is MonoBehaviour && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 			}
