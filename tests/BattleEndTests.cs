@@ -175,16 +175,6 @@ public abstract class BattleGroundTest : GameTest
 
 public class BattleEndTests : BattleGroundTest
 {
-	// The player's tap where the mouse is: the left button pressed for a frame, released, and the
-	// window's time to come in.
-	static void TapPause()
-	{
-		Input.SetMouseButton(0, true);
-		Frames(1);
-		Input.SetMouseButton(0, false);
-		Seconds(2);
-	}
-
 	[Fact]
 	public void B13_LevelClock_ShowsMinutesAndSecondsStopsAndResumes()
 	{
@@ -417,15 +407,15 @@ public class BattleEndTests : BattleGroundTest
 			Add<UISprite>(sound + b + "/Background");
 		}
 		Add<UISprite>(p + "Center/Frame");
-		// The UI camera that the HUD and the skill panel cast with, and the pause button's box in front of it under the mouse.
+		// The pause button's box in front of the UI camera that the HUD casts with.
 		Camera cam = GameObject.Find("UI/Camera").camera;
-		GameObject.Find("UI/rightUI").GetComponent<rightButtonsTestScript>()._cam = cam;
-		Make("UI/topUI/PauseBtn").AddComponent<BoxCollider>().transform.position = new Vector3(4, 3, 1);
-		Input.mousePosition = cam.WorldToScreenPoint(new Vector3(4, 3, 1));
+		Vector3 pauseBtn = new Vector3(4, 3, 1);
+		Make("UI/topUI/PauseBtn").AddComponent<BoxCollider>().transform.position = pauseBtn;
 		Begin();
 		Seconds(3);
 
-		TapPause();
+		Drag(cam, pauseBtn, pauseBtn);
+		Seconds(2);
 		Assert.True(PauseBS.Pause);
 		string frozen = clock.text;
 		Seconds(5);
@@ -436,7 +426,8 @@ public class BattleEndTests : BattleGroundTest
 		Assert.False(PauseBS.Pause);
 		Assert.NotEqual(frozen, clock.text);
 
-		TapPause();
+		Drag(cam, pauseBtn, pauseBtn);
+		Seconds(2);
 		Assert.True(PauseBS.Pause);
 		Click(GameObject.Find(p + "From_Bottom_Objects/ButtonMap"));
 		Assert.False(PauseBS.Pause);

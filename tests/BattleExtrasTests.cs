@@ -14,19 +14,6 @@ public class BattleExtrasTests : BattleGroundTest
 		return Object.FindObjectsOfType(typeof(BulletBS));
 	}
 
-	// The player's finger goes down on one point of the field, moves to another (or stays, for a tap)
-	// and is lifted there.
-	static void Drag(Vector3 from, Vector3 to)
-	{
-		Input.mousePosition = Camera.main.WorldToScreenPoint(from);
-		Input.SetMouseButton(0, true);
-		Frames(1);
-		Input.mousePosition = Camera.main.WorldToScreenPoint(to);
-		Frames(1);
-		Input.SetMouseButton(0, false);
-		Frames(1);
-	}
-
 	[Fact]
 	public void B17_Birds_FlyAcrossTheFrameAndATapCountsAHit()
 	{
@@ -57,7 +44,7 @@ public class BattleExtrasTests : BattleGroundTest
 		Vector3 start = first.position;
 		Seconds(0.5f);
 		Assert.NotEqual(start, first.position);
-		Drag(first.position, first.position);
+		Drag(Camera.main, first.position, first.position);
 		Assert.Equal(1, CurrentLevelData.current.birds_hited);
 		Assert.False(first.gameObject.active);
 		Assert.True(first.GetComponent<BirdTap>().plumage.active);
@@ -67,7 +54,7 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.Null(GameObject.Find("Reward(Clone)"));
 		Transform later = frame.transform.Find("MOBT3/Bird(Clone)");
 		PauseBS.Pause = true;
-		Drag(later.position, later.position);
+		Drag(Camera.main, later.position, later.position);
 		Assert.Equal(1, CurrentLevelData.current.birds_hited);
 		PauseBS.Pause = false;
 		Seconds(4);
@@ -359,16 +346,16 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.False(TutorialScript.Complete);
 		Assert.True(pointer.active);
 
-		Drag(home, other);
+		Drag(Camera.main, home, other);
 		Assert.False(FirstLevelTutorial.RightSecondDome());
 		Assert.Empty(Object.FindObjectsOfType(typeof(SquadBS)));
-		Drag(home, asked);
+		Drag(Camera.main, home, asked);
 		Assert.True(FirstLevelTutorial.RightSecondDome());
 		Assert.True(TutorialScript.Complete);
 		Frames(1);
 		Assert.False(pointer.active);
 
-		Drag(home, other);
+		Drag(Camera.main, home, other);
 		Assert.True(FirstLevelTutorial.RightSecondDome());
 		Assert.Equal(2, Object.FindObjectsOfType(typeof(SquadBS)).Length);
 		Assert.Empty(Engine.errors);

@@ -164,18 +164,13 @@ public abstract class DomeBattleTest : GameTest
 public class BattleTests : DomeBattleTest
 {
 	// The player's tap on a skill button: the buttons stand in a column in front of the UI camera,
-	// each with its box; the mouse goes where the camera shows the button, the left button is
-	// pressed for a frame and released.
+	// each with its box.
 	static void TapSkill(int slot)
 	{
 		Transform button = GameObject.Find("UI/RightButtons/SkillsPlayer/Skill" + slot + "/skill").transform;
 		button.localPosition = new Vector3(0, -2 * slot, 1);
 		if (button.collider == null) button.gameObject.AddComponent<BoxCollider>();
-		Input.mousePosition = GameObject.Find("UI/Camera").camera.WorldToScreenPoint(button.position);
-		Input.SetMouseButton(0, true);
-		Frames(1);
-		Input.SetMouseButton(0, false);
-		Frames(1);
+		Drag(GameObject.Find("UI/Camera").camera, button.position, button.position);
 	}
 
 	[Fact]

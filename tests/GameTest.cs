@@ -82,6 +82,21 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// The player's press where the camera shows one point and release where it shows another: the
+	/// left button held over a frame step at each.
+	/// </summary>
+	protected static void Drag(Camera cam, Vector3 from, Vector3 to)
+	{
+		Input.mousePosition = cam.WorldToScreenPoint(from);
+		Input.SetMouseButton(0, true);
+		Frames(1);
+		Input.mousePosition = cam.WorldToScreenPoint(to);
+		Frames(1);
+		Input.SetMouseButton(0, false);
+		Frames(1);
+	}
+
+	/// <summary>
 	/// The loaded scene's name after its first underscore: "locations", "level_31".
 	/// </summary>
 	protected static string Scene()

@@ -204,19 +204,15 @@ public class MoneyTests : GameTest
 		NUserData.GetInstance().AddLabItem("X2Unlock_1", 1);
 		ShopItemScript item = ShopItem("Shop/X2", 30, UserDataStorage.MoneyType.STARS, SkillLevel.Type.BOOST_UNIT);
 		item.count = 2;
-		// The item's box in front of the main camera that the shop casts with, and the mouse over it.
+		// The item's box in front of the main camera that the shop casts with.
 		Camera cam = Add<Camera>("MainCamera");
 		cam.gameObject.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 0, -10);
 		item.gameObject.AddComponent<BoxCollider>();
-		Input.mousePosition = cam.WorldToScreenPoint(item.transform.position);
 		Frames(1);
 
 		Assert.True(item.transform.Find("ShopItemBtn").gameObject.active);
-		Input.SetMouseButton(0, true);
-		Frames(1);
-		Input.SetMouseButton(0, false);
-		Frames(1);
+		Drag(cam, item.transform.position, item.transform.position);
 		Assert.Same(item, ItemInfo.instance.target);
 		Assert.True(ItemInfo.itemShown);
 		ItemInfo.instance.SendMessage("ButtonClick", Make("UI/ItemInfo/Tooltip/BuyBtn"));   // as BuyBtn's ButtonListener forwards its click

@@ -11,18 +11,6 @@ public class SquadTests : DomeBattleTest
 		return pool == null ? 0 : pool.transform.childCount;
 	}
 
-	// The player presses the mouse over one dome, drags it over another and lets go, a frame each.
-	static void Drag(Component from, Component to)
-	{
-		Input.mousePosition = Camera.main.WorldToScreenPoint(from.transform.position);
-		Input.SetMouseButton(0, true);
-		Frames(1);
-		Input.mousePosition = Camera.main.WorldToScreenPoint(to.transform.position);
-		Frames(1);
-		Input.SetMouseButton(0, false);
-		Frames(1);
-	}
-
 	// Frame steps carry the squad until its box meets the other's, and one more tells the contact.
 	static void Walk(SquadBS squad, Component into)
 	{
@@ -37,7 +25,7 @@ public class SquadTests : DomeBattleTest
 		DomeBehaviourScript player = Dome(PLAYER, MELEE, 9, 0, 9);
 		DomeBehaviourScript enemy = Dome(ENEMY, SHOOTING, 4, 60, 4);
 		StartClock();
-		Drag(player, enemy);
+		Drag(Camera.main, player.transform.position, enemy.transform.position);
 
 		SquadBS squad = Sent(player);
 		Assert.Equal(Mathf.Round(9 * Constants.UnitsPart), squad.Units);
@@ -51,7 +39,7 @@ public class SquadTests : DomeBattleTest
 
 		player.Units = 0;
 		GameObject last = player.lastUnit;
-		Drag(player, enemy);
+		Drag(Camera.main, player.transform.position, enemy.transform.position);
 		Assert.Same(last, player.lastUnit);
 		NoErrors();
 	}
