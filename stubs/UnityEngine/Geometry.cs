@@ -150,17 +150,13 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
-			List<RaycastHit> hits = Cast(ray.origin, ray.direction, float.PositiveInfinity);
-			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
-			return hits.Count > 0;
+			return Nearest(ray.origin, ray.direction, float.PositiveInfinity, out hitInfo);
 		}
 
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
 		{
 			Vector3 line = end - start;
-			List<RaycastHit> hits = Cast(start, line.normalized, line.magnitude);
-			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
-			return hits.Count > 0;
+			return Nearest(start, line.normalized, line.magnitude, out hitInfo);
 		}
 
 		public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray.origin, ray.direction, float.PositiveInfinity).ToArray(); }
@@ -199,11 +195,19 @@ namespace UnityEngine
 			return hits;
 		}
 
+		static bool Nearest(Vector3 origin, Vector3 direction, float maxDistance, out RaycastHit hitInfo)
+		{
+			List<RaycastHit> hits = Cast(origin, direction, maxDistance);
+			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+			return hits.Count > 0;
+		}
+
 		// Run by each frame step: a pair whose boxes begin to overlap gets OnTriggerEnter where one
 		// is a trigger and OnCollisionEnter where neither is, if one of the two has a Rigidbody.
 		internal static void Contacts()
 		{
 			List<Collider> all = Colliders();
+			List<Bounds> boxes = all.ConvertAll(c => c.bounds);
 			HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider)> begun = new List<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
@@ -211,7 +215,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if ((object)a.gameObject == b.gameObject || !a.bounds.Intersects(b.bounds)) continue;
+					if ((object)a.gameObject == b.gameObject || !boxes[i].Intersects(boxes[j])) continue;
 					Rigidbody ra = Body(a.transform), rb = Body(b.transform);
 					if (((object)ra == null && (object)rb == null) || (object)ra == rb) continue;
 					touching.Add((a, b));
