@@ -72,6 +72,7 @@ public class DailyWindowScript : BaseWindowScript
 	
 	public static void ShowAllModesCompletedBonus(int level){
 		int reward = RewardLevelData.GetDefaultCrystalCount(level, Level.LevelMode.DEFAULT) * 2;
+		UserDataStorage.crystals += reward;
 		((UILabel)window.transform.FindChild("bonusTF").GetComponent("UILabel")).text = "+" + reward.ToString();
 		string str = Localization.instance.Get("#LevelMasteredDescr");
 		str = str.Replace("%lev_name%", Localization.instance.Get("#name_level_" + level));

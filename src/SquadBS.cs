@@ -160,6 +160,7 @@ public class SquadBS : MonoBehaviour
 			}
 		}
 		_speed = defaultSpeed + GetBonusSpeed();
+		foreach (StunData stun in _stun_list) _speed *= stun.SpeedEffect;
 
 		if(_moveable && Units != 0)
 		{
@@ -651,8 +652,6 @@ public class SquadBS : MonoBehaviour
 			float my_bonus = (_dataobj.BonusAginstType(another.Type)) * my_power_bonus;
 			float another_bonus = another.BonusAginstType(_dataobj.Type) * another_power_bonus;
 
-			float balance = Units * my_bonus - another_units * another_bonus;
-
 			if(Owner == SquadData.OwnerType.PLAYER)
 			{
 				my_bonus += GetBonusAgainst(this, another);
@@ -660,6 +659,8 @@ public class SquadBS : MonoBehaviour
 			{
 				another_bonus += GetBonusAgainst(another, this);
 			}
+
+			float balance = Units * my_bonus - another_units * another_bonus;
 
 			if (balance > 0)
 			{

@@ -150,6 +150,29 @@ public class BattleExtrasTests : BattleGroundTest
 	}
 
 	[Fact]
+	public void B19_SpecPlaces_AFreezePlaceHalvesAndASpeedPlaceDoublesTheSquadsPace()
+	{
+		Battle();
+		SquadBS plain = Walker(Owner.PLAYER, Kind.MELEE, 3, 0);
+		SquadBS frozen = Walker(Owner.PLAYER, Kind.MELEE, 3, 20);
+		SquadBS sped = Walker(Owner.PLAYER, Kind.MELEE, 3, 40);
+		Hazard<SpecPlaceBS>("FreezePlace", 20, 2).GetComponent<SpecPlaceBS>()._type = SpecPlaceData.SpecPlaceType.FREEZE;
+		Hazard<SpecPlaceBS>("SpeedPlace", 40, 2).GetComponent<SpecPlaceBS>()._type = SpecPlaceData.SpecPlaceType.SPEED;
+		Seconds(3);
+
+		SquadBS[] squads = { plain, frozen, sped };
+		Assert.All(squads, s => Assert.True(s.transform.position.x > 10));
+		float[] from = squads.Select(s => s.transform.position.x).ToArray();
+		Seconds(2);
+		float pace = plain.transform.position.x - from[0];
+		Assert.InRange(frozen.transform.position.x - from[1], pace / 2 - 0.1f, pace / 2 + 0.1f);
+		Assert.InRange(sped.transform.position.x - from[2], pace * 2 - 0.1f, pace * 2 + 0.1f);
+		Assert.Equal(3, frozen.Units);
+		Assert.Equal(3, sped.Units);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void B20_TowerCannon_ShootsAnEnemySquadInRange()
 	{
 		Battle();

@@ -173,18 +173,29 @@ public class RewardTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void M19_AllModesCompleted_ShowsTheLevelAndItsReward()
+	public void M19_AllModesCompleted_ShowsTheLevelAndAddsItsReward()
 	{
 		UserDataStorage.Level_With_Modes_Reward = 31;
 		DailyWindowScript window = Map(null);
 		Frames(1);
 		Seconds(1.5f);
 
+		int reward = RewardLevelData.GetDefaultCrystalCount(31, Level.LevelMode.DEFAULT) * 2;
 		Assert.True(window.isShown);
 		Assert.Equal("Level mastered!", Text(window, "titleTF"));
 		Assert.Equal("You completed every mode of Green Meadow. Here is your reward!", Text(window, "textTF"));
-		Assert.Equal("+" + RewardLevelData.GetDefaultCrystalCount(31, Level.LevelMode.DEFAULT) * 2, Text(window, "bonusTF"));
+		Assert.Equal("+" + reward, Text(window, "bonusTF"));
+		Assert.Equal(515 + reward, Saved().crystals);
 		Assert.Equal(0, UserDataStorage.Level_With_Modes_Reward);
+		Until(() => service.done);
+
+		// The next map entry adds nothing.
+		ToMap();
+		window = Map(null);
+		Frames(1);
+		Seconds(1.5f);
+		Assert.False(window.isShown);
+		Assert.Equal(515 + reward, UserDataStorage.crystals);
 		Until(() => service.done);
 		Assert.Empty(Engine.errors);
 	}

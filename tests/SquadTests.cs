@@ -174,6 +174,29 @@ public class SquadTests : DomeBattleTest
 	}
 
 	[Fact]
+	public void B9_SquadsMeet_LabTacticsAddToTheBonusBeforeTheBalance()
+	{
+		Battle(3);
+		// The same fight on two lanes: 10 melee against 13 shooters. The balance 10 * 2 - 13 = 7 leaves
+		// 7 / 2 = 3 with no research; with defMele at level 1 (0.1), 10 * 2.2 - 13 = 9 leaves 9 / 2.2 = 4.
+		DomeBehaviourScript[] player = { Dome(PLAYER, MELEE, 20, 0, 20), Dome(PLAYER, MELEE, 20, 0, 20) };
+		DomeBehaviourScript[] enemy = { Dome(ENEMY, SHOOTING, 26, 60, 26), Dome(ENEMY, SHOOTING, 26, 60, 26) };
+		player[1].transform.position = new Vector3(0, 0, 100);
+		enemy[1].transform.position = new Vector3(60, 0, 100);
+		StartClock();
+		for (int lane = 0; lane < 2; lane++)
+		{
+			if (lane == 1) UserDataStorage.AddActiveLabItem("defMele", 1);
+			player[lane].SendSquad(enemy[lane].transform.position, enemy[lane]);
+			enemy[lane].SendSquad(player[lane].transform.position, player[lane]);
+			Walk(Sent(player[lane]), Sent(enemy[lane]));
+			Assert.Equal(3 + lane, Sent(player[lane]).Units);
+			Assert.Equal(0, Sent(enemy[lane]).Units);
+		}
+		NoErrors();
+	}
+
+	[Fact]
 	public void B9_SquadsMeet_ABoostedSideWinsADrawKillsBothAndFriendsPass()
 	{
 		Battle(3);
