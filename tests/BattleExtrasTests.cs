@@ -178,8 +178,12 @@ public class BattleExtrasTests : BattleGroundTest
 		Battle();
 		GameObject manager = Managers();
 		Dome("Domes/Tower", Owner.PLAYER, 10, manager, BulletData.BulletType.SPLASH);
+		// The tower's prefab holds its cannon above the ground.
+		GameObject.Find("Domes/Tower/BunkerTowerGray/TowerHolder").transform.localPosition = new Vector3(0, 6, 0);
 		Frames(2);
-		SquadBS squad = Squad(Owner.ENEMY, Kind.MELEE, 4, new Vector3(18, 0, 0), Vector3.zero);
+		// An enemy squad that walks past the tower in range, its box over its formation.
+		SquadBS squad = Squad(Owner.ENEMY, Kind.MELEE, 4, new Vector3(12, 0, -20), new Vector3(12, 0, 100));
+		squad.GetComponent<BoxCollider>().size = new Vector3(8, 2, 8);
 		manager.SendMessage("ConnectSquad", squad);
 		GameObject bullet = null;
 		for (int i = 0; i < 200 && bullet == null; i++)
@@ -189,9 +193,12 @@ public class BattleExtrasTests : BattleGroundTest
 		}
 
 		Assert.NotNull(bullet);
-		Assert.True(bullet.rigidbody.velocity.x > 0);
-		Seconds(2);
+		Assert.Equal(new Vector3(0, 6, 0), bullet.transform.position);
+		Frames(10);
+		Assert.True(bullet.transform.position.x > 2);
+		Seconds(1);
 		Assert.Equal(3, squad.Units);
+		Assert.True(Vector3.Distance(squad.transform.position, Vector3.zero) > 10);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -213,11 +220,11 @@ public class BattleExtrasTests : BattleGroundTest
 
 		enemy.transform.position = new Vector3(15, 0, 0);
 		Frames(2);
-		Assert.Single(Bullets());
+		Object first = Assert.Single(Bullets());
 		Seconds(2.5f);
-		Assert.Single(Bullets());
+		Assert.All(Bullets(), b => Assert.Same(first, b));
 		Seconds(1);
-		Assert.Equal(2, Bullets().Length);
+		Assert.Contains(Bullets(), b => b != first);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -44,7 +44,7 @@ public abstract class DomeBattleTest : GameTest
 
 		GameObject squad = Prefab("Prefabs/SquadPref", "SquadPref");
 		squad.AddComponent<BoxCollider>();
-		squad.AddComponent<Rigidbody>();
+		squad.AddComponent<Rigidbody>().isKinematic = true;
 		SquadBS sbs = squad.AddComponent<SquadBS>();
 		sbs.tfPrefub = tip;
 		sbs.battleSmokePrefab = Prefab("Smoke", "Smoke");

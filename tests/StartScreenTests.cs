@@ -134,9 +134,11 @@ public class StartScreenTests : GameTest
 		EtceteraAndroid.PressAlertButton("No");
 		Assert.False(Application.isQuitting);
 		Assert.DoesNotContain("onEndSession", FlurryAndroid.calls);
+		Input.PressKey(KeyCode.Escape);
+		Frames(1);
 		EtceteraAndroid.PressAlertButton("Yes");
 		Assert.True(Application.isQuitting);
-		Assert.Contains("onEndSession", FlurryAndroid.calls);
+		Assert.Single(FlurryAndroid.calls, "onEndSession");
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Application and AsyncOperation: level loads end the current scene's objects
 // (scenes themselves are not built, so the new one starts empty); quitting sends OnApplicationQuit
-// to every live script and is recorded; opening a URL is only recorded.
+// to every live script once (until CancelQuit) and is recorded; opening a URL is only recorded.
 using System.Collections.Generic;
 using System.IO;
 
@@ -55,8 +55,9 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			isQuitting = true;
 			Debug.Log("Application.Quit");
+			if (isQuitting) return;
+			isQuitting = true;
 			Engine.CallAll("OnApplicationQuit");
 		}
 

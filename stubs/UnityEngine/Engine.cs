@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop (no Unity type of this name): the host and the tests drive the
 // game with Step. It keeps the scene's objects, runs their life cycle and coroutines, has Physics
-// send its contacts and mouse presses, carries out Destroy and level loads at the end of the frame,
-// and sends messages by name.
+// move its bodies and send its contacts and mouse presses, carries out Destroy and level loads at
+// the end of the frame, and sends messages by name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,6 +46,7 @@ namespace UnityEngine
 					Call(mb, "Start");
 				}
 				CallAll(scripts, "FixedUpdate");
+				Physics.Move();
 				Physics.Contacts();
 				Physics.MouseDown();
 				CallAll(scripts, "Update");

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Rect, Bounds, Ray, RaycastHit and Physics.
 // Physics is plain: casts and contacts answer from the boxes of the enabled colliders of active
-// objects (Collider.bounds); nothing moves by physics.
+// objects (Collider.bounds); a Rigidbody that is not kinematic moves by its velocity, which
+// gravity changes where useGravity is set; no forces and no collision response.
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -200,6 +201,23 @@ namespace UnityEngine
 			List<RaycastHit> hits = Cast(origin, direction, maxDistance);
 			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
 			return hits.Count > 0;
+		}
+
+		// Run by each frame step before the contacts: each body that is not kinematic moves by its
+		// velocity, gravity added first where useGravity is set.
+		internal static void Move()
+		{
+			foreach (GameObject go in Engine.Objects())
+			{
+				if (go.m_destroyed || !go.activeInHierarchy) continue;
+				foreach (Component c in go.m_components)
+				{
+					Rigidbody body = c as Rigidbody;
+					if ((object)body == null || body.m_destroyed || body.isKinematic) continue;
+					if (body.useGravity) body.velocity += gravity * Time.deltaTime;
+					go.transform.position += body.velocity * Time.deltaTime;
+				}
+			}
 		}
 
 		// Run by each frame step: a pair whose boxes begin to overlap gets OnTriggerEnter where one
