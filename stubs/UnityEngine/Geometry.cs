@@ -207,16 +207,11 @@ namespace UnityEngine
 		// velocity, gravity added first where useGravity is set.
 		internal static void Move()
 		{
-			foreach (GameObject go in Engine.Objects())
+			foreach (Rigidbody body in Object.FindObjectsOfType(typeof(Rigidbody)))
 			{
-				if (go.m_destroyed || !go.activeInHierarchy) continue;
-				foreach (Component c in go.m_components)
-				{
-					Rigidbody body = c as Rigidbody;
-					if ((object)body == null || body.m_destroyed || body.isKinematic) continue;
-					if (body.useGravity) body.velocity += gravity * Time.deltaTime;
-					go.transform.position += body.velocity * Time.deltaTime;
-				}
+				if (body.isKinematic) continue;
+				if (body.useGravity) body.velocity += gravity * Time.deltaTime;
+				body.transform.position += body.velocity * Time.deltaTime;
 			}
 		}
 
