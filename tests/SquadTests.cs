@@ -18,6 +18,14 @@ public class SquadTests : DomeBattleTest
 		Frames(1);
 	}
 
+	// Each dome sends a squad at the other, and frame steps carry the two into each other.
+	static void Meet(DomeBehaviourScript a, DomeBehaviourScript b)
+	{
+		a.SendSquad(b.transform.position, b);
+		b.SendSquad(a.transform.position, a);
+		Walk(Sent(a), Sent(b));
+	}
+
 	[Fact]
 	public void B6_DragFromOwnDomeToAnother_SendsRoundedUnitsPartTowardsTheTarget()
 	{
@@ -157,10 +165,8 @@ public class SquadTests : DomeBattleTest
 		DomeBehaviourScript player = Dome(PLAYER, MELEE, 10, 0, 10);
 		DomeBehaviourScript enemy = Dome(ENEMY, SHOOTING, 8, 60, 8);
 		StartClock();
-		player.SendSquad(enemy.transform.position, enemy);
-		enemy.SendSquad(player.transform.position, player);
+		Meet(player, enemy);
 		SquadBS mine = Sent(player), theirs = Sent(enemy);
-		Walk(mine, theirs);
 
 		Assert.Equal(3, mine.Units);
 		Assert.Equal(3, mine.GetUnitList().Count);
@@ -187,9 +193,7 @@ public class SquadTests : DomeBattleTest
 		for (int lane = 0; lane < 2; lane++)
 		{
 			if (lane == 1) UserDataStorage.AddActiveLabItem("defMele", 1);
-			player[lane].SendSquad(enemy[lane].transform.position, enemy[lane]);
-			enemy[lane].SendSquad(player[lane].transform.position, player[lane]);
-			Walk(Sent(player[lane]), Sent(enemy[lane]));
+			Meet(player[lane], enemy[lane]);
 			Assert.Equal(3 + lane, Sent(player[lane]).Units);
 			Assert.Equal(0, Sent(enemy[lane]).Units);
 		}
@@ -204,25 +208,19 @@ public class SquadTests : DomeBattleTest
 		DomeBehaviourScript ally = Dome(PLAYER, MELEE, 8, -30, 8);
 		DomeBehaviourScript enemy = Dome(ENEMY, MELEE, 8, 30, 8);
 		StartClock();
-		player.SendSquad(ally.transform.position, ally);
-		ally.SendSquad(player.transform.position, player);
-		Walk(Sent(player), Sent(ally));
+		Meet(player, ally);
 		Assert.Equal(4, Sent(player).Units);
 		Assert.Equal(4, Sent(ally).Units);
 
 		player.Units = 8;
-		player.SendSquad(enemy.transform.position, enemy);
-		enemy.SendSquad(player.transform.position, player);
-		Walk(Sent(player), Sent(enemy));
+		Meet(player, enemy);
 		Assert.Equal(0, Sent(player).Units);
 		Assert.Equal(0, Sent(enemy).Units);
 
 		SkillLevel.Init();
 		SkillLevel.UseSkill(SkillLevel.Type.BOOST_UNIT, ENEMY);
 		player.Units = enemy.Units = 8;
-		player.SendSquad(enemy.transform.position, enemy);
-		enemy.SendSquad(player.transform.position, player);
-		Walk(Sent(player), Sent(enemy));
+		Meet(player, enemy);
 		Assert.Equal(0, Sent(player).Units);
 		Assert.Equal(2, Sent(enemy).Units);
 		NoErrors();
