@@ -138,8 +138,6 @@ public class UserDataStorage: MonoBehaviour{
 	//exp
 	public static float exp{
 		get{
-			// Each read reloads the user from storage before returning exp.
-			_dataobj.LoadUser();
 			return _dataobj.exp;
 		}
 		set{
@@ -155,9 +153,10 @@ public class UserDataStorage: MonoBehaviour{
 			return _dataobj.crystals;
 		}
 		set{
+			float gained=value-_dataobj.crystals;
 			_dataobj.crystals=value;
-			// Quest progress receives the new balance cast to int, not the amount of the change.
-			AddQuestProgress(QuestsData.QUEST_TYPE.COLLECT_RESOURCE,(int)value,(int)MoneyType.CRYSTAL);
+			// Quest progress receives the amount gained; spending adds nothing.
+			AddQuestProgress(QuestsData.QUEST_TYPE.COLLECT_RESOURCE,(int)Math.Max(gained,0),(int)MoneyType.CRYSTAL);
 			_dataobj.SaveUser();
 			BroadcastForMoneyChange();
 		}
@@ -169,7 +168,7 @@ public class UserDataStorage: MonoBehaviour{
 		set{
 			// Here quest progress runs before the new value is stored, and this setter saves again
 			// afterwards with it.
-			AddQuestProgress(QuestsData.QUEST_TYPE.COLLECT_RESOURCE,(int)value,(int)MoneyType.STARS);
+			AddQuestProgress(QuestsData.QUEST_TYPE.COLLECT_RESOURCE,(int)Math.Max(value-_dataobj.stars,0),(int)MoneyType.STARS);
 			_dataobj.stars=value;
 			_dataobj.SaveUser();
 			BroadcastForMoneyChange();
@@ -311,6 +310,7 @@ public class UserDataStorage: MonoBehaviour{
         crystals-=ResetLabCrystalPrice;
         _dataobj.lab_items = new List<NUserData.LabItemsData>();
         _dataobj.unlocked_lab_items = new List<string>();
+        _dataobj.SaveUser();
     }
     #endregion
 

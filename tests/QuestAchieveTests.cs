@@ -20,6 +20,10 @@ public class QuestAchieveTests : SceneShellTest
 		Assert.Equal(50, saved.progress);
 		Assert.True(saved.completed);
 		Assert.Equal(0, Quest(2).progress);
+
+		UserDataStorage.crystals -= 15;   // quest 8 collects crystals: spending adds nothing
+		UserDataStorage.crystals += 20;
+		Assert.Equal(20, Quest(8).progress);
 		Assert.Empty(Engine.errors);
 	}
 
