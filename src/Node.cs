@@ -17,7 +17,7 @@ public class Node
 	public string GetValue(string _name)
 	{
 		Node _head = this;
-		while (_head.next != null)
+		while (_head != null)
 		{
 			if (_head.name == _name)
 			{

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 
 public class Parser : MonoBehaviour {
@@ -16,7 +17,7 @@ public class Parser : MonoBehaviour {
 			return Color.gray;
 		if(s.Contains("green"))
 			return Color.green;
-		if(s.Contains("magneta"))
+		if(s.Contains("magenta"))
 			return Color.magenta;
 		if(s.Contains("red"))
 			return Color.red;
@@ -68,7 +69,7 @@ public class Parser : MonoBehaviour {
 					if (line.StartsWith(field))
 					{
 						sr.Close();
-						return float.Parse(line.Substring(field.Length + 1));
+						return float.Parse(line.Substring(field.Length + 1), CultureInfo.InvariantCulture);
 					}
 					
 				}
@@ -150,6 +151,8 @@ public class Parser : MonoBehaviour {
 			}
 			result += words[i];			
 		}
+		if(index + 1 == modelN)
+			return result;
 		Debug.LogError("error parsing" + line + "looked model name is" + result);
 		return "none";
 	}
@@ -201,7 +204,7 @@ public class Parser : MonoBehaviour {
 		string result = string.Empty;
 		if( input.Contains("public") && input.Contains("=") && input.Contains(";") && input.Contains("int"))
 		{
-			result = input.Substring((input.IndexOf("=") + 1), (input.IndexOf(";") - input.IndexOf("=")-2));		
+			result = input.Substring((input.IndexOf("=") + 1), (input.IndexOf(";") - input.IndexOf("=")-1));		
 			Debug.Log("returnded substring value INTEGER"  + result);
 		}
 		else 
@@ -249,10 +252,10 @@ public class Parser : MonoBehaviour {
 						{
 							float val = 0;
 							 
-							float.TryParse(ExtractFloatValueSubString(originLine), out val);
+							float.TryParse(ExtractFloatValueSubString(originLine), NumberStyles.Float, CultureInfo.InvariantCulture, out val);
 							allFloat.Add(ExtractCommentSubString(originLine, lineReadingLenght), val);
 						}	
-						if(originLine.Contains("int"))
+						else if(originLine.Contains("int"))
 						{
 							int val = 0;
 							int.TryParse(ExtractIntegerValueSubString(originLine), out val);
@@ -298,10 +301,12 @@ public class Parser : MonoBehaviour {
 							originVal = 0;
 							newVal = 0;
 							
-							float.TryParse(ExtractFloatValueSubString(processLine), out originVal);
+							float.TryParse(ExtractFloatValueSubString(processLine), NumberStyles.Float, CultureInfo.InvariantCulture, out originVal);
 							
 							allFloat.TryGetValue(ExtractCommentSubString(processLine, lineReadingLenght ), out newVal);
-							originLine = processLine.Replace(originVal.ToString(), newVal.ToString());
+							int eq = processLine.IndexOf("="), end = processLine.IndexOf(";");
+							if(eq > -1)
+								originLine = processLine.Substring(0, eq) + processLine.Substring(eq, end - eq).Replace(originVal.ToString(CultureInfo.InvariantCulture), newVal.ToString(CultureInfo.InvariantCulture)) + processLine.Substring(end);
 							Debug.Log("line replaced from " + originVal + "   to  " + newVal);
 						}		
 						else if(originLine.Contains("int"))
@@ -313,7 +318,9 @@ public class Parser : MonoBehaviour {
 							int.TryParse(ExtractIntegerValueSubString(originLine), out originVal);
 							
 							allInt.TryGetValue(ExtractCommentSubString(originLine, lineReadingLenght ), out newVal);
-							originLine = processLine.Replace(originVal.ToString(), newVal.ToString());
+							int eq = processLine.IndexOf("="), end = processLine.IndexOf(";");
+							if(eq > -1)
+								originLine = processLine.Substring(0, eq) + processLine.Substring(eq, end - eq).Replace(originVal.ToString(), newVal.ToString()) + processLine.Substring(end);
 							Debug.Log("line replaced from " + originVal + "   to  " + newVal);
 						}		
 					}
@@ -326,6 +333,7 @@ public class Parser : MonoBehaviour {
 		catch (Exception e)
 		{
 			Debug.Log("The file  " + scriptName + "   could not be read:" +  e.Message);
+			return false;
 		}	
 		string[] WriteFileFilter = stringsToWrite.ToArray();
 				
@@ -339,6 +347,7 @@ public class Parser : MonoBehaviour {
 				}
 				sr.Close();
 			}     						
+			return true;
 		}
 		catch (Exception e)
 		{

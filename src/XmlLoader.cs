@@ -4,6 +4,7 @@
  */
 using UnityEngine; 
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using System.IO; 
@@ -35,7 +36,7 @@ public class XmlLoader {
 				if (xmlReader.Name == "item") {			
 					if (Convert.ToString(xmlReader.GetAttribute("id")) == skill_id) {
 						skill.id = skill_id;
-						skill.skill_value = (float) Convert.ToDouble(xmlReader.GetAttribute("skill_value"));
+						skill.skill_value = (float) Convert.ToDouble(xmlReader.GetAttribute("skill_value"), CultureInfo.InvariantCulture);
 					}					
 				}	
 			}

@@ -1,6 +1,8 @@
 // U1–U2: the alchemy classes and the data readers, which nothing in the game calls yet.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -54,6 +56,7 @@ public class LibraryTests : GameTest
 	[Fact]
 	public void U2_DataReaders_GiveTheValuesOfTheirFiles()
 	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a comma-decimal device reads the '.' decimals alike
 		string file = Path.Combine(Path.GetTempPath(), "parser-" + Guid.NewGuid().ToString("N") + ".txt");
 		File.WriteAllLines(file, new[] { "name hero", "speed 2.5", "count 3", "ready true" });
 		try
@@ -78,7 +81,40 @@ public class LibraryTests : GameTest
 		Assert.Equal(6, xml.nodesCount);
 		Assert.Equal("2", xml.FindItemWithValues("id", "timeShield").GetValue("skill_value"));
 		Assert.Equal(3, xml.GetNodesWithParam("skill_value", "3").Length);
+		Resources.Put("XML/lab_skills", new TextAsset("<skills><item id=\"cdX2\" skill_value=\"1.5\"/></skills>"));
+		Assert.Equal(1.5f, XmlLoader.getSkillObject("cdX2").skill_value);
 		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void U2_Parser_ChangesAScriptsPublicValuesInPlace()
+	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		string name = "Tuning" + Guid.NewGuid().ToString("N");
+		string file = Path.Combine(Application.dataPath, name + ".cs");
+		File.WriteAllLines(file, new[] { "public int count = 25; // 25 at first", "public float speed = 2.5f; // top speed" });
+		try
+		{
+			Dictionary<string, float> floats = new Dictionary<string, float>();
+			Dictionary<string, int> ints = new Dictionary<string, int>();
+			Assert.True(Parser.LoadPublicValuesFromScript(name, ref floats, ref ints));
+			Assert.Equal(new[] { 25 }, ints.Values);
+			Assert.Equal(new[] { 2.5f }, floats.Values);
+			ints[ints.Keys.Single()] = 30;
+			floats[floats.Keys.Single()] = 3.5f;
+			Parser.SavePublicValuesToScript(name, ref floats, ref ints);
+			Assert.Equal(new[] { "public int count = 30; // 25 at first", "public float speed = 3.5f; // top speed" }, File.ReadAllLines(file));
+
+			// A line the parser can't read leaves the whole script as it was.
+			File.AppendAllLines(file, new[] { "public float limit; // limit = speed", "// end" });
+			string[] script = File.ReadAllLines(file);
+			Parser.SavePublicValuesToScript(name, ref floats, ref ints);
+			Assert.Equal(script, File.ReadAllLines(file));
+		}
+		finally
+		{
+			File.Delete(file);
+		}
 	}
 
 	[Fact]
