@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class BankData
@@ -30,7 +31,7 @@ public class BankData
 			return 0f;
 		}
 		string value = node.GetValue("real_money");
-		return (float)Convert.ToDouble(value);
+		return (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
 	}
 
 	public static int getGameMoneyById(string id)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Constants
 {
@@ -30,7 +31,7 @@ public class Constants
 			Node node = Constants.helper.GetNode(i);
 			node = node.root;
 			string key = node.GetValue("name");
-			float value = (float)Convert.ToDouble(node.GetValue("value"));
+			float value = (float)Convert.ToDouble(node.GetValue("value"), CultureInfo.InvariantCulture);
 			Constants._const.Add(key, value);
 		}
 		Constants.inited = true;

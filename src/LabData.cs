@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class LabData
@@ -32,7 +33,11 @@ public class LabData
 			return 0f;
 		}
 		string value = node.GetValue("value_" + level);
-		float result = (float)Convert.ToDouble(value);
+		if (value == string.Empty)
+		{
+			return 0f;
+		}
+		float result = (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
 		return result;
 	}
 
@@ -60,7 +65,7 @@ public class LabData
 		{
 			return 0f;
 		}
-		float num = (float)Convert.ToDouble(value);
+		float num = (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
 		bool flag = node.GetValue("is_procent") != null && Convert.ToBoolean(node.GetValue("is_procent"));
 		if (flag)
 		{

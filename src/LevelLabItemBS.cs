@@ -280,6 +280,7 @@ public class LevelLabItemBS : MonoBehaviour {
 	void checkIfOpened()
 	{
 		int opened = int.Parse(string.Empty + UserDataStorage.IsLabItemOpened(_id));
+		level = opened;
 		if (opened > 0)
 		{
 			state = LevelLabItemState.OPENED;
@@ -289,7 +290,6 @@ public class LevelLabItemBS : MonoBehaviour {
 			state = LevelLabItemState.LOCKED;
 			stateInfo_TF.transform.localPosition += new Vector3(60,0,0);
 		}
-		level = opened;
 	}
 	void Start()
 	{

@@ -123,6 +123,8 @@ public class LevelLabItemInfo : MonoBehaviour {
 			}
 
 		}
+		tooltipTitleTF.text = title;
+		tooltippTF.text = desc;
 		
 	}
 	

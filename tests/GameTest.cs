@@ -18,7 +18,8 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		// The data files use '.' decimals, read with the current culture.
+		// The data files are read alike in any culture, but the game shows numbers in the current
+		// one (a bank price "$0.99"): the tests expect the invariant culture's.
 		System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		Engine.Reset();

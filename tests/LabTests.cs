@@ -285,6 +285,8 @@ public class LabTests : SceneShellTest
 		LevelLabItemInfo info = Add<LevelLabItemInfo>(w + "ItemInfo");
 		info.totalPriceLabel = Add<UILabel>(w + "ItemInfo/Total");
 		info.userCrystalsLabel = Add<UILabel>(w + "ItemInfo/Crystals");
+		info.tooltipTitleTF = Add<UILabel>(w + "ItemInfo/Title");
+		info.tooltippTF = Add<UILabel>(w + "ItemInfo/Hint");
 		Add<UIPanel>(w + "Panel/CenterAnchor");
 		Make(w + "LabFade");
 		string p = w + "Panel/CenterAnchor/" + id + "/";
@@ -323,6 +325,7 @@ public class LabTests : SceneShellTest
 	[Fact]
 	public void M26_LabBoostsChosenForABattle_AreSavedUsedByTheBonusesAndPaidAfterAWin()
 	{
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");   // a comma-decimal device reads the lab data alike
 		NUserData.GetInstance().AddLabItem("radCan", 2);
 		LaboratoryLevelWindowScript window = BattleLab("radCan");
 		Assert.True(window.isShown);
@@ -330,6 +333,8 @@ public class LabTests : SceneShellTest
 
 		Click(Btn(window, "Panel/CenterAnchor/radCan/BuyBtn"));
 		Assert.Equal(10, UserDataStorage.TotalActiveLabItemsPrice);   // activate_price_2
+		Assert.Equal(Loc("#lab_title_radCan"), Text(window, "ItemInfo/Title"));
+		Assert.Equal(Loc("#lab_desc_radCan").Replace("%rep%", "20"), Text(window, "ItemInfo/Hint"));   // level 2's value
 		Click(Btn(window, "ItemInfo/BottomRightAnchor/ApplyBtn"));
 		Seconds(1);
 
