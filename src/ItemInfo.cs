@@ -116,7 +116,7 @@ public class ItemInfo : MonoBehaviour {
 
     public void AdjustPremiumBtn() {
 
-        premiumAccBtn.SetActiveRecursively(!UserDataStorage.IsPremium);
+        premiumAccBtn.SetActiveRecursively(SceneManager.curScene == SceneManager.Scene.LOCATIONS && !UserDataStorage.IsPremium);
     }
 
 	void ButtonClick(GameObject button) {

@@ -22,7 +22,8 @@ public class ResetScript : MonoBehaviour {
         {
             for(int i = 0; i < ss.types.Length; i++) 
             {
-                gmo.AddComponent(ss.types[i]);    
+                if (ss.types[i] != null)
+                    gmo.AddComponent(ss.types[i]);    
             } 
         }    
     }   

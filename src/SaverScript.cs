@@ -30,6 +30,7 @@ public class SaverScript : MonoBehaviour {
 
 	void Start () 
     {
+        SetType(gameObject, this);
         Recursively(gameObject);
 	}
 

@@ -202,6 +202,10 @@ public class Util
 		{
 			euler_angles.y += 360;
 		}
+		if (Single.IsNaN(euler_angles.y))
+		{
+			euler_angles.y = 0;
+		}
 		_obj.transform.localEulerAngles = euler_angles;
 		return euler_angles.y;
 	}
