@@ -181,10 +181,14 @@ public class GameOverWindowScript : BaseWindowScript
 	void OnTwitterBtnClicked()
 	{
 		TwitterAndroid.showLoginDialog();
-		TwitterAndroidManager.loginDidSucceedEvent += (obj) => {
-			Debug.Log("LOGIN OK. INFO: " + obj);
-			OnEventTwitterLogin();
-		};
+		TwitterAndroidManager.loginDidSucceedEvent -= OnTwitterLoginSucceeded;
+		TwitterAndroidManager.loginDidSucceedEvent += OnTwitterLoginSucceeded;
+	}
+
+	void OnTwitterLoginSucceeded(string obj)
+	{
+		Debug.Log("LOGIN OK. INFO: " + obj);
+		OnEventTwitterLogin();
 	}
 
 	void OnEventTwitterLogin()
@@ -196,7 +200,14 @@ public class GameOverWindowScript : BaseWindowScript
 	void OnFaceBookBtnClicked()
 	{
 		FacebookAndroid.loginWithRequestedPermissions(new string[]{"publish_stream", "photo_upload"});
+		FacebookManager.loginSucceededEvent -= OnEventFacebookLogin;
 		FacebookManager.loginSucceededEvent += OnEventFacebookLogin;
+	}
+
+	void OnDestroy()
+	{
+		TwitterAndroidManager.loginDidSucceedEvent -= OnTwitterLoginSucceeded;
+		FacebookManager.loginSucceededEvent -= OnEventFacebookLogin;
 	}
 
 	void OnEventFacebookLogin()

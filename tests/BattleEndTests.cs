@@ -1,4 +1,5 @@
 // B13–B16: the level clock, the end of a battle, its result window and the pause window.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Owner = SquadData.OwnerType;
@@ -382,6 +383,13 @@ public class BattleEndTests : BattleGroundTest
 		Assert.Contains(TwitterAndroid.calls, c => c.StartsWith("postUpdate"));
 		Assert.Contains(FacebookAndroid.calls, c => c.Contains("postImage"));
 		Assert.Equal(1, NUserData.GetInstance().GetAchieve("postTwitter").data);
+
+		// a second press and login posts once more, not once for each press
+		Click(Button("BtnTwitter"));
+		Click(Button("BtnFaceBook"));
+		Frames(3);
+		Assert.Equal(2, TwitterAndroid.calls.Count(c => c.StartsWith("postUpdate")));
+		Assert.Equal(2, FacebookAndroid.calls.Count(c => c.Contains("postImage")));
 		Assert.Empty(Engine.errors);
 	}
 
