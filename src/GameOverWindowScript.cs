@@ -823,11 +823,10 @@ public class GameOverWindowScript : BaseWindowScript
 		if(ended) return;
 		
 		salutePrefab.layer = 8;
-		salutePrefab.transform.localScale += new Vector3(2, 2, 2);
 		
 		for(int i = 0; i < 10; i++)
 		{
-			StartCoroutine("NShowSalute", 0.4 * i);
+			StartCoroutine("NShowSalute", 0.4f * i);
 		}
 		
 		StartCoroutine("DestroySalutes", 0.4f * 11.5f);
@@ -845,6 +844,7 @@ public class GameOverWindowScript : BaseWindowScript
 		yield return new WaitForSeconds(time);
 		
 		GameObject salute = (GameObject)Instantiate(salutePrefab);
+		salute.transform.localScale += new Vector3(2, 2, 2);
 		Vector3 newPos = salutePos + new Vector3(UnityEngine.Random.Range(-40, 800), UnityEngine.Random.Range(-40, 40), 20);
 		
 		salute.transform.position = newPos;

@@ -309,6 +309,9 @@ public class BattleEndTests : BattleGroundTest
 		Assert.Equal(Localization.instance.Get("#Total"), Text("line6/NameLineTF"));
 		Assert.Equal("+21", Text("line6/ExpLineTF"));
 		Assert.True(Button("Star_3").active);
+		// the salutes fire again and again, each two larger than the prefab, which keeps its size
+		Assert.Equal(new Vector3(3, 3, 3), GameObject.Find("Salute(Clone)").transform.localScale);
+		Assert.Equal(Vector3.one, over.salutePrefab.transform.localScale);
 		Click(Button("BtnResume"));
 		Assert.Equal("locations", Scene());
 		Assert.Empty(Engine.errors);
