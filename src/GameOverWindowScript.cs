@@ -224,20 +224,20 @@ public class GameOverWindowScript : BaseWindowScript
 
 			EtceteraAndroid.showProgressDialog("Please, wait...", "Uploading to facebook");
 
+			yield return new WaitForEndOfFrame();
 			Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 			tex.ReadPixels(new Rect(0,0,Screen.width, Screen.height), 0, 0, false);
 			yield return 0;
 			byte[] bytes = tex.EncodeToPNG();
+			Destroy(tex);
 
 			Facebook.instance.postImage(bytes, Localization.instance.Get("#GameOverFacebook"), completionHandler);
-
-			EtceteraAndroid.hideProgressDialog();
-			UserDataStorage.AddAchiveState("postFacebook", 1);
 		}
 	}
 
 	void completionHandler(string error, object result)
 	{
+		EtceteraAndroid.hideProgressDialog();
 		if (error != null)
 		{
 			Debug.LogError(error);
@@ -245,6 +245,7 @@ public class GameOverWindowScript : BaseWindowScript
 		else
 		{
 			ResultLogger.logObject(result);
+			UserDataStorage.AddAchiveState("postFacebook", 1);
 		}
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW (a real HTTP GET in the background) and for the things a coroutine
-// yields: YieldInstruction, WaitForSeconds and Coroutine (which also does the stepping).
+// yields: YieldInstruction, WaitForSeconds, WaitForEndOfFrame (nothing is drawn, so it waits for
+// the next frame step like any other yield) and Coroutine (which also does the stepping).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,10 @@ namespace UnityEngine
 		internal float m_Seconds;
 
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
 	}
 
 	// A running coroutine. A yielded IEnumerator runs nested inside it; the other yields wait.
