@@ -21,6 +21,7 @@ public class StandartMovie : Movie {
 
 	public override void StartMovie() {
 		LevelCenterMessageScript.checkIfShouldShowMessage ();
+		ready = false;
 		base.StartMovie ();
 	}
 

@@ -257,6 +257,8 @@ public class BattleTests : DomeBattleTest
 		movie.spline_controller.SplineRoot = Make("StandartMovie/Path");
 		Make("StandartMovie/Path/A").transform.position = new Vector3(0, 50, 0);
 		Make("StandartMovie/Path/B").transform.position = new Vector3(100, 50, 0);
+		// the movie has had its first Update when the level starts it
+		Frames(1);
 		Add<LevelInitiator>("Level");
 		Seconds(1);
 		Assert.True(StandartMovie.IsPlaying());
