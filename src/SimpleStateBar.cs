@@ -13,7 +13,7 @@ public class SimpleStateBar : MonoBehaviour {
 	public void UpdateBar(float _percent)
 	{
 		TweenScale.Begin(this.gameObject, 0.2f, new Vector3(max_scale * _percent, transform.localScale.y, transform.localScale.z));
-		rigth_edge.active = transform.localScale.x > max_scale - 1;
+		rigth_edge.active = max_scale * _percent > max_scale - 1;
 		
 	}
 	

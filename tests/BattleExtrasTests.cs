@@ -246,6 +246,14 @@ public class BattleExtrasTests : BattleGroundTest
 		UILabel[] labels = DomeInfoHolder.GetInstance().GetComponentsInChildren<UILabel>();
 		Assert.Equal(new[] { "10", "30" }, labels.Select(l => l.text));
 		Assert.InRange(bar.transform.localScale.x, 24.9f, 25.1f);
+		// the bar's right edge shows as the bar heads for full, and hides as it leaves it
+		Assert.False(bar.rigth_edge.active);
+		ours.Units = 3000;
+		Frames(1);
+		Assert.True(bar.rigth_edge.active);
+		ours.Units = 10;
+		Frames(1);
+		Assert.False(bar.rigth_edge.active);
 		Seconds(2);
 		Assert.Equal("11", labels[0].text);
 
