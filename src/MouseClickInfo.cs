@@ -132,7 +132,7 @@ public class MouseClickInfo : MonoBehaviour {
         isMouseDown = false;
         isMouseClick = false;
         up_objects = null;
-        down_objects = null;
+        if (!Input.GetMouseButton(0)) down_objects = null;
         clicked_objects = null;
     }
 
