@@ -248,6 +248,8 @@ public class MovieAtLastLevel : Movie
 		
 		int level = Convert.ToInt32( Application.loadedLevelName.Split('_')[2] );
 
+		UserDataStorage.AddMovieComplete(level);
+
 		Util.DeactivateObject(gameObject);
 		GameObject.Destroy(gameObject);
 		
