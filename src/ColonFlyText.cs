@@ -25,7 +25,7 @@ public class ColonFlyText : MonoBehaviour {
 		col.a = 1;
 		TweenColor.Begin(instance.gameObject, 1, col);
 		// Started by name so the coroutine receives 3 as its wait time.
-		ins.StartCoroutine ("Hide", 3);
+		ins.StartCoroutine ("Hide", 3f);
 	}
 	
 	IEnumerator Hide(float time) {
