@@ -39,7 +39,9 @@ public class LevelData
 		Node node = LevelData.lockModesHelper.FindItemWithValues("mode", "mode_" + mode2);
 		int num = Convert.ToInt32(node.GetValue("level_lock_plus"));
 		int number_real = LocationMapManager.GetLevel(level).number_real;
-		int number = LocationMapManager.GetLevelByRealNum(Math.Min(number_real + num, LocationMapManager._instance._levels.Count)).number;
+		// No level with that real number: 0, which names no map level, so none gates the mode.
+		Level lock_level = LocationMapManager.GetLevelByRealNum(Math.Min(number_real + num, LocationMapManager._instance._levels.Count));
+		int number = lock_level != null ? lock_level.number : 0;
 		return number;
 	}
 

@@ -92,7 +92,7 @@ public class ModeOrderChecker{
       int lock_on_level = LevelData.GetLockLevelForMode(level_num, mode);
       Level l = LocationMapManager.GetLevel(lock_on_level);
 
-      bool result = l.State == Level.StateType.LOCKED;
+      bool result = l != null && l.State == Level.StateType.LOCKED;
       return result;
    }
 

@@ -431,6 +431,11 @@ public class MapTests : GameTest
 		Assert.False(Part("Map/IslandLock_Premium", "CrownImg").GetComponent<UISprite>().enabled);
 		Assert.Equal(Level.StateType.UNLOCKED, level42.State);
 		Assert.Equal(Level.StateType.LOCKED, level3.State);
+		// No level gates its second mode: the mode is open.
+		Click(level42.transform.Find("ClickArea").gameObject);
+		Seconds(1f);
+		Assert.True(Shown("NGameWindow"));
+		Assert.False(((NGameWindowScript)WindowManager.GetWindow("NGameWindow")).icons[1].Locked);
 		Assert.Empty(Engine.errors);
 	}
 
