@@ -155,8 +155,9 @@ public class MovieInGameStart : MonoBehaviour
             return;
         clickTime = Time.time;
         instance.StopAllCoroutines();
-        HOTween.Complete();
-        instance.StartCoroutine("ShowNextFrame", 0);
+        // A fade that is completed goes on to the next frame by itself.
+        if (HOTween.Complete() == 0)
+            instance.StartCoroutine("ShowNextFrame", 0);
         skipClicked = true;
     }
 }

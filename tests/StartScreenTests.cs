@@ -91,8 +91,8 @@ public class StartScreenTests : GameTest
 		return go.AddComponent<T>();
 	}
 
-	[Fact]
-	public void M3_IntroMovie_ShowsItsFramesTappedThroughThenStartsTheFirstBattle()
+	// The intro movie of two frames, started by the first map entry; the movie shown.
+	static MovieInGameStart Movie()
 	{
 		GameObject prefab = Prefab("NewGameMovieUI", "NewGameMovieUI");
 		prefab.active = true;
@@ -101,9 +101,14 @@ public class StartScreenTests : GameTest
 		movie.MovieFrames = new List<UISprite> { Child<UISprite>(movie.gameObject, "Frame1"), Child<UISprite>(movie.gameObject, "Frame2") };
 		Add<StartlocationScript>("Global_Map_UI");
 		Frames(1);
+		return GameObject.Find("StartGameMovie").GetComponent<MovieInGameStart>();
+	}
 
-		GameObject shown = GameObject.Find("StartGameMovie");
-		MovieInGameStart playing = shown.GetComponent<MovieInGameStart>();
+	[Fact]
+	public void M3_IntroMovie_ShowsItsFramesTappedThroughThenStartsTheFirstBattle()
+	{
+		MovieInGameStart playing = Movie();
+		GameObject shown = playing.gameObject;
 		Seconds(2.5f);
 		Assert.Equal(Localization.instance.Get("#MovieIntro_1"), playing.MovieText.text);
 		Assert.Equal(1f, playing.MovieFrames[0].alpha);
@@ -119,6 +124,19 @@ public class StartScreenTests : GameTest
 		Assert.True(UserDataStorage.WatchedStartMovie);
 		Assert.Equal(31, CurrentLevelData.current.level_number);
 		Assert.Equal("level_31", Scene());
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void IntroMovie_ATapDuringAFrameFadeGoesOnOnce()
+	{
+		MovieInGameStart playing = Movie();
+		// Tapped while the first frame fades out: the second frame fades in and stays.
+		Seconds(5.3f);
+		Click(playing.gameObject);
+		Seconds(5.5f);
+		Assert.False(UserDataStorage.WatchedStartMovie);
+		Assert.Equal(1f, playing.MovieFrames[1].alpha);
 		Assert.Empty(Engine.errors);
 	}
 
