@@ -192,6 +192,9 @@ void disableButton ()
 IEnumerator showAndAdd (float time)
 	{
 		yield return new WaitForSeconds (time);
+		if (!transform.Find ("Image Button").GetComponent<UIImageButton> ().enabled) {
+				yield break;
+		}
 		addMoney (reward);
 		disableButton ();
 }

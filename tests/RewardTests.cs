@@ -305,11 +305,12 @@ public class RewardTests : GameTest, IDisposable
 		Assert.Single(FacebookAndroid.calls, c => c.StartsWith("Facebook.postMessageWithLinkAndLinkToImage I'm winning"));
 		Assert.Equal(50 + 3, UserDataStorage.stars);
 		Assert.False(RewardButton("facebook_post").GetComponent<UIImageButton>().enabled);
-		// Offer wall and invitation: their services are asked.
+		// Offer wall and invitation: their services are asked; a second tap adds nothing more.
 		Click(RewardButton("tap_joy"));
 		Assert.Contains("launchOfferWallNow", SponsorPaySDKDemo.calls);
 		Click(RewardButton("invite_friend"));
 		Assert.StartsWith("showEmailComposer  | Come and fight with me! | <", EtceteraAndroid.calls.Last());
+		Click(RewardButton("invite_friend"));
 		// The Twitter page: the reward three seconds after it opened, once.
 		Click(RewardButton("twitter"));
 		Assert.Contains("showWebView https://twitter.com/ExampleGameAccount", EtceteraAndroid.calls);
