@@ -154,6 +154,8 @@ public class LevelUpWindowScript : BaseWindowScript
 
             StartCoroutine("ShowNextIcon", i * 0.5f);
         }
+        // The upgrades are shown: the next showing lists only those added for it.
+        navailable = null;
     }
     IEnumerator ShowNextIcon(float time) {
         yield return new WaitForSeconds(time);

@@ -69,6 +69,9 @@ public class ProfileSettingsTests : GameTest
 			Add<UILabel>("LevelUpWindow/" + f);
 		Make("LevelUpWindow/gold");
 		Make("LevelUpWindow/kristall");
+		Make("LevelUpWindow/availablePos");
+		GameObject upgrade = Prefab("test/Upgrade", "Upgrade");
+		new GameObject("Sprite").AddComponent<UISprite>().transform.parent = upgrade.transform;
 		window.fade = Add<UISprite>("Fade").gameObject;
 		window.salutePrefab = Prefab("Salute", "Salute");
 		window.salutePrefab.active = true;
@@ -77,6 +80,7 @@ public class ProfileSettingsTests : GameTest
 		window.available_title = "New towers";
 		window.gold_value = 20;
 		window.kristall_value = 1;
+		window.AddNewAvailable(upgrade);
 		window.Show();
 		Seconds(5);
 
@@ -86,6 +90,13 @@ public class ProfileSettingsTests : GameTest
 		Assert.Equal("1", window.GetChild("kristallTF").GetComponent<UILabel>().text);
 		Assert.True(window.GetChild("kristall").active);
 		Assert.Equal(6, Object.FindObjectsOfType(typeof(Transform)).Count(t => t.name == "Salute(Clone)"));
+		Assert.True(window.transform.Find("icon1").gameObject.active);
+
+		// The next level-up lists only its own upgrade.
+		window.AddNewAvailable(upgrade);
+		window.Show();
+		Seconds(5);
+		Assert.Single(window.transform.Cast<Transform>(), t => t.name.StartsWith("icon"));
 		Assert.Empty(Engine.errors);
 	}
 
