@@ -14,7 +14,7 @@ public class CloudBS : MonoBehaviour
 			uispr.spriteName = "cloud_1";
 			break;
 			case 1:
-			uispr.spriteName = "cluod_2";
+			uispr.spriteName = "cloud_2";
 			break;
 			case 2:
 			uispr.spriteName = "cloud_3";

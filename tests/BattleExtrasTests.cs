@@ -326,6 +326,7 @@ public class BattleExtrasTests : BattleGroundTest
 		sizes.height = 7;
 		sizes.radius = 3;
 		Add<CameraBug>("Bug");
+		Random.seed = 2; // the cloud's speed picks its second sprite
 		Frames(1);
 
 		Assert.Equal(21, Util.GetCamByName("Camera").depth);
@@ -336,7 +337,7 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.InRange(Mathf.Abs(spinning.y), 1, 2);
 		spin.Pause();
 		Assert.Equal(Vector3.zero, GameObject.Find("Rock").rigidbody.angularVelocity);
-		Assert.Contains(GameObject.Find("Sky/Cloud").GetComponent<UISprite>().spriteName, new[] { "cloud_1", "cluod_2", "cloud_3", "cloud_4" });
+		Assert.Contains(GameObject.Find("Sky/Cloud").GetComponent<UISprite>().spriteName, new[] { "cloud_1", "cloud_2", "cloud_3", "cloud_4" });
 
 		Seconds(0.5f);
 		Assert.InRange(flash.intensity, 0.4f, 0.6f);
