@@ -266,7 +266,7 @@ public class SceneManager : MonoBehaviour
 
     void Make_Post_URL_Request()
     {
-        string url = "http://rewards.example/ad/rewards?udid=" + SystemInfo.deviceUniqueIdentifier;
+        string url = "https://rewards.example/ad/rewards?udid=" + SystemInfo.deviceUniqueIdentifier;
         WWW www = new WWW(url);
         StartCoroutine(WaitForRequest(www));
     }
