@@ -80,7 +80,8 @@ public class NGameWindowScript : BaseWindowScript {
 			showSpark(startBtn, "spark");
 			UserDataStorage.mode = SelectedIcon.mode;
 			// Loading waits 0.9 s after the sound and spark start. OnFadeClick then closes the
-			// popup.
+			// popup. A second press waits anew instead of loading twice.
+			StopCoroutine("WaitLoad");
 			StartCoroutine("WaitLoad", 0.9f);
 		}
 	}
