@@ -48,7 +48,7 @@ public class BaseWindowScript : MonoBehaviour
 			_childs.Add(child.gameObject.name, child.gameObject);
 		}
 		
-		if(upPositionContainer == null || downPositionContainer == null)
+		if(upPositionContainer == null)
 			upPositionContainer = transform;
 		
 		if (normalUpContainerPos.magnitude == 0)
@@ -120,6 +120,9 @@ public class BaseWindowScript : MonoBehaviour
 				.Ease(Holoville.HOTween.EaseType.EaseInOutBack)
 				.OnComplete(OnCompleteWindowShow)
 			.Delay(delay));
+		} else {
+			upPositionContainer.localPosition = normalUpContainerPos;
+			OnCompleteWindowShow();
 		}
 		
 		if(downPositionContainer != null){
