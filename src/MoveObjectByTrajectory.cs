@@ -49,6 +49,7 @@ public class MoveObjectByTrajectory : MonoBehaviour
 		distance = trajectory.GetFullDistance();
 		
 		_start_time = 0.0f; 		
+		move_factor = 0.0f;
 		current_count = 0;
 		// This is the segment's share of time. For example, time 5, a segment of length 2 and a
 		// full distance of 10 give 1 second.
@@ -81,11 +82,10 @@ public class MoveObjectByTrajectory : MonoBehaviour
 				started = false;
 				if(loop)
 				{
-					
-					started = true;
-					current_count = 0;
-					startPoint = trajectory.GetStartPoint().transform;
-					endPoint = trajectory.GetNextPoint().transform;				
+					// Init puts the cursor back on the start point; StartMove plays the first
+					// segment again.
+					trajectory.Init();
+					StartMove();
 					return;
 				}
 				
