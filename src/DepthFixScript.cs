@@ -12,6 +12,7 @@ public class DepthFixScript : MonoBehaviour {
 	}
 
 	public static void Change() {
+		_instance.depth = 0;
 		_instance.RChange(_instance.gameObject);
 	}
 

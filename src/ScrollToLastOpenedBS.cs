@@ -19,7 +19,7 @@ public class ScrollToLastOpenedBS : MonoBehaviour {
 				Vector3 shift = new Vector3 (pos.x - screenWidth * 0.5f, 0.0f, 0.0f);
 					
 				if (instance != null) {
-					shift = Camera.mainCamera.ScreenToWorldPoint (shift);
+					shift = Camera.mainCamera.ScreenToWorldPoint (shift) - Camera.mainCamera.ScreenToWorldPoint (Vector3.zero);
 					instance.transform.position -= new Vector3 (shift.x, 0.0f, 0.0f);
 				}
 			}
