@@ -248,6 +248,7 @@ public class CurrentLevelData {
             /* Do defeat :( */
             EndLevel();
             ShowGameOver(false);
+            return;
         }
 
         if (UserDataStorage.mode == Level.LevelMode.PAZZLE && current.player_units_number == 0)

@@ -269,6 +269,13 @@ public class BattleEndTests : BattleGroundTest
 		CurrentLevelData.SetDomes(1, 0);
 		Assert.True(CurrentLevelData.current.victory);
 		Assert.True(over.winner);
+
+		// The last dome lost with no units left: one defeat, shown once.
+		CurrentLevelData.InitNewLevel(LevelNo);
+		LevelTimer.Resume();
+		FlurryAndroid.calls.Clear();
+		CurrentLevelData.SetDomes(0, 1);
+		Assert.Single(FlurryAndroid.calls.FindAll(c => c.Contains("COMPLETED_LEVEL")));
 		Assert.Empty(Engine.errors);
 	}
 
