@@ -26,7 +26,7 @@ public class WalkInOutBS : MonoBehaviour {
 		int start = units.Count; int rss = 0;
 		squad.SetMoveAble(false);
 		foreach(GameObject go in units){
-            if (go == null) continue;
+            if (go == null) { rss++; continue; }
 			UnitBS unit_info = go.GetComponent<UnitBS>();
 			unit_info.transform.position = Vector3.MoveTowards(unit_info.transform.position, (transform.position+depth), 0.3F);
 
@@ -64,7 +64,7 @@ public class WalkInOutBS : MonoBehaviour {
 		bool move = true;
 		
 		foreach(GameObject go in units){
-            if (go == null) continue;
+            if (go == null) { rss++; continue; }
 			UnitBS unit_info = go.GetComponent<UnitBS>();
 			if(Vector3.Distance(unit_info.transform.position, transform.position) > 2.0F &&  move  == true){
 				rss++;
@@ -86,6 +86,7 @@ public class WalkInOutBS : MonoBehaviour {
 
 		ArrayList units = squad.GetUnitList();
 		foreach(GameObject go in units){
+			if (go == null) continue;
 			UnitBS unit_info = go.GetComponent<UnitBS>();
 			unit_info.transform.localPosition = unit_info.defaultPosition;
 			unit_info.StartRunAnimation();

@@ -92,6 +92,17 @@ public class BattleExtrasTests : BattleGroundTest
 		Assert.All(squad.GetUnitList().Cast<GameObject>(), u => Assert.True(u.active));
 		Assert.False(squad.teleportable);
 		Assert.True(squad.can_kill);
+
+		// A squad that lost a unit object on its way goes through as well and walks into a dome beyond.
+		squad = Squad(Owner.PLAYER, Kind.MELEE, 3, Vector3.zero, new Vector3(100, 0, 0));
+		Object.Destroy((GameObject)squad.GetUnitList()[0]);
+		Seconds(3);
+		Assert.InRange(Vector3.Distance(exit.transform.position, squad.transform.position), 2f, 10f);
+		DomeBehaviourScript dome = Dome("Domes/Ours", Owner.PLAYER, 1, null);
+		dome.transform.position = squad.transform.position + new Vector3(15, 0, 0);
+		dome.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		Seconds(4);
+		Assert.True(squad.walking_in);
 		Assert.Empty(Engine.errors);
 	}
 
