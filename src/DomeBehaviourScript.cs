@@ -104,6 +104,7 @@ public class DomeBehaviourScript : MonoBehaviour
 	}
 
 	public object[] attacksq = new object[1];
+	private bool produce_time_halved;
 
 	public void Init(bool second = false)
 	{
@@ -152,7 +153,8 @@ public class DomeBehaviourScript : MonoBehaviour
 					currentOwner = defenceOwner;
 					break;
 				case Level.LevelMode.NEED_FOR_SPEED:
-					defaultProduceOneUnitTime *= 0.5f;
+					if (!produce_time_halved) defaultProduceOneUnitTime *= 0.5f;
+					produce_time_halved = true;
 					break;
 				case Level.LevelMode.CANNON_RUSH:
 					defaultBulletType = BulletData.BulletType.GARBAGE;
@@ -303,10 +305,8 @@ public class DomeBehaviourScript : MonoBehaviour
 			GameObject tower_body = Util.GetChildByName(tower.transform, "Body");
 			ChangeMaterialAnimation(tower_body, tower_body.renderer.material, GetNeedMaterial());
 			
-			if (_cannon != null) return;
-	
 			cannon_holder = Util.GetChildByName(tower.transform, "TowerHolder");
-			switch (defaultBulletType)
+			if (_cannon == null) switch (defaultBulletType)
 			{
 				case BulletData.BulletType.SPLASH:
 				case BulletData.BulletType.GARBAGE:
@@ -548,7 +548,7 @@ public class DomeBehaviourScript : MonoBehaviour
 	GameObject hilighted_dome_last;
 	private bool OnOverArrow
 	{
-		get { return OnOverArrow; }
+		get { return onOverArrow; }
 		set
 		{
 			onOverArrow = value;
@@ -1160,11 +1160,12 @@ public class DomeBehaviourScript : MonoBehaviour
 		{
 			_defensePow += GetDomeBonusAgainstLab(opponent.Type);
 		}
-		else
+		else if (opponent.Owner == SquadData.OwnerType.PLAYER)
 		{
 			_attackPow += GetSquadBonusAgainstLab(opponent);
 		}
 		
+		StopCoroutine("AddUnit");
 		Units += add_units;
 		add_units = 0;
 		add_units_started = false;
@@ -1228,7 +1229,7 @@ public class DomeBehaviourScript : MonoBehaviour
 					int _bonus = 5;
 					
 					float unitbonus = UserDataStorage.GetLabItemBonus("unitFC");
-					if (Owner != SquadData.OwnerType.PLAYER)
+					if (_opponentOwner != SquadData.OwnerType.PLAYER)
 					{
 						unitbonus = 0;
 					}
@@ -1292,7 +1293,7 @@ public class DomeBehaviourScript : MonoBehaviour
 		
 		if (add_units > 0)
 		{
-			StartCoroutine("AddUnit", add_units);
+			StartCoroutine("AddUnit");
 		}
 		else
 		{

@@ -368,6 +368,23 @@ public class BattleTests : DomeBattleTest
 	}
 
 	[Fact]
+	public void B5_ProduceUnits_SpeedModeHalvesTheTimeOnceThoughTheDomeWaitsForTheHud()
+	{
+		Battle(3, global::Level.LevelMode.NEED_FOR_SPEED);
+		// The domes try their set-up each frame until the HUD's dome labels come in.
+		GameObject labels = GameObject.Find("UI/DomeInfoHolder");
+		labels.active = false;
+		DomeBehaviourScript dome = Dome(PLAYER, MELEE, 5, 0);
+		Dome(ENEMY, MELEE, 5, 50);
+		Frames(3);
+		labels.active = true;
+		StartClock();
+		Seconds(2.1f);
+		Assert.Equal(7, dome.Units);
+		NoErrors();
+	}
+
+	[Fact]
 	public void B5_ProduceUnits_HeldByPauseStoppedClockTutorialAndPuzzle()
 	{
 		Battle(3);

@@ -130,6 +130,29 @@ public class SquadTests : DomeBattleTest
 	}
 
 	[Fact]
+	public void B8_SquadEntersDome_OnlyThePlayersSquadsTakeTheLabBonuses()
+	{
+		// First capture +1 unit and melee tactics researched: the player's first capture gains the
+		// unit; an enemy squad gets no tactics, so an even neutral dome holds.
+		UserDataStorage.AddActiveLabItem("unitFC", 1);
+		UserDataStorage.AddActiveLabItem("defMele", 1);
+		Battle(3);
+		DomeBehaviourScript player = Dome(PLAYER, MELEE, 10, 0, 10);
+		DomeBehaviourScript taken = Dome(NEUTRAL, SHOOTING, 2, 12, 2);
+		DomeBehaviourScript enemy = Dome(ENEMY, MELEE, 10, 60, 10);
+		DomeBehaviourScript held = Dome(NEUTRAL, MELEE, 5, 48, 5);
+		StartClock();
+		player.SendSquad(taken.transform.position, taken);
+		Walk(Sent(player), taken);
+		enemy.SendSquad(held.transform.position, held);
+		Walk(Sent(enemy), held);
+		Seconds(1.5f);
+		Assert.Equal(4 + 5 + 1, taken.Units);
+		Assert.Equal(NEUTRAL, held.Owner);
+		NoErrors();
+	}
+
+	[Fact]
 	public void B8_SquadEntersDome_ReinforcesOwnLosesToAStrongerDomeAndDiesOnAShield()
 	{
 		Battle(3);
