@@ -80,6 +80,7 @@ public class NAIManager : MonoBehaviour
     }
 
     bool frequency_added = false;
+    int boost_min_units_number;
     public float coefficient = 0;
     void OnCheck()
     {
@@ -90,16 +91,17 @@ public class NAIManager : MonoBehaviour
 		if (coefficient >= 0.5f && frequency_added == false)
         {
             action_frequency *= 0.5f;
+            boost_min_units_number = min_units_number;
             min_units_number = Mathf.FloorToInt(min_units_number * 0.7f);
             attack_after_bad_transfer = true;
             frequency_added = true;
             attack_chance *= 1.2f;
         }
-        else if (frequency_added)
+        else if (frequency_added && coefficient < 0.5f)
         {
             frequency_added = false;
             action_frequency *= 2f;
-            min_units_number = Mathf.FloorToInt(min_units_number / 0.7f);
+            min_units_number = boost_min_units_number;
             attack_chance /= 1.2f;
             attack_after_bad_transfer = false;
         }
@@ -546,7 +548,7 @@ public class NAIManager : MonoBehaviour
         if (!Physics.Linecast(start, end, out hit))
             return null;
         if (hit.collider.gameObject.name == "Trigger" || hit.collider.gameObject.name == "SquadPref(Clone)")
-            return ObjectBetweenPos(hit.collider.transform.position, end);
+            return ObjectBetweenPos(hit.collider.transform.position, end, type);
 		if (hit.collider.gameObject.name.ToLower().IndexOf("thorns") > -1 && type == SquadData.SquadType.AIR)
 			return ObjectBetweenPos(hit.collider.transform.position, end, type);
         return hit.collider.gameObject;

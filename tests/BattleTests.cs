@@ -458,6 +458,31 @@ public class BattleTests : DomeBattleTest
 	}
 
 	[Fact]
+	public void B10_Ai_KeepsItsBoostWhileThePlayerHoldsHalfTheDomesAndThenRestoresItsPace()
+	{
+		Battle(3);
+		Dome(PLAYER, MELEE, 10, 0);
+		DomeBehaviourScript enemy = Dome(ENEMY, MELEE, 10, 60);
+		DomeBehaviourScript neutral = Dome(NEUTRAL, MELEE, 1, 120);
+		StartClock(true);
+		// Paused, the AI still weighs the field at each check but sends nothing.
+		PauseBS.Pause = true;
+		for (int check = 0; check < 4; check++)
+		{
+			Seconds(check == 0 ? 3.1f : 1.5f);
+			Assert.Equal(1.5f, ai.action_frequency);
+			Assert.Equal(1, ai.min_units_number);
+		}
+		enemy.SendSquad(neutral.transform.position, neutral);
+		Enter(neutral, Sent(enemy));
+		Seconds(1.5f);
+		Assert.Equal(ENEMY, neutral.Owner);
+		Assert.Equal(3f, ai.action_frequency);
+		Assert.Equal(2, ai.min_units_number);
+		NoErrors();
+	}
+
+	[Fact]
 	public void B10_Ai_AndSquadsHoldWhilePausedOrWhileATutorialRuns()
 	{
 		Battle(3);
