@@ -245,7 +245,7 @@ public class SquadBS : MonoBehaviour
 			}
 			else
 			{
-				obj.SendMessage("WalkInTeleport", data_.transform);
+				obj.SendMessage("WalkInTeleport");
 			}
 
 		}

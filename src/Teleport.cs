@@ -10,6 +10,8 @@ public class Teleport : MonoBehaviour {
 
     void Start()
     {
+        tPos = TeleportPoint.position;
+        tRot = TeleportPoint.rotation;
     }
     void OnTriggerEnter(Collider c)
     {

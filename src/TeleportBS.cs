@@ -77,7 +77,7 @@ public class TeleportBS : MonoBehaviour {
 
     IEnumerator SetCanKill(GameObject sq) {
         yield return new WaitForSeconds(0.5f);
-        sq.GetComponent<SquadBS>().can_kill = true;
+        if (sq != null) sq.GetComponent<SquadBS>().can_kill = true;
     }
 
     public struct TeleportHitData

@@ -103,6 +103,18 @@ public class BattleExtrasTests : BattleGroundTest
 		dome.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		Seconds(4);
 		Assert.True(squad.walking_in);
+
+		// A player object that enters a plain teleport lands on its point.
+		Teleport plain = Add<Teleport>("Teleports/C");
+		plain.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		plain.transform.position = new Vector3(0, 0, -50);
+		(plain.TeleportPoint = Make("Teleports/C/Point").transform).position = new Vector3(0, 0, 300);
+		GameObject ball = Make("pl_ball");
+		ball.AddComponent<BoxCollider>();
+		ball.AddComponent<Rigidbody>().isKinematic = true;
+		ball.transform.position = plain.transform.position;
+		Frames(2);
+		Assert.Equal(new Vector3(0, 0, 300), ball.transform.position);
 		Assert.Empty(Engine.errors);
 	}
 
