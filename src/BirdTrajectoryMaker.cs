@@ -51,18 +51,18 @@ public class BirdTrajectoryMaker : MonoBehaviour
 	/// </summary>
 	public Trajectory MakeTrajectory ()
 	{
-		ArrayList ar = new ArrayList ();
+		ArrayList directions = new ArrayList ();
 		if (this.LeftRight)
-			ar.Add (0);
+			directions.Add (0);
 		if (this.RightLeft)
-			ar.Add (1);
+			directions.Add (1);
 		if (this.TopBottom)
-			ar.Add (2);
+			directions.Add (2);
 		if (this.BottomTop)
-			ar.Add (3);
-		int random = Random.Range (0, ar.Count);
-		random = (int)ar [random];
-		switch (random) {
+			directions.Add (3);
+		int direction = Random.Range (0, directions.Count);
+		direction = (int)directions [direction];
+		switch (direction) {
 		case 0:
 			return GetLeftRight ();
 		case 1:
@@ -168,8 +168,7 @@ public class BirdTrajectoryMaker : MonoBehaviour
 		go.transform.localPosition = localPos;
 		go.transform.localScale = new Vector3 (1, 1, 1);
 		go.name = "Point";
-		TrajectoryPoint trp = go.AddComponent<TrajectoryPoint> ();
-		return trp;
+		return go.AddComponent<TrajectoryPoint> ();
 	}
 	
 }
