@@ -73,8 +73,7 @@ public class BirdController : MonoBehaviour
 		mobt.target = bird.transform;
 		Util.RotateObjectByDirection (bird.transform, mobt.trajectory.GetFinishPoint ().transform.position - mobt.trajectory.GetStartPoint ().transform.position, 180f, 0f);
 		
-		float time = min_seconds_bird_fly + Random.value * max_seconds_bird_fly;
-		mobt.time = time;
+		mobt.time = min_seconds_bird_fly + Random.value * max_seconds_bird_fly;
 		mobt.slerp = false;
 		mobt.callBack = () => {
 			DestroyObject (mobt.gameObject);
