@@ -22,13 +22,13 @@ public class BirdTap : MonoBehaviour
 	{
 		if (plumage != null) {
 			ParticleAnimator pa = plumage.transform.Find ("feather").gameObject.GetComponent<ParticleAnimator> ();
-			float ox = scales.y - scales.x;
+			float range = scales.y - scales.x;
 			// Maps the bird's scale into 0..1 across the min..max range, then sets sizeGrow
-			// linearly from -0.2 to 1.2. For example, a range of .4 to .9 with scale .65 gives 0.5
+			// linearly from -0.2 to 1.0. For example, a range of .4 to .9 with scale .65 gives 0.5
 			// and a sizeGrow of 0.4.
-			float tmp = (scales.z - scales.x) / ox;
+			float fraction = (scales.z - scales.x) / range;
 			float w = 1.4f - .2f;
-			pa.sizeGrow = -.2f + w * tmp;
+			pa.sizeGrow = -.2f + w * fraction;
 			Util.DeactivateObject (plumage);
 		}
 	}
