@@ -110,8 +110,8 @@ public class MoveObjectByTrajectory : MonoBehaviour
 		// Since t = current_time * deltaTime, speed works out to 1 / current_time, so move_factor
 		// is the elapsed seconds over the segment time. For example, 0.5 s into a 1 s segment
 		// gives 0.5.
-		float FPS_coof = 1f / Time.deltaTime;
-		float t = current_time / FPS_coof;		
+		float fps = 1f / Time.deltaTime;
+		float t = current_time / fps;		
 		speed = Time.deltaTime / t;
 		
 		_start_time = _start_time + Time.deltaTime;
