@@ -38,10 +38,10 @@ public class Movie : MonoBehaviour {
 
       if(go != null)
       {
-         Movie m = go.GetComponent<Movie>();
-         if(m != null)
+         Movie movie = go.GetComponent<Movie>();
+         if(movie != null)
          {
-            m.StartMovie();
+            movie.StartMovie();
             return true;
          }
       }
@@ -54,8 +54,7 @@ public class Movie : MonoBehaviour {
 
       if(go != null)
       {
-         Movie m = go.GetComponent<Movie>();
-         return m;
+         return go.GetComponent<Movie>();
       }
       return null;
    }
