@@ -17,8 +17,7 @@ public class LevelCenterMessageScript : MonoBehaviour
     //если режим не тутор, вызывается инфо об уровне
     public static void checkIfShouldShowMessage() {
         if (shouldShowMessage) {
-            string message_key = string.Empty;
-            message_key = "#tutorial_level_mode_" + UserDataStorage.mode;
+            string message_key = "#tutorial_level_mode_" + UserDataStorage.mode;
             setMessageActive(true, message_key);
         }
         else {
@@ -37,8 +36,8 @@ public class LevelCenterMessageScript : MonoBehaviour
     /// <param name="_active">Active.</param>
     void setFadeActive(bool _active) {
         GameObject fade = transform.parent.FindChild("Fade").gameObject;
-        UISprite PanelSprite = fade.GetComponent<UISprite>();
-        PanelSprite.alpha = _active ? 0.4f : 1f;
+        UISprite fadeSprite = fade.GetComponent<UISprite>();
+        fadeSprite.alpha = _active ? 0.4f : 1f;
         fade.active = _active;
     }
 
