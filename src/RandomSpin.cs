@@ -17,9 +17,6 @@ public class RandomSpin : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-		float _t = minAngularVelocity;
-		if(_t < 0) _t = 0;
-		
         randomAngularVelocity.x = Random.Range(minAngularVelocity, maxAngularVelocity);
         randomAngularVelocity.y = Random.Range(minAngularVelocity, maxAngularVelocity);
         randomAngularVelocity.z = Random.Range(minAngularVelocity, maxAngularVelocity);
