@@ -46,7 +46,7 @@ public class MovieInGameStart : MonoBehaviour
     }
     
     // Показ демо-видео
-    private static void InstantiaterMovie()
+    private static void InstantiateMovie()
     {
         GameObject movie = Instantiate(Resources.Load("NewGameMovieUI")) as GameObject;
         movie.name = "NewGameMovieUI";
@@ -54,7 +54,7 @@ public class MovieInGameStart : MonoBehaviour
     
     public static void ShowStartMovie()
     {
-        InstantiaterMovie();
+        InstantiateMovie();
         instance.InitFrames();
         instance.curFrame = 0;
         instance.StartCoroutine("ShowNextFrame", 0.8f);
