@@ -93,8 +93,8 @@ public class MovieAtLastLevel : Movie
 
 		DeactivateAllWidgets();
 		
-		UISprite s = mfade.GetComponent<UISprite>();
-		s.alpha = 0f;
+		UISprite mfade_sprite = mfade.GetComponent<UISprite>();
+		mfade_sprite.alpha = 0f;
 		
 		mfade.active = true;
 		TweenColor.Begin( mfade, 0.8f, new Color(0,0,0,0.8f) );
@@ -129,9 +129,9 @@ public class MovieAtLastLevel : Movie
 				
 				bool exist = false;
 
-				foreach(UIWidget _w in leftAppearence){
+				foreach(UIWidget left_widget in leftAppearence){
 					
-					if(_w == w){
+					if(left_widget == w){
 						exist = true;
 						break;
 					}
