@@ -113,9 +113,9 @@ public class GameOverWindowScript : BaseWindowScript
 		{
 			string full_name = Application.loadedLevelName;
 			
-			string[] aString = full_name.Split(new char[] { '_' });
-			int LevelNo = Convert.ToInt32(aString[aString.Length - 1]);				
-			CurrentLevelData.InitNewLevel(LevelNo);
+			string[] name_parts = full_name.Split(new char[] { '_' });
+			int level_number = Convert.ToInt32(name_parts[name_parts.Length - 1]);				
+			CurrentLevelData.InitNewLevel(level_number);
 		}
 		
 		stars[0] = GetChild("Star_1");
@@ -126,11 +126,11 @@ public class GameOverWindowScript : BaseWindowScript
 		starTexts[1] = Util.GetChildByNameHierarchy(transform, "StarTexts.Star_2_TF");
 		starTexts[2] = Util.GetChildByNameHierarchy(transform, "StarTexts.Star_3_TF");
 		
-		float curr = 0.0f;
+		float star_1 = 0.0f;
 		float star_2 = LevelData.GetMaxTimeByLevelMode (CurrentLevelData.current.level_number, UserDataStorage.mode);
 		float star_3 = LevelData.GetTimeByLevelMode (CurrentLevelData.current.level_number, UserDataStorage.mode);
 		
-		starTexts[0].GetComponent<UILabel>().text = LevelTimer.GetString (curr);
+		starTexts[0].GetComponent<UILabel>().text = LevelTimer.GetString (star_1);
 		starTexts[1].GetComponent<UILabel>().text = LevelTimer.GetString (star_2);
 		starTexts[2].GetComponent<UILabel>().text = LevelTimer.GetString (star_3);
 		
@@ -185,9 +185,9 @@ public class GameOverWindowScript : BaseWindowScript
 		TwitterAndroidManager.loginDidSucceedEvent += OnTwitterLoginSucceeded;
 	}
 
-	void OnTwitterLoginSucceeded(string obj)
+	void OnTwitterLoginSucceeded(string username)
 	{
-		Debug.Log("LOGIN OK. INFO: " + obj);
+		Debug.Log("LOGIN OK. INFO: " + username);
 		OnEventTwitterLogin();
 	}
 
@@ -217,8 +217,7 @@ public class GameOverWindowScript : BaseWindowScript
 
 	IEnumerator UploadImageToFacebookCoroutine()
 	{
-		bool sessionValid = false;
-		sessionValid = FacebookAndroid.isSessionValid();
+		bool sessionValid = FacebookAndroid.isSessionValid();
 		if (sessionValid)
 		{
 
@@ -472,10 +471,10 @@ public class GameOverWindowScript : BaseWindowScript
 	
 	void DestroyLineEffect(string line, string gameObjectName)
 	{
-		GameObject obj = Util.GetChildByNameHierarchy(transform, line + "." + gameObjectName);
-		if(obj != null)
+		GameObject field = Util.GetChildByNameHierarchy(transform, line + "." + gameObjectName);
+		if(field != null)
 		{
-			TextAppearanceScript.DestroyEffect(obj);
+			TextAppearanceScript.DestroyEffect(field);
 		}
 	}
 	
@@ -524,12 +523,12 @@ public class GameOverWindowScript : BaseWindowScript
 			titleToShow.GetComponent<UISprite>().color = new Color(1f, 1f, 1f, 0f);
 			titleToShow.active = true;
 			
-			Vector3 nScale = Util.CopyVector (titleToShow.transform.localScale);
-			titleToShow.transform.localScale = new Vector3(nScale.x * 0.6f, nScale.y * 0.6f, nScale.z * 0.6f);
+			Vector3 fullScale = Util.CopyVector (titleToShow.transform.localScale);
+			titleToShow.transform.localScale = new Vector3(fullScale.x * 0.6f, fullScale.y * 0.6f, fullScale.z * 0.6f);
 			
 			HOTween.To(titleToShow.GetComponent<UISprite>(), 0.7f, new TweenParms().Prop("color", new Color(1f, 1f, 1f, 1f)));
 			
-			HOTween.To(titleToShow.transform, 0.7f, new TweenParms().Prop("localScale", nScale).Ease(EaseType.EaseOutElastic));
+			HOTween.To(titleToShow.transform, 0.7f, new TweenParms().Prop("localScale", fullScale).Ease(EaseType.EaseOutElastic));
 		}
 		else
 		{
@@ -576,7 +575,7 @@ public class GameOverWindowScript : BaseWindowScript
 		}
 	}
 	
-	void ClearTextLine(string name, int num)
+	void ClearTextLine(string name, int number)
 	{
 		GameObject line = GetChild(name);
 		if(line == null) return;
@@ -605,7 +604,7 @@ public class GameOverWindowScript : BaseWindowScript
 			expIconLine.active = false;
 		}
 		
-		expIcons[num - 1] = Util.GetChildByName (line.transform, "SExpIcon");
+		expIcons[number - 1] = Util.GetChildByName (line.transform, "SExpIcon");
 	}
 	
 	void SetTextLineData(LineData line)
@@ -614,31 +613,31 @@ public class GameOverWindowScript : BaseWindowScript
 		
 		if(line._total)
 		{
-			GameObject obj = GetChild(line._name);
-			if(obj != null)
+			GameObject lineObject = GetChild(line._name);
+			if(lineObject != null)
 			{
-				obj.transform.localPosition += new Vector3(0, -30, 0);
-				if(obj.transform.Find("ExpLineTF") != null) obj.transform.Find("ExpLineTF").localScale *= 1.5f;
-				if(obj.transform.Find("ExpLineTF") != null) obj.transform.Find("SExpIcon").localScale *= 1.5f;
-				if(obj.transform.Find("ExpLineTF") != null) obj.transform.Find("NameLineTF").localScale *= 1.5f;
-				if(obj.transform.Find("ExpLineTF") != null) obj.transform.Find("ValueLineTF").localScale *= 1.5f;
+				lineObject.transform.localPosition += new Vector3(0, -30, 0);
+				if(lineObject.transform.Find("ExpLineTF") != null) lineObject.transform.Find("ExpLineTF").localScale *= 1.5f;
+				if(lineObject.transform.Find("ExpLineTF") != null) lineObject.transform.Find("SExpIcon").localScale *= 1.5f;
+				if(lineObject.transform.Find("ExpLineTF") != null) lineObject.transform.Find("NameLineTF").localScale *= 1.5f;
+				if(lineObject.transform.Find("ExpLineTF") != null) lineObject.transform.Find("ValueLineTF").localScale *= 1.5f;
 			}
 		}
 		
 		TextAppearanceScript.OnCompleteDelegate onComplete = delegate()
 		{
-			TextAppearanceScript.OnCompleteDelegate onComplete_2 = delegate()
+			TextAppearanceScript.OnCompleteDelegate onValueComplete = delegate()
 			{
 				ShowSparksText(line._name, "ExpLineTF", line._exp, OnLineComplete);
 			};
 			
 			if(line.need_show_value)
 			{
-				WriteTextInFieldWithEffect(line._name, "ValueLineTF", line._value, onComplete_2);
+				WriteTextInFieldWithEffect(line._name, "ValueLineTF", line._value, onValueComplete);
 			}
 			else
 			{
-				onComplete_2.Invoke();
+				onValueComplete.Invoke();
 			}
 		};
 		
@@ -723,10 +722,8 @@ public class GameOverWindowScript : BaseWindowScript
 		_field.active = true;
 	}
 	
-	void ShowTextScale(GameObject gmo, string value_, TextAppearanceScript.OnCompleteDelegate callBack)
+	void ShowTextScale(GameObject _field, string value_, TextAppearanceScript.OnCompleteDelegate callBack)
 	{
-		GameObject _field = gmo;
-		
 		if(_field == null)
 		{
 			if(callBack != null)
