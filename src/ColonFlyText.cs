@@ -8,31 +8,31 @@ using UnityEngine;
 using System.Collections;
 
 public class ColonFlyText : MonoBehaviour {
-	public static UILabel instance;
-	public static ColonFlyText ins;
+	public static UILabel label;
+	public static ColonFlyText instance;
 	
 	void Start () {
-		ins = this;
-		instance = gameObject.GetComponent<UILabel> ();
+		instance = this;
+		label = gameObject.GetComponent<UILabel> ();
 		gameObject.active = false;
 	}
 	
 	public static void Show(string text) {
-		instance.text = text;
-		instance.alpha = 0;
-		instance.gameObject.active = true;
-		Color col = instance.color;
+		label.text = text;
+		label.alpha = 0;
+		label.gameObject.active = true;
+		Color col = label.color;
 		col.a = 1;
-		TweenColor.Begin(instance.gameObject, 1, col);
+		TweenColor.Begin(label.gameObject, 1, col);
 		// Started by name so the coroutine receives 3 as its wait time.
-		ins.StartCoroutine ("Hide", 3f);
+		instance.StartCoroutine ("Hide", 3f);
 	}
 	
 	IEnumerator Hide(float time) {
 		
 		yield return new WaitForSeconds(time);
-		Color nCol = instance.color;
+		Color nCol = label.color;
 		nCol.a = 0;
-		TweenColor.Begin(instance.gameObject, 2, nCol);
+		TweenColor.Begin(label.gameObject, 2, nCol);
 	}
 }
