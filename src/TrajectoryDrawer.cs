@@ -44,11 +44,8 @@ public class TrajectoryDrawer : MonoBehaviour
     {
         float curDst = 0.0f;
         Gizmos.color = Color.red;
-        int R = 0;
         while ( curDst <= 1.0f )
         {
-            
-            R++;
             Vector3 lastPos = Vector3.Slerp( pt1.transform.position, pt2.transform.position, curDst );
             
             Debug.DrawLine( lastPos , lastPos + new Vector3( 0.1f, 0.1f, 0.1f), Color.red );
