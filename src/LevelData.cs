@@ -35,17 +35,15 @@ public class LevelData
 
 	public static int GetLockLevelForMode(int level, Level.LevelMode mode)
 	{
-		int mode2 = (int)mode;
-		Node node = LevelData.lockModesHelper.FindItemWithValues("mode", "mode_" + mode2);
-		int num = Convert.ToInt32(node.GetValue("level_lock_plus"));
+		Node node = LevelData.lockModesHelper.FindItemWithValues("mode", "mode_" + (int)mode);
+		int lock_plus = Convert.ToInt32(node.GetValue("level_lock_plus"));
 		int number_real = LocationMapManager.GetLevel(level).number_real;
 		// No level with that real number: 0, which names no map level, so none gates the mode.
-		Level lock_level = LocationMapManager.GetLevelByRealNum(Math.Min(number_real + num, LocationMapManager._instance._levels.Count));
-		int number = lock_level != null ? lock_level.number : 0;
-		return number;
+		Level lock_level = LocationMapManager.GetLevelByRealNum(Math.Min(number_real + lock_plus, LocationMapManager._instance._levels.Count));
+		return lock_level != null ? lock_level.number : 0;
 	}
 
-	private static Node GetNode(Level.LevelMode mode, int num)
+	private static Node GetNode(Level.LevelMode mode, int level_num)
 	{
 		if (!LevelData.inited)
 		{
@@ -55,7 +53,7 @@ public class LevelData
 		{
 			return null;
 		}
-		return LevelData.helpers[mode].FindItemWithValues("level", Convert.ToString(num));
+		return LevelData.helpers[mode].FindItemWithValues("level", Convert.ToString(level_num));
 	}
 
 	public static int GetStarsByLevelMode(int level_num, Level.LevelMode mode, float user_fact_time, float user_time)
@@ -65,42 +63,40 @@ public class LevelData
 		{
 			return 0;
 		}
-		float num = 0f;
-		float num2 = 0f;
-		int num3 = Convert.ToInt32(node.GetValue("stars"));
-		num = Math.Min((float)Convert.ToDouble(node.GetValue("time_1")), (float)Convert.ToDouble(node.GetValue("time_3")));
-		num2 = Math.Max((float)Convert.ToDouble(node.GetValue("time_1")), (float)Convert.ToDouble(node.GetValue("time_3")));
+		int max_stars = Convert.ToInt32(node.GetValue("stars"));
+		float min_time = Math.Min((float)Convert.ToDouble(node.GetValue("time_1")), (float)Convert.ToDouble(node.GetValue("time_3")));
+		float max_time = Math.Max((float)Convert.ToDouble(node.GetValue("time_1")), (float)Convert.ToDouble(node.GetValue("time_3")));
 		if (LevelData.HasDefaultStars(level_num, mode))
 		{
-			return num3;
+			return max_stars;
 		}
 		if (mode != Level.LevelMode.COLONIZATION)
 		{
-			switch (num3)
+			switch (max_stars)
 			{
 			case 0:
 			case 1:
-				return num3;
+				return max_stars;
 			case 2:
-				if (user_time <= num)
+				if (user_time <= min_time)
 				{
 					return 2;
 				}
-				if (user_time > num)
+				if (user_time > min_time)
 				{
 					return 1;
 				}
 				break;
 			case 3:
-				if (user_time <= num)
+				if (user_time <= min_time)
 				{
 					return 3;
 				}
-				if (user_time > num && user_time <= num2)
+				if (user_time > min_time && user_time <= max_time)
 				{
 					return 2;
 				}
-				if (user_time > num2)
+				if (user_time > max_time)
 				{
 					return 1;
 				}
@@ -121,8 +117,7 @@ public class LevelData
 		{
 			return 0f;
 		}
-		float result = (float)Convert.ToDouble(node.GetValue("time_1"));
-		return result;
+		return (float)Convert.ToDouble(node.GetValue("time_1"));
 	}
 
 	public static float GetMaxTimeByLevelMode(int level_num, Level.LevelMode mode)
@@ -132,8 +127,7 @@ public class LevelData
 		{
 			return 0f;
 		}
-		float result = (float)Convert.ToDouble(node.GetValue("time_3"));
-		return result;
+		return (float)Convert.ToDouble(node.GetValue("time_3"));
 	}
 
 	public static bool HasDefaultStars(int level_num, Level.LevelMode mode)
@@ -143,9 +137,9 @@ public class LevelData
 		{
 			return false;
 		}
-		float num = (float)Convert.ToDouble(node.GetValue("time_1"));
-		float num2 = (float)Convert.ToDouble(node.GetValue("time_3"));
-		return num == 0f && num2 == 0f;
+		float time_1 = (float)Convert.ToDouble(node.GetValue("time_1"));
+		float time_3 = (float)Convert.ToDouble(node.GetValue("time_3"));
+		return time_1 == 0f && time_3 == 0f;
 	}
 
 	public static int MaxStarCountForLevelMode(int level_num, Level.LevelMode mode)
@@ -155,18 +149,17 @@ public class LevelData
 		{
 			return 0;
 		}
-		int result = Convert.ToInt32(node.GetValue("stars"));
-		return result;
+		return Convert.ToInt32(node.GetValue("stars"));
 	}
 
 	public static int MaxStarSumForLevel(int level_num, Level.LevelMode[] modes)
 	{
-		int num = 0;
+		int sum = 0;
 		foreach (Level.LevelMode mode in modes)
 		{
-			num += LevelData.MaxStarCountForLevelMode(level_num, mode);
+			sum += LevelData.MaxStarCountForLevelMode(level_num, mode);
 		}
-		return num;
+		return sum;
 	}
 
 	public static int GetColonizationStartTimeByLevel(int level_num)
