@@ -7,10 +7,6 @@ public class LabData
 {
 	private static XMLHelper _helper;
 
-	private static Dictionary<string, int> ed;
-
-	private static Dictionary<string, int> ee;
-
 	private static XMLHelper helper
 	{
 		get
@@ -37,8 +33,7 @@ public class LabData
 		{
 			return 0f;
 		}
-		float result = (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
-		return result;
+		return (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
 	}
 
 	public static bool IsProcent(string id)
@@ -48,8 +43,7 @@ public class LabData
 		{
 			return false;
 		}
-		bool result = node.GetValue("is_procent") != null && Convert.ToBoolean(node.GetValue("is_procent"));
-		return result;
+		return node.GetValue("is_procent") != null && Convert.ToBoolean(node.GetValue("is_procent"));
 	}
 
 	public static float GetValueById(string id, int level)
@@ -65,20 +59,19 @@ public class LabData
 		{
 			return 0f;
 		}
-		float num = (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
-		bool flag = node.GetValue("is_procent") != null && Convert.ToBoolean(node.GetValue("is_procent"));
-		if (flag)
+		float amount = (float)Convert.ToDouble(value, CultureInfo.InvariantCulture);
+		if (node.GetValue("is_procent") != null && Convert.ToBoolean(node.GetValue("is_procent")))
 		{
-			num *= 100f;
+			amount *= 100f;
 		}
-		return num;
+		return amount;
 	}
 
 	public static int GetPrice(string id, int _level)
 	{
-		int val = Mathf.Min(_level, LabData.getMaxLevel(id));
+		int level = Mathf.Min(_level, LabData.getMaxLevel(id));
 		Node node = LabData.helper.FindItemWithValues("id", id);
-		string value = node.GetValue("price_stars_" + val);
+		string value = node.GetValue("price_stars_" + level);
 		if (value == string.Empty)
 		{
 			return 0;
@@ -132,22 +125,20 @@ public class LabData
 		{
 			return string.Empty;
 		}
-		string value = node.GetValue(key + "_key");
-		return value;
+		return node.GetValue(key + "_key");
 	}
 
 	public static string GetSkillDescr(string id, int level)
 	{
 		level = Mathf.Min(level, LabData.getMaxLevel(id));
-		string text = Localization.instance.Get(LabData.GetKey(id, "desc"));
+		string description = Localization.instance.Get(LabData.GetKey(id, "desc"));
 		float valueById = LabData.GetValueById(id, level);
-		return text.Replace("%rep%", valueById.ToString());
+		return description.Replace("%rep%", valueById.ToString());
 	}
 
 	public static string GetSkillTitle(string id)
 	{
-		string result = Localization.instance.Get(LabData.GetKey(id, "title"));
-		return result;
+		return Localization.instance.Get(LabData.GetKey(id, "title"));
 	}
 
 	public static int GetItemIntId(string id)
