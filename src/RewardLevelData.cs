@@ -5,7 +5,7 @@ public class RewardLevelData : MonoBehaviour
 {
 	private static XMLHelper helper = new XMLHelper();
 
-	private static XMLHelper helper2 = new XMLHelper();
+	private static XMLHelper achieve_helper = new XMLHelper();
 
 	private static bool inited;
 
@@ -14,7 +14,7 @@ public class RewardLevelData : MonoBehaviour
 		if (!RewardLevelData.inited)
 		{
 			RewardLevelData.helper.ReadXML("XML/level_reward", false);
-			RewardLevelData.helper2.ReadXML("XML/level_reward_achieve", false);
+			RewardLevelData.achieve_helper.ReadXML("XML/level_reward_achieve", false);
 			RewardLevelData.inited = true;
 		}
 	}
@@ -45,29 +45,28 @@ public class RewardLevelData : MonoBehaviour
 		{
 			RewardLevelData.Init();
 		}
-		Node[] nodesWithParam = RewardLevelData.helper2.GetNodesWithParam("key_desc", key);
+		Node[] nodesWithParam = RewardLevelData.achieve_helper.GetNodesWithParam("key_desc", key);
 		if (nodesWithParam.Length == 0)
 		{
 			return new int[2];
 		}
-		int num = 0;
-		int num2 = 0;
+		int best_value = 0;
+		int best_crystals = 0;
 		for (int i = 0; i < nodesWithParam.Length; i++)
 		{
-			int num3 = Convert.ToInt32(nodesWithParam[i].GetValue("value"));
-			int num4 = Convert.ToInt32(nodesWithParam[i].GetValue("crystal"));
-			if (num3 > num && user_count >= num3)
+			int value = Convert.ToInt32(nodesWithParam[i].GetValue("value"));
+			int crystals = Convert.ToInt32(nodesWithParam[i].GetValue("crystal"));
+			if (value > best_value && user_count >= value)
 			{
-				num = num3;
-				num2 = num4;
+				best_value = value;
+				best_crystals = crystals;
 			}
 		}
-		int[] result = new int[]
+		return new int[]
 		{
-			num2,
-			num
+			best_crystals,
+			best_value
 		};
-		return result;
 	}
 
 	public static int[] GetLessCrystalCount(string key, int user_count)
@@ -76,28 +75,27 @@ public class RewardLevelData : MonoBehaviour
 		{
 			RewardLevelData.Init();
 		}
-		Node[] nodesWithParam = RewardLevelData.helper2.GetNodesWithParam("key_desc", key);
+		Node[] nodesWithParam = RewardLevelData.achieve_helper.GetNodesWithParam("key_desc", key);
 		if (nodesWithParam.Length == 0)
 		{
 			return new int[2];
 		}
-		int num = 10000;
-		int num2 = 0;
+		int best_value = 10000;
+		int best_crystals = 0;
 		for (int i = 0; i < nodesWithParam.Length; i++)
 		{
-			int num3 = Convert.ToInt32(nodesWithParam[i].GetValue("value"));
-			int num4 = Convert.ToInt32(nodesWithParam[i].GetValue("crystal"));
-			if (num3 < num && user_count <= num3)
+			int value = Convert.ToInt32(nodesWithParam[i].GetValue("value"));
+			int crystals = Convert.ToInt32(nodesWithParam[i].GetValue("crystal"));
+			if (value < best_value && user_count <= value)
 			{
-				num = num3;
-				num2 = num4;
+				best_value = value;
+				best_crystals = crystals;
 			}
 		}
-		int[] result = new int[]
+		return new int[]
 		{
-			num2,
-			num
+			best_crystals,
+			best_value
 		};
-		return result;
 	}
 }
