@@ -37,43 +37,37 @@ public class QuestsData
 	public static QuestsData.QUEST_TYPE GetType(int id)
 	{
 		Node node = QuestsData.helper.FindItemWithValues("quest_id", id.ToString());
-		int val = Convert.ToInt32(node.GetValue("type"));
-		return (QuestsData.QUEST_TYPE)val;
+		return (QuestsData.QUEST_TYPE)Convert.ToInt32(node.GetValue("type"));
 	}
 
 	public static int GetValue_1(int id)
 	{
 		Node node = QuestsData.helper.FindItemWithValues("quest_id", id.ToString());
-		int result = Convert.ToInt32(node.GetValue("value_1"));
-		return result;
+		return Convert.ToInt32(node.GetValue("value_1"));
 	}
 
 	public static int GetValue_2(int id)
 	{
 		Node node = QuestsData.helper.FindItemWithValues("quest_id", id.ToString());
-		int result = Convert.ToInt32(node.GetValue("value_2"));
-		return result;
+		return Convert.ToInt32(node.GetValue("value_2"));
 	}
 
 	public static int GetValue_3(int id)
 	{
 		Node node = QuestsData.helper.FindItemWithValues("quest_id", id.ToString());
-		int result = Convert.ToInt32(node.GetValue("value_3"));
-		return result;
+		return Convert.ToInt32(node.GetValue("value_3"));
 	}
 
 	public static int GetCrystallReward(int id)
 	{
 		Node node = QuestsData.helper.FindItemWithValues("quest_id", id.ToString());
-		int result = Convert.ToInt32(node.GetValue("crystall_reward"));
-		return result;
+		return Convert.ToInt32(node.GetValue("crystall_reward"));
 	}
 
 	public static int GetStarReward(int id)
 	{
 		Node node = QuestsData.helper.FindItemWithValues("quest_id", id.ToString());
-		int result = Convert.ToInt32(node.GetValue("stars_reward"));
-		return result;
+		return Convert.ToInt32(node.GetValue("stars_reward"));
 	}
 
 	public static int[] GetNextQuestsId(int id)
@@ -85,25 +79,25 @@ public class QuestsData
 		{
 			return new int[0];
 		}
-		string[] array = value.Split(new char[]
+		string[] id_texts = value.Split(new char[]
 		{
 			','
 		});
-		int[] array2 = new int[array.Length];
-		for (int i = 0; i < array2.Length; i++)
+		int[] ids = new int[id_texts.Length];
+		for (int i = 0; i < ids.Length; i++)
 		{
-			array2[i] = Convert.ToInt32(array[i]);
+			ids[i] = Convert.ToInt32(id_texts[i]);
 		}
-		return array2;
+		return ids;
 	}
 
 	public static string GetQuestDescription(int id)
 	{
-		string text = Localization.instance.Get("#quest_descr_" + (int)QuestsData.GetType(id));
-		text = text.Replace("val_1", QuestsData.GetValue_1(id).ToString());
-		text = text.Replace("val_2", QuestsData.GetValue_2(id).ToString());
-		text = text.Replace("val_3", QuestsData.GetValue_3(id).ToString());
-		return text;
+		string description = Localization.instance.Get("#quest_descr_" + (int)QuestsData.GetType(id));
+		description = description.Replace("val_1", QuestsData.GetValue_1(id).ToString());
+		description = description.Replace("val_2", QuestsData.GetValue_2(id).ToString());
+		description = description.Replace("val_3", QuestsData.GetValue_3(id).ToString());
+		return description;
 	}
 
 	public static List<int> AllQuestIDs()
