@@ -47,17 +47,17 @@ public class Util
 		{
 			return null;
 		}
-		GameObject pAR = _parent.gameObject;
-		GameObject CHIL = pAR;
-		int _i = 0;
+		GameObject parent_obj = _parent.gameObject;
+		GameObject child_obj = parent_obj;
+		int i = 0;
 		do
 		{
-			pAR = CHIL;
-			CHIL = Util.GetChildByName(pAR.transform, arr_names[_i]);
-			_i++;
+			parent_obj = child_obj;
+			child_obj = Util.GetChildByName(parent_obj.transform, arr_names[i]);
+			i++;
 		}
-		while (pAR != null && CHIL != null && _i < arr_names.Length);
-		return CHIL;
+		while (parent_obj != null && child_obj != null && i < arr_names.Length);
+		return child_obj;
 	}
 
 	static public int GetLevelNumber()
@@ -124,8 +124,7 @@ public class Util
 		MeshRenderer mesh_r = (_obj.gameObject.GetComponent("MeshRenderer") as MeshRenderer);
 		
 		Vector3 bounds = mesh_r.bounds.size;
-		Vector3 res = new Vector3(localScale.x * bounds.x, localScale.y * bounds.y, localScale.z * bounds.z);
-		return res;
+		return new Vector3(localScale.x * bounds.x, localScale.y * bounds.y, localScale.z * bounds.z);
 	}
 	
 	static public Bounds GetBounds(Transform _obj)
@@ -139,9 +138,7 @@ public class Util
 	static public Vector3 GetOffset(Transform _obj)
 	{
 		Bounds bounds = GetBounds(_obj);
-		Vector3 dif = bounds.size / 2 - (bounds.center - _obj.position);
-		
-		return dif;
+		return bounds.size / 2 - (bounds.center - _obj.position);
 	}
 	
 	static public void StopAllTargetAnimation(GameObject obj)
@@ -285,13 +282,13 @@ public class Util
 	
 	static public GameObject GetNeedHitObject(Vector3 ray, Vector3 direction, string name)
 	{
-		float sht = Vector3.Distance(ray, direction) * 0.05f;
+		float shift = Vector3.Distance(ray, direction) * 0.05f;
 		direction -= ray;
 		
 		GameObject[] arr = new GameObject[3];
 		
-		arr[0] = GetHitObject(ray, direction + new Vector3(direction.x, direction.y, direction.z + sht), name);
-		arr[1] = GetHitObject(ray, direction + new Vector3(direction.x, direction.y, direction.z - sht), name);
+		arr[0] = GetHitObject(ray, direction + new Vector3(direction.x, direction.y, direction.z + shift), name);
+		arr[1] = GetHitObject(ray, direction + new Vector3(direction.x, direction.y, direction.z - shift), name);
 		arr[2] = GetHitObject(ray, direction + new Vector3(direction.x, direction.y, direction.z), name);
 		
 		GameObject res = null;
@@ -301,10 +298,10 @@ public class Util
 		{
 			if (arr[i] != null)
 			{
-				float ddd = Vector3.Distance(ray, arr[i].transform.position);
-				if (ddd < min_distance || min_distance == -1)
+				float distance = Vector3.Distance(ray, arr[i].transform.position);
+				if (distance < min_distance || min_distance == -1)
 				{
-					min_distance = ddd;
+					min_distance = distance;
 					res = arr[i];
 				}
 			}
@@ -343,10 +340,7 @@ public class Util
 	
 	static public Vector3 CopyVector(Vector3 _v)
 	{
-		float x = _v.x;
-		float y = _v.y;
-		float z = _v.z;
-		return new Vector3(x, y, z);
+		return new Vector3(_v.x, _v.y, _v.z);
 	}
 
 	static public Color CopyColor(Color _c)
@@ -469,8 +463,7 @@ public class Util
 		{
 			return locale;
 		}
-		string res = locale.Replace("%rep%", val.ToString());
-		return res;
+		return locale.Replace("%rep%", val.ToString());
 	}
 
 	static public void TweenObjectAlpha(GameObject gmo, float time, float alpha_start, float alpha_finish)
