@@ -281,14 +281,13 @@ public class UserDataStorage: MonoBehaviour{
         if (!_dataobj.HasLabItem(id_)) {
             _dataobj.AddLabItem(id_, 0);
         }
-        string level = string.Empty;
         NUserData.LabItemsData data = _dataobj.GetLabItem(id_);
         // The stored level, read back as an int, is raised by one; an item that was just added at
         // 0 becomes 1.
-        int elevel = int.Parse(level + data.level);
-        elevel++;
+        int new_level = int.Parse(string.Empty + data.level);
+        new_level++;
 		
-        _dataobj.SetLabItem(id_, elevel);
+        _dataobj.SetLabItem(id_, new_level);
         AddQuestProgress(QuestsData.QUEST_TYPE.RESEARCH_SKILLS,1,LabData.GetItemIntId(id_));
         _dataobj.SaveUser();
         AddAchiveState("labGot", 1);
@@ -439,10 +438,9 @@ public class UserDataStorage: MonoBehaviour{
 
     public static bool HasAnySkill {
         get {
-            bool val = GetSkillCount(SkillLevel.Type.BOOST_PRODUCTION) > 0 ||
+            return GetSkillCount(SkillLevel.Type.BOOST_PRODUCTION) > 0 ||
                        GetSkillCount(SkillLevel.Type.TOWER_GOD_MODE) > 0 ||
                        GetSkillCount(SkillLevel.Type.BOOST_UNIT) > 0;
-            return val;
         }
     }
     public static int GetSkillCount(SkillLevel.Type skill_type)
@@ -450,8 +448,7 @@ public class UserDataStorage: MonoBehaviour{
         // A count of zero or below is reported as 0.
         if (HasActiveSkill(skill_type))
         {
-			int cnt=_dataobj.GetSkillItem(skill_type).count;
-            return cnt;
+            return _dataobj.GetSkillItem(skill_type).count;
         }
         return 0;
     }
@@ -495,23 +492,22 @@ public class UserDataStorage: MonoBehaviour{
     /// goals. When no AchieveWindow exists nothing is shown, but the total is still stored.
     /// </summary>
     public static void AddAchiveState(string id_,float data_){
-        float pres_data = 0;
+        float before_data = 0;
 		if (!_dataobj.HasAchieve(id_)) {
 			_dataobj.AddAchieve(id_,data_);
 		} else {
 			NUserData.AchievsData aData=_dataobj.GetAchieve(id_);
-			pres_data = (float)Convert.ToDouble(aData.data);
+			before_data = aData.data;
 			_dataobj.SetAchieve(id_, aData.data+data_);
 			aData.data = aData.data + data_;
 		}
-		NUserData.AchievsData fData=_dataobj.GetAchieve(id_);
-		float after_data=fData.data;
+		float after_data=_dataobj.GetAchieve(id_).data;
 		
 		float[] gradeGoals=_gcb.GetAchiveData(id_);
 		int idx=gradeGoals.Length;
 		while(--idx>-1){
-			float g=gradeGoals[idx];
-			if(pres_data<g && after_data>=g && AchieveWindow.Exists()){
+			float goal=gradeGoals[idx];
+			if(before_data<goal && after_data>=goal && AchieveWindow.Exists()){
 				AchieveWindow.instance.showAchievement(id_,idx+1);
 			}
 		}
@@ -522,13 +518,13 @@ public class UserDataStorage: MonoBehaviour{
 	/// </summary>
 	public static int GetAchiveGrade(string id){
 		NUserData.AchievsData data=_dataobj.GetAchieve(id);
-		float didata=data.data;
+		float total=data.data;
 		
 		float[] gradeGoals=_gcb.GetAchiveData(id);
 		int idx=gradeGoals.Length;
 		while(--idx>-1){
-			float g=gradeGoals[idx];
-			if(didata>=g){
+			float goal=gradeGoals[idx];
+			if(total>=goal){
 				return idx+1;
 			}
 		}
@@ -713,8 +709,7 @@ public class UserDataStorage: MonoBehaviour{
 		return idx>-1;
 	}
 	public static NUserData.LabItemsData GetActiveLabItem(string id){
-		NUserData.LabItemsData ldat=_dataobj.getActiveLabItem(id);
-		return ldat;
+		return _dataobj.getActiveLabItem(id);
 	}
 
 	public static void resetActiveItems(){
@@ -734,10 +729,10 @@ public class UserDataStorage: MonoBehaviour{
 	
 	public static float GetActiveItemBonus(string id){
 		NUserData.LabItemsData labi=_dataobj.getActiveLabItem(id);
-		float val=0;
+		float bonus=0;
 		// Items at level 0 or below give no bonus.
-		if(labi.level>0)val=LabData.getValueByIdProcent(labi.id,labi.level);
-		return val;
+		if(labi.level>0)bonus=LabData.getValueByIdProcent(labi.id,labi.level);
+		return bonus;
 	}
 	#endregion
 	#region openedislands
@@ -786,14 +781,14 @@ public class UserDataStorage: MonoBehaviour{
             NUserData.QuestItemData uquest = _dataobj.user_quests[i];
             if (QuestsData.GetType(uquest.quest_id) == quest_type)
             { 
-                int val_1 = QuestsData.GetValue_1(uquest.quest_id);
-                int val2 = QuestsData.GetValue_2(uquest.quest_id);
-                int val3 = QuestsData.GetValue_3(uquest.quest_id);
-                if (!uquest.completed && (val_2 == val2 || val2==0) && (val_3 == val3 || val3==0))
+                int goal = QuestsData.GetValue_1(uquest.quest_id);
+                int quest_val_2 = QuestsData.GetValue_2(uquest.quest_id);
+                int quest_val_3 = QuestsData.GetValue_3(uquest.quest_id);
+                if (!uquest.completed && (val_2 == quest_val_2 || quest_val_2==0) && (val_3 == quest_val_3 || quest_val_3==0))
                 {
-                    uquest.progress = Math.Min(uquest.progress + progress, val_1);
+                    uquest.progress = Math.Min(uquest.progress + progress, goal);
                     _dataobj.user_quests[i] = uquest;
-                    if (uquest.progress == val_1)
+                    if (uquest.progress == goal)
                     {
 						Debug.Log("QUEST "+uquest.quest_id+ " IS COMPLETED");
                         AddQuestCompleted(uquest.quest_id);
