@@ -95,19 +95,19 @@ public class Alchemy {
 		// been visited once and the survivors keep their order in new_list.
 		int i = _production_list.Count;
 		while(--i > -1) {
-			Potion te = _production_list[0] as Potion;
+			Potion potion = _production_list[0] as Potion;
 			_production_list.RemoveAt(0);
 			
-			if(te.Id == potion_id_) {
+			if(potion.Id == potion_id_) {
 				// Ingredients are added from the last element of data_ to the first.
 				int j = data_.Count;
 				while(--j > -1) {
-					te.AddIngredient(data_[j] as BaseIngredient);
+					potion.AddIngredient(data_[j] as BaseIngredient);
 				}
 			}
 			
-			if(!te.GetComplete()) {
-				new_list.Add(te);
+			if(!potion.GetComplete()) {
+				new_list.Add(potion);
 			}
 		}
 		
@@ -130,13 +130,13 @@ public class Alchemy {
 		
 		int i = _production_list.Count;
 		while(--i > -1) {
-			Potion te = _production_list[0] as Potion;
+			Potion potion = _production_list[0] as Potion;
 			_production_list.RemoveAt(0);
 			
 			// AddIngredient answers whether the potion is complete: those it completed are
 			// dropped.
-			if( false == te.AddIngredient(data_)) {
-				new_list.Add(te);
+			if( false == potion.AddIngredient(data_)) {
+				new_list.Add(potion);
 			}
 		}
 		
@@ -160,10 +160,10 @@ public class Alchemy {
 		// is destroyed; it is not removed from the list.
 		int i = _production_list.Count;
 		while(--i > -1) {
-			Potion te = _production_list[i] as Potion;
+			Potion potion = _production_list[i] as Potion;
 			
-			if(te.Id == data_) {
-				te.Destroy();
+			if(potion.Id == data_) {
+				potion.Destroy();
 				break;
 			}
 		}
