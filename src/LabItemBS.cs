@@ -213,7 +213,7 @@ public class LabItemBS : MonoBehaviour {
         int i;
         string roman = string.Empty;
 
-        for(i=0; i<13; i++)
+        for(i=0; i<decimal_array.Length; i++)
         {
             while(data_ >= decimal_array[i])
             {
@@ -346,8 +346,8 @@ public class LabItemBS : MonoBehaviour {
 
         if(int.Parse("" + UserDataStorage.IsLabItemOpened(_id)) == 0) {
             if(_lock_Level > 0) {
-                Level _level = LocationMapManager.GetLevelByRealNum(_lock_Level);
-                if(!UserDataStorage.IsLevelCaptured(_level.number)   &&  !UserDataStorage.IsLabItemUnlocked(_id)) {
+                Level lock_level = LocationMapManager.GetLevelByRealNum(_lock_Level);
+                if(!UserDataStorage.IsLevelCaptured(lock_level.number)   &&  !UserDataStorage.IsLabItemUnlocked(_id)) {
                     
                     _state = LabItemState.SUPERLOCKED;
                 }else {
@@ -416,8 +416,8 @@ public class LabItemBS : MonoBehaviour {
 
 
             setColors(new Color(0.4f, 0.4f, 0.4f));
-            int num = LocationMapManager.GetLevelByRealNum(_lock_Level).number;
-            string level_name = Localization.instance.Get("#name_level_" + num);
+            int level_number = LocationMapManager.GetLevelByRealNum(_lock_Level).number;
+            string level_name = Localization.instance.Get("#name_level_" + level_number);
             descr = Localization.instance.Get("#need_to_compl_level") + ": " + level_name;
             skill_descr_color = DARK_RED_COLOR;
             ItemTitle.color = TITLE_SUPERLOCKED_COLOR;
