@@ -266,7 +266,7 @@ public class LevelLabItemBS : MonoBehaviour {
 	    string[] letters = new string[] {"M", "CM", "D", "CD", "C", "XC", "L", "XL", "X", "lX","V","lV", "l"};
 
 		string result = string.Empty;
-	    for(int i=0; i<13; i++)
+	    for(int i=0; i<numbers.Length; i++)
 	    {
 	        while(data_ >= numbers[i])
 	        {
