@@ -39,7 +39,7 @@ public class IconModeData : MonoBehaviour
 		return "press_" + IconModeData.GetNormalName(mode);
 	}
 
-	public static string GetKey(Level.LevelMode mode, string c)
+	public static string GetKey(Level.LevelMode mode, string key)
 	{
 		if (!IconModeData.inited)
 		{
@@ -48,7 +48,7 @@ public class IconModeData : MonoBehaviour
 		Node node = IconModeData.helper.FindItemWithValues("mode_id", Convert.ToString((int)mode));
 		if (node != null)
 		{
-			return node.GetValue("key_"+c);
+			return node.GetValue("key_"+key);
 		}
 		return string.Empty;
 	}
