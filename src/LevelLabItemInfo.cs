@@ -108,8 +108,8 @@ public class LevelLabItemInfo : MonoBehaviour {
 	public void initButtonsAndTexts ()
 	{	
 		string title = string.Empty, desc = string.Empty;
-		bool root = itemShown || !(UserDataStorage.TotalActiveLabItemsPrice > 0 );
-		if( root ){
+		bool showInfo = itemShown || !(UserDataStorage.TotalActiveLabItemsPrice > 0 );
+		if( showInfo ){
 			if (itemShown) {
 
 				title = LabData.GetSkillTitle(target._id);
