@@ -202,8 +202,8 @@ public class NUserData
     {
         if (_instance == null)
         {
-            NUserData dude = new NUserData();
-            dude.LoadUser();
+            NUserData user = new NUserData();
+            user.LoadUser();
         }
         return _instance;
     }	
