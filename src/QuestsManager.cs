@@ -36,21 +36,21 @@ public class QuestsManager : MonoBehaviour
 		foreach (NUserData.QuestItemData data in UserDataStorage.UserQuests)
 		{
 			var questItem = Instantiate(questItemPref) as GameObject;
-			QuestItemScript qItemScipt = questItem.GetComponent<QuestItemScript>();
-			qItemScipt.id = data.quest_id;
-			qItemScipt.Type = QuestsData.GetType(data.quest_id);
-			qItemScipt.transform.parent = transform;
-			qItemScipt.transform.localScale = new Vector3(1, 1, 1);
+			QuestItemScript questItemScript = questItem.GetComponent<QuestItemScript>();
+			questItemScript.id = data.quest_id;
+			questItemScript.Type = QuestsData.GetType(data.quest_id);
+			questItemScript.transform.parent = transform;
+			questItemScript.transform.localScale = new Vector3(1, 1, 1);
 			
 			if (data.completed)			
-				qItemScipt.State = QuestItemScript.QUEST_STATE.COMPLETED;			
+				questItemScript.State = QuestItemScript.QUEST_STATE.COMPLETED;			
 			else
 			if (int.Parse("" + UserDataStorage.IsLabItemOpened (LabInfo.GetLabItemByQuestType(QuestsData.GetType(data.quest_id), 1).id)) > 0)
 			{				
-				qItemScipt.State = QuestItemScript.QUEST_STATE.OPENED;					
+				questItemScript.State = QuestItemScript.QUEST_STATE.OPENED;					
 			}
 			else			
-				qItemScipt.State = QuestItemScript.QUEST_STATE.LOCKED;								
+				questItemScript.State = QuestItemScript.QUEST_STATE.LOCKED;								
 		}
 		gameObject.AddComponent<SpaceEvenly>();
 		
