@@ -44,7 +44,6 @@ public class RewardData
 		{
 			return string.Empty;
 		}
-		string value = node.GetValue("reward_type");
-		return value;
+		return node.GetValue("reward_type");
 	}
 }
