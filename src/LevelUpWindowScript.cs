@@ -217,7 +217,7 @@ public class LevelUpWindowScript : BaseWindowScript
         public GameObject iconPrefab;
     }
 
-    public void AddNewAvailable(GameObject ipref) {
+    public void AddNewAvailable(GameObject iconPrefab) {
         if (navailable != null && navailable.Length > 2) //если заменяется на новый показ окна - навайлабле пустой, тогда будет все равно меньше 3
         {
             navailable = null;
@@ -229,7 +229,7 @@ public class LevelUpWindowScript : BaseWindowScript
                 newArray[i] = navailable[i];
             }
 
-        newArray[newArray.Length - 1].iconPrefab = ipref;
+        newArray[newArray.Length - 1].iconPrefab = iconPrefab;
 
         navailable = newArray;
     }
