@@ -17,8 +17,8 @@ public class XMLHelper {
 	
 	public void ReadXML(string path, bool b=false){
 	TextAsset txt = (TextAsset)Resources.Load(path);
-	StringReader fl = new StringReader(txt.text);
-	XmlTextReader reader = new XmlTextReader(fl);
+	StringReader text_reader = new StringReader(txt.text);
+	XmlTextReader reader = new XmlTextReader(text_reader);
 	reader.XmlResolver = null;
 	while (reader.Read())
 	{
