@@ -702,10 +702,10 @@ public class UserDataStorage: MonoBehaviour{
     
 	
 	public static bool HasActiveLabItem(string id){
-		NUserData.LabItemsData ldat=_dataobj.getActiveLabItem(id);
+		NUserData.LabItemsData item=_dataobj.getActiveLabItem(id);
 		// True only when the object returned by the lookup is itself an element of
 		// active_lab_items.
-		int idx=_dataobj.active_lab_items.IndexOf(ldat);
+		int idx=_dataobj.active_lab_items.IndexOf(item);
 		return idx>-1;
 	}
 	public static NUserData.LabItemsData GetActiveLabItem(string id){
@@ -728,10 +728,10 @@ public class UserDataStorage: MonoBehaviour{
 	}
 	
 	public static float GetActiveItemBonus(string id){
-		NUserData.LabItemsData labi=_dataobj.getActiveLabItem(id);
+		NUserData.LabItemsData item=_dataobj.getActiveLabItem(id);
 		float bonus=0;
 		// Items at level 0 or below give no bonus.
-		if(labi.level>0)bonus=LabData.getValueByIdProcent(labi.id,labi.level);
+		if(item.level>0)bonus=LabData.getValueByIdProcent(item.id,item.level);
 		return bonus;
 	}
 	#endregion
