@@ -490,8 +490,8 @@ public class LevelLabItemBS : MonoBehaviour {
 			stateInfoPos = origStateInfoPos;
 			stateInfoColor = origStateInoColor;
 		}
-		UIImageButton btnImg_ = buyBtn.GetComponent<UIImageButton>();
-		btnImg_.normalSprite = normalSprite; btnImg_.hoverSprite = normalSprite;btnImg_.pressedSprite = pressedSprite;
+		UIImageButton imageButton = buyBtn.GetComponent<UIImageButton>();
+		imageButton.normalSprite = normalSprite; imageButton.hoverSprite = normalSprite;imageButton.pressedSprite = pressedSprite;
 		buyBtn.transform.FindChild("Background").GetComponent<UISlicedSprite>().spriteName = normalSprite;
 		buyBtn.transform.FindChild("Background").GetComponent<UISlicedSprite>().color = bgColor;
 		buyBtn.transform.localPosition = btnPos;
