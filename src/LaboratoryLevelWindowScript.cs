@@ -79,8 +79,8 @@ public class LaboratoryLevelWindowScript : BaseWindowScript
         PauseBS.Pause = true;
         LevelTimer.Stop();
 
-        UISprite PanelSprite = fade.GetComponent<UISprite>();
-        PanelSprite.alpha = 0f;
+        UISprite fadeSprite = fade.GetComponent<UISprite>();
+        fadeSprite.alpha = 0f;
         fade.active = true;
         TweenColor.Begin(fade, 0.1f, new Color(0f, 0f, 0f, 0.9f));
 
