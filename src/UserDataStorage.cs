@@ -282,9 +282,8 @@ public class UserDataStorage: MonoBehaviour{
             _dataobj.AddLabItem(id_, 0);
         }
         NUserData.LabItemsData data = _dataobj.GetLabItem(id_);
-        // The stored level, read back as an int, is raised by one; an item that was just added at
-        // 0 becomes 1.
-        int new_level = int.Parse(string.Empty + data.level);
+        // The stored level is raised by one; an item that was just added at 0 becomes 1.
+        int new_level = data.level;
         new_level++;
 		
         _dataobj.SetLabItem(id_, new_level);
