@@ -26,8 +26,7 @@ public class LockedIslandData
 			return string.Empty;
 		}
 		string value = node.GetValue("name");
-		string result = Localization.instance.Get(value);
-		return result;
+		return Localization.instance.Get(value);
 	}
 
 	public static int GetPrice(int id)
