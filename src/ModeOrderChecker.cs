@@ -48,7 +48,7 @@ public class ModeOrderChecker{
       completed_modes = NUserData.GetInstance().CompletedLevelModes(level_number);
 	  
       last_completed_group = -1;
-      int gr = 0;
+      int group_index = 0;
       foreach(Level.LevelMode[] modes in groups)
       {
          
@@ -74,9 +74,9 @@ public class ModeOrderChecker{
             count = count + (contains_mode ? 1 : 0);
          }
          if(all_completed && count > 0)
-            last_completed_group = gr;
+            last_completed_group = group_index;
          
-         gr++;
+         group_index++;
       }
    }
 	
@@ -92,8 +92,7 @@ public class ModeOrderChecker{
       int lock_on_level = LevelData.GetLockLevelForMode(level_num, mode);
       Level l = LocationMapManager.GetLevel(lock_on_level);
 
-      bool result = l != null && l.State == Level.StateType.LOCKED;
-      return result;
+      return l != null && l.State == Level.StateType.LOCKED;
    }
 
    public static string NewGetLockString(int level_num, Level.LevelMode mode)
@@ -105,9 +104,7 @@ public class ModeOrderChecker{
 	   if (l == null)
 		     return "not_locked_by_level";
       string level_name = Localization.instance.Get("#name_level_" + l.number);
-      string locstr = Localization.instance.Get("#need_to_compl_level")+": "+ level_name;
-
-      return locstr;
+      return Localization.instance.Get("#need_to_compl_level")+": "+ level_name;
    }
    
    /// <summary>
@@ -118,7 +115,6 @@ public class ModeOrderChecker{
    /// </summary>
    public static bool OldIsLockedMode(Level.LevelMode mode, Level.LevelMode[] modes_on_level)
    {
-      int gr = 0;
       ArrayList temp_list = new ArrayList();
       ArrayList result_list = new ArrayList();
       ArrayList modes_on_level_list = new ArrayList();
@@ -155,8 +151,6 @@ public class ModeOrderChecker{
          // earlier group.
          if(contains_count>0)
             result_list = temp_list;
-         
-         gr++;
       }
       
       return result_list.Count>0;
@@ -167,7 +161,6 @@ public class ModeOrderChecker{
    /// </summary>
    public static string GetLockString(Level.LevelMode mode, Level.LevelMode[] modes_on_level)
    {
-      int gr = 0;
       ArrayList temp_list = new ArrayList();
       ArrayList result_list = new ArrayList();
       ArrayList modes_on_level_list = new ArrayList();
@@ -200,8 +193,6 @@ public class ModeOrderChecker{
          
          if(contains_count>0)
             result_list = temp_list;
-         
-         gr++;
       }
       
       Localization loc = Localization.instance;
