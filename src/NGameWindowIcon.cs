@@ -90,18 +90,18 @@ public class NGameWindowIcon : MonoBehaviour {
 		// laid out.
 		Mode = mode;
 		
-		int   ms = LevelData.MaxStarCountForLevelMode(window.level_number, mode);	// ms = maxStars
-		int   us = UserDataStorage.GetLevelModeStarsNumber(window.level_number, mode);	// us = userStars
+		int   maxStars = LevelData.MaxStarCountForLevelMode(window.level_number, mode);
+		int   userStars = UserDataStorage.GetLevelModeStarsNumber(window.level_number, mode);
 		
 		// The lists start in the order Left, Right, Center. The switch reorders them so that
-		// indices 0 to ms-1 are the slots to fill, in display order.
+		// indices 0 to maxStars-1 are the slots to fill, in display order.
 		var starsArr =	new GameObject[] { stars.transform.Find("Star_Left").gameObject, stars.transform.Find("Star_Right").gameObject, stars.transform.Find("Star_Center").gameObject };
 		var bgPanelArr = new GameObject[] { stars.transform.Find("Star_Left_canvas").gameObject, stars.transform.Find("Star_Right_canvas").gameObject, stars.transform.Find("Star_Center_canvas").gameObject };
 		
 		List<GameObject>  starsList  = new List<GameObject>( starsArr );
 		List<GameObject>  bgPanelList  = new List<GameObject>( bgPanelArr );
 		
-		switch ( ms ) {
+		switch ( maxStars ) {
 		// With one star, Center is swapped into slot 0, so only the middle star shows.
 		case 1:
 			var temp1 = starsList[0];
@@ -115,18 +115,18 @@ public class NGameWindowIcon : MonoBehaviour {
 		case 2:
 			// With two stars, Left and Right sit 10 units either side of Center's x, and Center
 			// goes unused.
-			var vector_1 = starsList[2].transform.localPosition;
-			Vector3 newPos_1 = new Vector3(vector_1.x - 10, vector_1.y, vector_1.z);
-			Vector3 newPos_2 = new Vector3(vector_1.x + 10, vector_1.y, vector_1.z);
+			var centerStarPos = starsList[2].transform.localPosition;
+			Vector3 leftStarPos = new Vector3(centerStarPos.x - 10, centerStarPos.y, centerStarPos.z);
+			Vector3 rightStarPos = new Vector3(centerStarPos.x + 10, centerStarPos.y, centerStarPos.z);
 			
-			var vector_2 = bgPanelList[2].transform.localPosition;
-			Vector3 newPos_3 = new Vector3(vector_2.x - 10, vector_2.y, vector_2.z);
-			Vector3 newPos_4 = new Vector3(vector_2.x + 10, vector_2.y, vector_2.z);
+			var centerBgPos = bgPanelList[2].transform.localPosition;
+			Vector3 leftBgPos = new Vector3(centerBgPos.x - 10, centerBgPos.y, centerBgPos.z);
+			Vector3 rightBgPos = new Vector3(centerBgPos.x + 10, centerBgPos.y, centerBgPos.z);
 			
-			starsList[0].transform.localPosition = newPos_1;
-			starsList[1].transform.localPosition = newPos_2;
-			bgPanelList[0].transform.localPosition = newPos_3;
-			bgPanelList[1].transform.localPosition = newPos_4;
+			starsList[0].transform.localPosition = leftStarPos;
+			starsList[1].transform.localPosition = rightStarPos;
+			bgPanelList[0].transform.localPosition = leftBgPos;
+			bgPanelList[1].transform.localPosition = rightBgPos;
 			break;
 		case 3:
 			//указатели на 2 последние gameobjects в списке меняются местами
@@ -154,12 +154,12 @@ public class NGameWindowIcon : MonoBehaviour {
 		}
 		
 		//пройти цикл, который включает bgPanel звезд до максимального количества для этого уровня режима.					
-		for (int d = 0; d < ms; d++ ) {
+		for (int d = 0; d < maxStars; d++ ) {
 			starsList[d].active = false;
 			bgPanelList[d].active = true;
 		}
 		
-		for (int k = 0; k < us; k++ ) {
+		for (int k = 0; k < userStars; k++ ) {
 			starsList[k].active = true;
 			bgPanelList[k].active = false;
 		}		
