@@ -118,18 +118,18 @@ public class NGameWindowScript : BaseWindowScript {
 		
 		int modeNum = 0;
 		for (int key = 0; key < icons.Length; key++) {
-			NGameWindowIcon niw = icons[key];
+			NGameWindowIcon icon = icons[key];
 			// Modes wrap around when there are more icons than modes. With four icons and three
 			// modes, the icons get modes 0, 1, 2 and 0.
-			niw.Mode = modes[modeNum];
-			niw.Locked = ModeOrderChecker.NewIsLockedMode( level.number, niw.Mode );
+			icon.Mode = modes[modeNum];
+			icon.Locked = ModeOrderChecker.NewIsLockedMode( level.number, icon.Mode );
 			
 			modeNum++;
 			if (modeNum >= modes.Length) modeNum = 0;
 			buttons[key] = icons[key].gameObject;
 			
 			// Init runs after Mode and Locked are set, so the frames and stars read the new mode.
-			niw.Init();
+			icon.Init();
 		}
 		
 		buttons[buttons.Length - 2] = startBtn;
@@ -146,19 +146,19 @@ public class NGameWindowScript : BaseWindowScript {
 		UIRoot.Broadcast( "OnLocalizeFonts", "test" );
 		
 		for (int i = 0; i < icons.Length; i++) {
-			NGameWindowIcon ngwi = icons[i];
+			NGameWindowIcon icon = icons[i];
 			// Entrance delays grow by 0.03 s per icon: 0.03, 0.06, 0.09 and so on.
-			ngwi.ShowIcon( (i + 1) * 0.03f);
+			icon.ShowIcon( (i + 1) * 0.03f);
 		}
 		
 		// default selected not first mode of a level, but next after Completed
 		_selectedIcon = null;
 		for (int i = 0; i < icons.Length; i++) {
-			NGameWindowIcon ngwi = icons[i];
+			NGameWindowIcon icon = icons[i];
 			// The first unlocked mode without stars is preselected. If there is none, DEFAULT is
 			// used.
-			if ( ! ngwi.UserComplete() && ! ngwi.Locked ) {
-				SelectedIcon = ngwi;
+			if ( ! icon.UserComplete() && ! icon.Locked ) {
+				SelectedIcon = icon;
 				mode = SelectedIcon.mode;
 				break;
 			}
@@ -166,9 +166,9 @@ public class NGameWindowScript : BaseWindowScript {
 		
 		if ( SelectedIcon == null ) {
 			for (int i = 0; i < icons.Length; i++) {
-				NGameWindowIcon ngwi = icons[i];
-				if ( ngwi.mode == Level.LevelMode.DEFAULT ) {
-					SelectedIcon = ngwi;
+				NGameWindowIcon icon = icons[i];
+				if ( icon.mode == Level.LevelMode.DEFAULT ) {
+					SelectedIcon = icon;
 					mode = SelectedIcon.mode;
 					break;
 				}
@@ -199,8 +199,8 @@ public class NGameWindowScript : BaseWindowScript {
 		
 		// Icons leave last to first. With four icons, icon 3 waits 0.04 s and icon 0 waits 0.16 s.
 		for (int i = icons.Length - 1; i >= 0; i--) {
-			NGameWindowIcon ngwi = icons[i];
-			ngwi.HideIcon( (icons.Length - i) * 0.04f);
+			NGameWindowIcon icon = icons[i];
+			icon.HideIcon( (icons.Length - i) * 0.04f);
 		}
 		
 		Util.TweenObjectAlpha(closeBtn.gameObject, 0.5f, 1f, 0f);
