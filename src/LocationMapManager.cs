@@ -13,7 +13,6 @@ public class LocationMapManager : MonoBehaviour {
     public static LocationMapManager _instance;
     public Hashtable _levels = new Hashtable();
     private bool _onOver;
-    private static VoidDelegate em;
 
     public PremiumIslandScript _premiumIsland;
     public PremiumIslandScript premiumIsland {
@@ -32,9 +31,9 @@ public class LocationMapManager : MonoBehaviour {
                 _LockedIslands = new List<LockedIslandScript>();
                 for (int i = 0; i < transform.childCount; i++)
                 {
-                    var lls = transform.GetChild(i).GetComponent<LockedIslandScript>();
-                    if (lls != null) {
-                        _LockedIslands.Add(lls);
+                    var island = transform.GetChild(i).GetComponent<LockedIslandScript>();
+                    if (island != null) {
+                        _LockedIslands.Add(island);
                     }
                 }
                 _LockedIslands.Sort(LockedIslandScript.CompareIslands);
@@ -86,7 +85,7 @@ public class LocationMapManager : MonoBehaviour {
         }
         List<int> openedLevelsNums = UserDataStorage.LevelsCaptured;
         int index = -1;
-        int kol = openedLevelsNums.Count;
+        int capturedCount = openedLevelsNums.Count;
         //открываем первый уровень в любом случае
         Level firstLevel = _levels[31] as Level;
         if (firstLevel != null) {
@@ -98,15 +97,15 @@ public class LocationMapManager : MonoBehaviour {
                 l.next[j]._prev_level = l;
             }
         }
-        while ( ++index < kol) {
-            int curlevelnum = int.Parse(string.Empty + UserDataStorage.LevelsCaptured[index]);
-            Level clvl = null;
-            if (_levels.ContainsKey(curlevelnum)) {
-                clvl = _levels[curlevelnum] as Level;
+        while ( ++index < capturedCount) {
+            int capturedNum = UserDataStorage.LevelsCaptured[index];
+            Level capturedLevel = null;
+            if (_levels.ContainsKey(capturedNum)) {
+                capturedLevel = _levels[capturedNum] as Level;
             }
-            if (clvl == null) continue;
+            if (capturedLevel == null) continue;
 
-            clvl.State = Level.StateType.CAPTURED;
+            capturedLevel.State = Level.StateType.CAPTURED;
         }
 
         foreach (DictionaryEntry lvl in _levels) {
