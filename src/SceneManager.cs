@@ -121,13 +121,13 @@ public class SceneManager : MonoBehaviour
 		Transform right_corner_metal= go.transform.FindChild("BRA").FindChild("Metal_Corner");
 		Transform bottom_meta 		= go.transform.FindChild("BottomAnchor").FindChild("MapHudBg");
 		
-		Vector3 _v 					= left_corner_metal.localPosition;	_v.y = (isLabScene)?(42):(56);
- 		Vector3 _v2 				= right_corner_metal.localPosition; _v2.y = (isLabScene)?(42):(56); 
-		Vector3 _v3 				= bottom_meta.localPosition;		_v3.y = (isLabScene)?(-7400):(-3200);
+		Vector3 left_pos			= left_corner_metal.localPosition;	left_pos.y = (isLabScene)?(42):(56);
+ 		Vector3 right_pos			= right_corner_metal.localPosition; right_pos.y = (isLabScene)?(42):(56); 
+		Vector3 bottom_pos			= bottom_meta.localPosition;		bottom_pos.y = (isLabScene)?(-7400):(-3200);
 		
-		left_corner_metal.localPosition 	= _v;
-		right_corner_metal.localPosition 	= _v2; 
-		bottom_meta.localPosition 			= _v3;
+		left_corner_metal.localPosition 	= left_pos;
+		right_corner_metal.localPosition 	= right_pos; 
+		bottom_meta.localPosition 			= bottom_pos;
 	}
 
     void checkPremium()
@@ -303,8 +303,7 @@ public class SceneManager : MonoBehaviour
                 }
             }
 
-            int levelForRewWin = System.Convert.ToInt32(json.GetField("showFlurryWindow").ToString());
-            showFlurryWindowLevel = levelForRewWin;
+            showFlurryWindowLevel = System.Convert.ToInt32(json.GetField("showFlurryWindow").ToString());
         }
     }
 	
