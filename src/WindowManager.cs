@@ -41,9 +41,9 @@ public class WindowManager : MonoBehaviour
 	
 	public  static void CloseAllWindows()
 	{		
-		foreach(KeyValuePair<string, BaseWindowScript> var in _instance._windows)
+		foreach(KeyValuePair<string, BaseWindowScript> pair in _instance._windows)
 		{
-			BaseWindowScript window = var.Value;
+			BaseWindowScript window = pair.Value;
 			if (window.isShown && window.name != "PauseWindow")
 			{
 				window.Hide();	
@@ -106,9 +106,9 @@ public class WindowManager : MonoBehaviour
 	public static bool JustOneWindowShowed()
 	{
 		int count = 0;
-		foreach(KeyValuePair<string, BaseWindowScript> var in _instance._windows)
+		foreach(KeyValuePair<string, BaseWindowScript> pair in _instance._windows)
 		{
-			BaseWindowScript window = var.Value;
+			BaseWindowScript window = pair.Value;
 			if (window.isShown)
 			{
 				count++;
