@@ -39,7 +39,6 @@ public class ShopManager : MonoBehaviour {
 	
 	public static int CountAvailableItems ()
 	{
-		int count = 0;
-		return count;
+		return 0;
 	}
 }
