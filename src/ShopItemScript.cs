@@ -48,8 +48,7 @@ public class ShopItemScript : MonoBehaviour {
 			
 		if (countTF != null)
 		{
-			string strCount = "x" + count;
-			countTF.text = strCount;
+			countTF.text = "x" + count;
 		}
 		
 		hideLightFrame(0);
