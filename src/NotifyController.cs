@@ -15,9 +15,9 @@ public class NotifyController
         }
         
         DateTime lastVisit = DateTime.Parse(lastVisitString);
-        int deltaTime = DateTime.Now.Subtract(lastVisit).Days;
+        int daysSinceVisit = DateTime.Now.Subtract(lastVisit).Days;
         
-        if (deltaTime >= 1)
+        if (daysSinceVisit >= 1)
         {
             PlayerPrefs.SetString("daily", (++dailyCount).ToString());
             hasBonus = true;
