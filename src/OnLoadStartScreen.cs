@@ -55,12 +55,12 @@ public class OnLoadStartScreen : MonoBehaviour
         FlurryAndroid.setLogEnabled(true);
         Screen.sleepTimeout = -1;
     }
-    static void OnUpdatePoints(int obj)
+    static void OnUpdatePoints(int points)
     {
-        if (obj != 0)
+        if (points != 0)
         {
-            UserDataStorage.crystals += obj;
-            TapjoyAndroid.spendTapPoints(obj);
+            UserDataStorage.crystals += points;
+            TapjoyAndroid.spendTapPoints(points);
         }
     }
     public void showLoadingLabel()
@@ -92,8 +92,8 @@ public class OnLoadStartScreen : MonoBehaviour
 			string yes = Localization.instance.Get("#yes");
 			string no = Localization.instance.Get("#no");
 			EtceteraAndroid.showAlert(title, message, yes, no);
-			EtceteraAndroidManager.alertButtonClickedEvent += (obj) => {
-				if(obj == yes) {
+			EtceteraAndroidManager.alertButtonClickedEvent += (buttonText) => {
+				if(buttonText == yes) {
 					Debug.Log("YES BTN CLICKED");
 					Application.Quit();
 				} else {
