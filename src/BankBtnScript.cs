@@ -55,13 +55,13 @@ public class BankBtnScript : MonoBehaviour
 		bankWindow.AddFuncToButton(greenButton,new BaseWindowScript.ButtonClickDelegate(onBankBtnClick));
 		
 		string purchaseName = BankData.getPurchaseNameById(bank_btn_id);
-		string purchasenum = string.Empty;
+		string priceText = string.Empty;
 		
 		if(NUserData.isTequila) {if(Application.platform == RuntimePlatform.Android) {
 			Debug.Log("InitBankBtn Tequila ID = " + tequilaID);
 			purchasableItemStruct_Mine item = TequilaController.GetItemById(tequilaID);
 			Debug.Log("purchase id = " + item.id + ", price = " + item.price + ", quanitity: " + item.quanitity);
-			purchasenum = item.price;
+			priceText = item.price;
 			
 			var splitPrice = item.price.Split(' ');
 			price = (float)System.Convert.ToDouble(splitPrice[0]);
@@ -70,7 +70,7 @@ public class BankBtnScript : MonoBehaviour
 		}} else {
 			// Getting the "price"
 			price = BankData.getRealMoneyById(bank_btn_id);
-			purchasenum = "$" + price.ToString();
+			priceText = "$" + price.ToString();
 			
 			// Getting the amount of money given for using a price
 			count = BankData.getGameMoneyById(bank_btn_id);
@@ -88,7 +88,7 @@ public class BankBtnScript : MonoBehaviour
 		countLabel.text = count.ToString();
 		
 		// Setting the initial "price" label
-		priceLabel.text = purchasenum;
+		priceLabel.text = priceText;
 		
 	}
 	
