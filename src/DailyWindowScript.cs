@@ -74,9 +74,9 @@ public class DailyWindowScript : BaseWindowScript
 		int reward = RewardLevelData.GetDefaultCrystalCount(level, Level.LevelMode.DEFAULT) * 2;
 		UserDataStorage.crystals += reward;
 		((UILabel)window.transform.FindChild("bonusTF").GetComponent("UILabel")).text = "+" + reward.ToString();
-		string str = Localization.instance.Get("#LevelMasteredDescr");
-		str = str.Replace("%lev_name%", Localization.instance.Get("#name_level_" + level));
-		((UILabel)window.transform.FindChild("textTF").GetComponent("UILabel")).text = str;
+		string description = Localization.instance.Get("#LevelMasteredDescr");
+		description = description.Replace("%lev_name%", Localization.instance.Get("#name_level_" + level));
+		((UILabel)window.transform.FindChild("textTF").GetComponent("UILabel")).text = description;
 		((UILabel)window.transform.FindChild("titleTF").GetComponent("UILabel")).text = Localization.instance.Get("#LevelMasteredTitle");
 		
 		if(!window.isShown){
