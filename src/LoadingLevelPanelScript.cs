@@ -31,7 +31,7 @@ public class LoadingLevelPanelScript : MonoBehaviour {
 		isLoading = false;
 		isReady = false;
 		
-		(transform.gameObject.transform.FindChild("Loading_TF") as Transform).gameObject.active = false;
+		transform.FindChild("Loading_TF").gameObject.active = false;
 	}
 
 	static void checkCanShow(){
@@ -42,16 +42,16 @@ public class LoadingLevelPanelScript : MonoBehaviour {
 	}
 	
 	public void showLoading(){
-		(transform.gameObject.transform.FindChild("Loading_TF") as Transform).gameObject.active = true;
+		transform.FindChild("Loading_TF").gameObject.active = true;
 		
 		ShowFade();
 		
 	}
 	
 	private void ShowFade(){
-		GameObject fade = (transform.parent.FindChild("Fade") as Transform).gameObject;
-		UISprite fade_bs = fade.GetComponent<UISprite>();
-		fade_bs.alpha = 0.5f;
+		GameObject fade = transform.parent.FindChild("Fade").gameObject;
+		UISprite fade_sprite = fade.GetComponent<UISprite>();
+		fade_sprite.alpha = 0.5f;
 		fade.active = true;
 	}
 	
