@@ -8,9 +8,9 @@ public class ScrollToLastOpenedBS : MonoBehaviour {
 		instance = this;
 	}
 	
-	public static void AddPoint (GameObject data_) {
-		if (last_go == null || last_go.transform.position.x < data_.transform.position.x) {
-			last_go = data_;
+	public static void AddPoint (GameObject point) {
+		if (last_go == null || last_go.transform.position.x < point.transform.position.x) {
+			last_go = point;
 			
 			var pos = Camera.mainCamera.WorldToScreenPoint (last_go.transform.position);
 			var screenWidth = Camera.mainCamera.pixelWidth;
