@@ -6,9 +6,9 @@ public class CloudBS : MonoBehaviour
 	void Start ()
 	{
 		speed = (1 + Random.value) * 10;
-		int n = (int) (speed%4);
+		int cloudIndex = (int) (speed%4);
 		UISprite uispr = gameObject.GetComponent<UISprite>();
-		switch (n)
+		switch (cloudIndex)
 		{
 			case 0:
 			uispr.spriteName = "cloud_1";
@@ -28,9 +28,9 @@ public class CloudBS : MonoBehaviour
 		transform.localScale = new Vector3(uispr.sprite.outer.width, uispr.sprite.outer.height, 1);
 	}
 
-	void SetDeathDistance(float data_)
+	void SetDeathDistance(float distance)
 	{
-		deathDist = data_;
+		deathDist = distance;
 	}
 	
 	// Update is called once per frame
