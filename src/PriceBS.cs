@@ -34,10 +34,10 @@ public class PriceBS : MonoBehaviour {
 		_txt.text = (showPlus ? "+" : "") + _money.ToString();			
 	}
 	
-	public void SetData(UserDataStorage.MoneyType type_, float data_)
+	public void SetData(UserDataStorage.MoneyType type_, float money_)
 	{
 		_money_type = type_;
-		_money = data_;
+		_money = money_;
 		SetView();
 	} 
 	
