@@ -36,11 +36,11 @@ public class AchievesTableScript : MonoBehaviour
 		{
 			picons[i] = data[i].icon;
 		}
-		SetIcons1();
+		SetIcons();
 		ShowAppearance();
 	}
 	
-	private void SetIcons1()
+	private void SetIcons()
 	{
 		icons = new GameObject[picons.Length];
 		for (int i = 0; i < picons.Length; i++)
@@ -84,7 +84,7 @@ public class AchievesTableScript : MonoBehaviour
 	{
 		GameObject title = Util.GetChildByName(icons[current_ind].transform, "Title");
 		title.active = true;
-		TextAppearanceScript.TextFly(title, 2, data[current_ind].expValue + "XP". ToString(), new Vector3(0, 15, 0));
+		TextAppearanceScript.TextFly(title, 2, data[current_ind].expValue + "XP", new Vector3(0, 15, 0));
 	}
 	
 	private void OnComplete()
