@@ -13,33 +13,33 @@ public class DepthFixScript : MonoBehaviour {
 
 	public static void Change() {
 		_instance.depth = 0;
-		_instance.RChange(_instance.gameObject);
+		_instance.ChangeRecursively(_instance.gameObject);
 	}
 
 	private void ChangeDepth(GameObject gmo) {
-		UIWidget w = gmo.GetComponent<UIWidget>();
-		if(w == null)
+		UIWidget widget = gmo.GetComponent<UIWidget>();
+		if(widget == null)
 			return;
 		
-		UILabel label = w as UILabel;
+		UILabel label = widget as UILabel;
 		if (label != null) {
 			label.depth = depth;
 			depth++;
 			return;
 		}
 
-		UISprite s = w as UISprite;
-		if(s != null) {
-			s.depth = depth;
+		UISprite sprite = widget as UISprite;
+		if(sprite != null) {
+			sprite.depth = depth;
 			depth++;
 			return;
 		}
 	}
 
-	private void RChange(GameObject gmo) {
+	private void ChangeRecursively(GameObject gmo) {
 		ChangeDepth(gmo);
 		foreach(Transform child in gmo.transform){
-			RChange(child.gameObject);
+			ChangeRecursively(child.gameObject);
 		}
 	}
 }
