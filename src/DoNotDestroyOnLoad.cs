@@ -3,9 +3,9 @@ using UnityEngine;
 public class DoNotDestroyOnLoad : MonoBehaviour {
 	void Awake () {
 		Debug.Log("Type = " + GetType());
-		Object[] arr = FindObjectsOfType(GetType());
+		Object[] instances = FindObjectsOfType(GetType());
 		
-		if(arr.Length > 1) {
+		if(instances.Length > 1) {
 			Destroy(gameObject);
 			return;
 		}
