@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class FadeTapClick : MonoBehaviour {
 	public void SetReceiver(GameObject gmo) {
-		ButtonListener blistener = this.gameObject.GetComponent<ButtonListener>();
-		if(blistener == null)
+		ButtonListener listener = this.gameObject.GetComponent<ButtonListener>();
+		if(listener == null)
 			return;
 		
-		blistener.receiver = gmo;
+		listener.receiver = gmo;
 	}
 }
