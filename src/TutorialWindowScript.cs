@@ -41,8 +41,8 @@ public class TutorialWindowScript : BaseWindowScript
 
 public void showTutorWindow (string tutorType, bool showAnyway = false)
 	{	
-		string Descr = "#" + tutorType + "_tutorial_descr";
-						tutorDescr.text = Localization.instance.Get (Descr);
+		string descrKey = "#" + tutorType + "_tutorial_descr";
+						tutorDescr.text = Localization.instance.Get (descrKey);
 						
 						bool show_this_tutor = false;
 						switch (tutorType) {
