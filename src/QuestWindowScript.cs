@@ -19,10 +19,10 @@ public class QuestWindowScript : BaseWindowScript
     }
     //заполнить окно данными квеста и наградой
     private void initWindow() {
-        NUserData.QuestItemData qi = UserDataStorage.GetQuest(quest_id);
+        NUserData.QuestItemData quest = UserDataStorage.GetQuest(quest_id);
         questTitle.text = Localization.instance.Get("#quest_name_" + quest_id);
         questDescr.text = QuestsData.GetQuestDescription(quest_id);
-        questProgress.text = Localization.instance.Get("#Progress") + ": "+ qi.progress + " of " + QuestsData.GetValue_1(quest_id);
+        questProgress.text = Localization.instance.Get("#Progress") + ": "+ quest.progress + " of " + QuestsData.GetValue_1(quest_id);
         int starsReward = QuestsData.GetStarReward(quest_id);
         int crystallReward = QuestsData.GetCrystallReward(quest_id);
         if (crystallReward > 0)
