@@ -58,9 +58,9 @@ public class LockedIslandScript : MonoBehaviour {
 
     public void SetComingSoonView() {
         Util.GetChildByName(transform, "IslandLock_Cost").GetComponent<UILabel>().text = Localization.instance.Get("#comming_soon");
-        Vector3 sc = Util.GetChildByName(transform, "IslandLock_Cost").transform.localScale;
-        sc.x = 50; sc.y = 50;
-        Util.GetChildByName(transform, "IslandLock_Cost").transform.localScale = sc;
+        Vector3 costScale = Util.GetChildByName(transform, "IslandLock_Cost").transform.localScale;
+        costScale.x = 50; costScale.y = 50;
+        Util.GetChildByName(transform, "IslandLock_Cost").transform.localScale = costScale;
         Util.GetChildByName(transform, "GoldIco_Island").active = false;
 
         Util.GetChildByName(transform, "UnlockPrev_Label").active = false;
