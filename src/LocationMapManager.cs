@@ -83,9 +83,9 @@ public class LocationMapManager : MonoBehaviour {
                 }
             }
         }
-        List<int> openedLevelsNums = UserDataStorage.LevelsCaptured;
+        List<int> capturedLevelNums = UserDataStorage.LevelsCaptured;
         int index = -1;
-        int capturedCount = openedLevelsNums.Count;
+        int capturedCount = capturedLevelNums.Count;
         //открываем первый уровень в любом случае
         Level firstLevel = _levels[31] as Level;
         if (firstLevel != null) {
