@@ -64,16 +64,16 @@ public class BulletData {
 		set{
 			_type					= value;
 			_stuns					= new ArrayList();
-			float _fakeValue;
+			float power_factor;
 			switch(_type){
 			case BulletType.SPLASH:
 			case BulletType.GARBAGE:
-				_fakeValue = Owner==SquadData.OwnerType.PLAYER? 1f+UserDataStorage.GetLabItemBonus("powCan") : 1f;
-				float _fakeValue1 = Owner==SquadData.OwnerType.PLAYER? 1f-UserDataStorage.GetLabItemBonus("relCan") : 1f;
-				_units_damage		= 1f * _fakeValue;
-				_damage_radius		= 20f * _fakeValue;
-				_speed				*= _fakeValue;
-				_reload_time		= 3f * _fakeValue1;
+				power_factor = Owner==SquadData.OwnerType.PLAYER? 1f+UserDataStorage.GetLabItemBonus("powCan") : 1f;
+				float reload_factor = Owner==SquadData.OwnerType.PLAYER? 1f-UserDataStorage.GetLabItemBonus("relCan") : 1f;
+				_units_damage		= 1f * power_factor;
+				_damage_radius		= 20f * power_factor;
+				_speed				*= power_factor;
+				_reload_time		= 3f * reload_factor;
 				break;
 			case BulletType.NONE:
 				_units_damage 		= 0f;

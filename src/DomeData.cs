@@ -21,10 +21,10 @@ public class DomeData : SquadData {
 	}
 	
 	public float AttackDistance(){
-		float _fakeValue = 1f;
+		float radius_factor = 1f;
 		if(Owner == OwnerType.PLAYER){
-			_fakeValue = 1f + UserDataStorage.GetLabItemBonus("radCan");
+			radius_factor = 1f + UserDataStorage.GetLabItemBonus("radCan");
 		}
-		return 20f * _fakeValue;
+		return 20f * radius_factor;
 	}
 }

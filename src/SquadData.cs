@@ -70,16 +70,15 @@ public class SquadData{
 	}
 	
 	public float BonusAginstType(SquadType data_){
-		float _fakeValue	= 1f;
 		if(_type == SquadType.AIR && data_ == SquadType.MELEE){
-			return 2f * _fakeValue;
+			return 2f;
 		}
 		if(_type == SquadType.MELEE && data_ == SquadType.SHOOTING){
-			return 2f * _fakeValue;
+			return 2f;
 		}
 		if(_type == SquadType.SHOOTING && data_ == SquadType.AIR){
-			return 2f * _fakeValue;
+			return 2f;
 		}
-		return 1f * _fakeValue;
+		return 1f;
 	}
 }
