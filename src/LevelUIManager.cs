@@ -38,7 +38,7 @@ public class LevelUIManager : MonoBehaviour {
 		
 		_ui = GameObject.Find("UI");
 		
-		if(_ui == null && _ui == null)
+		if(_ui == null)
 		{
 			_ui = Instantiate(Resources.Load("UI")) as GameObject;
 			_ui.name = "UI";
@@ -51,17 +51,17 @@ public class LevelUIManager : MonoBehaviour {
 		fade = Util.GetChildByNameHierarchy( _ui.transform, "centerUI.Fade");
 		fade.active = false;
 		
-		GameObject tmp1 = Util.GetChildByName(_ui.transform, "centerUI");
+		GameObject center_ui = Util.GetChildByName(_ui.transform, "centerUI");
 		
 		
-		foreach(Transform tmp2 in tmp1.transform){
-			if(tmp2.gameObject.name.ToLower().IndexOf("window") > -1){
-				WindowData tmp3 = new WindowData();
-				tmp3.mainGameObject = tmp2.gameObject;
-				tmp3.bws = (BaseWindowScript)tmp2.gameObject.GetComponent( tmp2.gameObject.name + "Script" ); 
-				tmp3.bws.camera = _cam;
-				tmp3.bws.fade = fade;
-				_windows.Add(tmp2.gameObject.name, tmp3);
+		foreach(Transform child in center_ui.transform){
+			if(child.gameObject.name.ToLower().IndexOf("window") > -1){
+				WindowData window_data = new WindowData();
+				window_data.mainGameObject = child.gameObject;
+				window_data.bws = (BaseWindowScript)child.gameObject.GetComponent( child.gameObject.name + "Script" ); 
+				window_data.bws.camera = _cam;
+				window_data.bws.fade = fade;
+				_windows.Add(child.gameObject.name, window_data);
 			}
 		}
 		
@@ -90,10 +90,10 @@ public class LevelUIManager : MonoBehaviour {
 			);
 		
 		
-		GameObject DomeManager = Util.GetChildByName(Util.GetChildByName(transform,"GameManagers").transform, "DomeAttackManager" );
+		GameObject dome_manager = Util.GetChildByName(Util.GetChildByName(transform,"GameManagers").transform, "DomeAttackManager" );
 		
 		
-		DomeAttackBS das = DomeManager.GetComponent<DomeAttackBS>();		
+		DomeAttackBS das = dome_manager.GetComponent<DomeAttackBS>();		
 		
 		das.statePanel = Util.GetChildByNameHierarchy(_ui.transform, "bottomUI.StatePanel");
 	}
