@@ -103,8 +103,7 @@ public class Level : MonoBehaviour {
 		
 		set {
 			_title = value;
-			string txt = Localization.instance.Get(_title);
-			nameLabel.text = txt;
+			nameLabel.text = Localization.instance.Get(_title);
 		}
 		
 	}
@@ -235,13 +234,9 @@ public class Level : MonoBehaviour {
 			
 			Vector3 localScale_tmp_sprt = tmp_sprt.transform.localScale;
 			
-			bool condition1 = (i < modes.Length);
+			tmp_sprt.enabled = i < modes.Length;
 			
-			tmp_sprt.enabled = condition1;
-			
-			bool condition2 = i < completed_modes;
-
-			tmp_sprt.spriteName = condition2 ? modeSprName : modeNullSprName;
+			tmp_sprt.spriteName = i < completed_modes ? modeSprName : modeNullSprName;
 			
 			tmp_sprt.transform.localPosition = localPos_tmp_sprt;
 			
@@ -352,36 +347,11 @@ public class Level : MonoBehaviour {
 	{
 		GameObject cityLocked_ = cityLocked.gameObject;
 		
-		
-			bool condition;
-			condition = false;
-			
-				
-			notAllCapruted.gameObject.active = condition;
-			
-			
-			condition = false;
-			
-				
-			nameLabel.gameObject.active = condition;
-			
-			
-			condition = false;
-			
-				
-				cityCanCapture.gameObject.active = condition;
-			
-			
-			condition = false;
-			
-				
-				cityCaptured.gameObject.active = condition;
-			
-			
-			condition = false;
-			
-				
-			cityLocked_.active = condition;
+			notAllCapruted.gameObject.active = false;
+			nameLabel.gameObject.active = false;
+			cityCanCapture.gameObject.active = false;
+			cityCaptured.gameObject.active = false;
+			cityLocked_.active = false;
 			
 			modesContainer.SetActiveRecursively(false);
 		
