@@ -23,10 +23,10 @@ public class WalkInOutBS : MonoBehaviour {
 	}
 	void WalkInOnMoment(SquadBS squad){
 		ArrayList units = squad.GetUnitList();
-		int start = units.Count; int rss = 0;
+		int total = units.Count; int done = 0;
 		squad.SetMoveAble(false);
 		foreach(GameObject go in units){
-            if (go == null) { rss++; continue; }
+            if (go == null) { done++; continue; }
 			UnitBS unit_info = go.GetComponent<UnitBS>();
 			unit_info.transform.position = Vector3.MoveTowards(unit_info.transform.position, (transform.position+depth), 0.3F);
 
@@ -34,12 +34,12 @@ public class WalkInOutBS : MonoBehaviour {
 			if(Vector3.Distance(unit_info.transform.position, (transform.position+depth)) < 0.02F)
             {
             
-                rss++;
+                done++;
 				if(push_in_storage) unit_info.Push();
                 
 			}
         }
-		if(rss == start){
+		if(done == total){
 			walk_in_squads.Remove(squad);
 			SendMessage("AllUnitsIn", squad);
 			if(kill_when_in_place)
@@ -58,23 +58,23 @@ public class WalkInOutBS : MonoBehaviour {
 	ArrayList walk_out_squads = new ArrayList();
 	void WalkOutOnMoment(SquadBS squad){
 		ArrayList units = squad.GetUnitList();
-		int start = units.Count; int rss = 0;
+		int total = units.Count; int done = 0;
 		squad.SetMoveAble(true);
 		squad.walking_in = false;
 		bool move = true;
 		
 		foreach(GameObject go in units){
-            if (go == null) { rss++; continue; }
+            if (go == null) { done++; continue; }
 			UnitBS unit_info = go.GetComponent<UnitBS>();
 			if(Vector3.Distance(unit_info.transform.position, transform.position) > 2.0F &&  move  == true){
-				rss++;
+				done++;
 				move = true;
 				Util.ActivateObject(unit_info.gameObject);
 			} else {
 				move = false;
 			}
 		}
-		if(rss == start)
+		if(done == total)
 			walk_out_squads.Remove(squad);
 	}
 	
