@@ -447,14 +447,14 @@ public class NAIManager : MonoBehaviour
 				if (d == dome)
 					continue;
 				
-				bool not = false;
+				bool excluded = false;
 					
 				if (dome != null)
 				{
 	                for (int i = 0; i < not_owners.Length; ++i)
 	                    if (not_owners[i] == dome.Owner)
 	                    {
-	                        not = true;
+	                        excluded = true;
 	                        break;
 	                    }
 					
@@ -464,7 +464,7 @@ public class NAIManager : MonoBehaviour
 	                {
 	                    if (data.toObj == null || data.distance > current_data.distance)
 	                    {
-	                        if (!not)
+	                        if (!excluded)
 	                        {
 	                            data = current_data;
 	                        }
@@ -472,7 +472,7 @@ public class NAIManager : MonoBehaviour
 	                }
 	                else
 	                {
-	                    if (!not)
+	                    if (!excluded)
 	                    {
 	                        if (max == -1 || d.Units > max)
 	                        {
@@ -664,8 +664,7 @@ public class NAIManager : MonoBehaviour
     float GetCoefficient()
     {
         float full = FindAllDomesByOwner(SquadData.OwnerType.PLAYER).Count + FindAllDomesByOwner(SquadData.OwnerType.ENEMY).Count;
-        float result = FindAllDomesByOwner(SquadData.OwnerType.PLAYER).Count / full;
-        return result;
+        return FindAllDomesByOwner(SquadData.OwnerType.PLAYER).Count / full;
     }
 
     void CountDomes()
@@ -730,7 +729,7 @@ public class NAIManager : MonoBehaviour
         int i = 0;
         foreach (DomeBehaviourScript item in arr)
         {
-            tempDomeArr[i] = item as DomeBehaviourScript;
+            tempDomeArr[i] = item;
             i++;
         }
 
