@@ -248,8 +248,8 @@ public class DomeBehaviourScript : MonoBehaviour
 		
 		if (DomeInfoHolder.GetInstance() != null)
 		{
-			GameObject tp = Instantiate(Resources.Load("Prefabs/DomeInfoPref"), textHolder.transform.position + new Vector3(0, 12, 0), new Quaternion()) as GameObject;
-			tf = tp.GetComponent<DomeInfoBS>();
+			GameObject info_object = Instantiate(Resources.Load("Prefabs/DomeInfoPref"), textHolder.transform.position + new Vector3(0, 12, 0), new Quaternion()) as GameObject;
+			tf = info_object.GetComponent<DomeInfoBS>();
 			tf.SendMessage("Connect", _dataobj);
 			DomeInfoHolder.GetInstance().ConnectDome(this, tf);
 		}
@@ -334,21 +334,21 @@ public class DomeBehaviourScript : MonoBehaviour
 		}
 		
 		history_owners.Add(Owner);
-		int _count = 0;
-		bool _enemied = false;
+		int _recaptures = 0;
+		bool _was_enemy = false;
 		
 		foreach (SquadData.OwnerType owner_ in history_owners)
 		{
-			if (owner_ == SquadData.OwnerType.ENEMY && !_enemied)
+			if (owner_ == SquadData.OwnerType.ENEMY && !_was_enemy)
 			{
-				_enemied = true;
+				_was_enemy = true;
 			}
-			else if (_enemied && owner_ == SquadData.OwnerType.PLAYER)
+			else if (_was_enemy && owner_ == SquadData.OwnerType.PLAYER)
 			{
-				_count++;
+				_recaptures++;
 			}
 		}
-		CurrentLevelData.SetTowerRecaptured(this, _count);
+		CurrentLevelData.SetTowerRecaptured(this, _recaptures);
 		
 		if (_tower == null)
 		{
@@ -379,20 +379,20 @@ public class DomeBehaviourScript : MonoBehaviour
 				postfix = "Beacon";
 				break;
 		}
-		Material local = null;
+		Material material = null;
 		switch (Owner)
 		{
 			case SquadData.OwnerType.PLAYER:
-				local = Resources.Load(postfix + "TowerUserMat", typeof(Material)) as Material;
+				material = Resources.Load(postfix + "TowerUserMat", typeof(Material)) as Material;
 				break;
 			case SquadData.OwnerType.ENEMY:
-				local = Resources.Load(postfix + "TowerEnemyMat", typeof(Material)) as Material;
+				material = Resources.Load(postfix + "TowerEnemyMat", typeof(Material)) as Material;
 				break;
 			default:
-				local = Resources.Load(postfix + "TowerNeutralMat", typeof(Material)) as Material;
+				material = Resources.Load(postfix + "TowerNeutralMat", typeof(Material)) as Material;
 				break;
 		}
-		return local;
+		return material;
 	}
 	
 	private void ChangeMaterialAnimation(GameObject obj, Material oldMat, Material newMat)
@@ -525,16 +525,16 @@ public class DomeBehaviourScript : MonoBehaviour
 		_able_to_shot = (Time.time - _start_shot_timer > _defaultShotReloadTime * shotReloadModifier);
 		
 		if (cannon_holder == null || rot_target == null) return;
-		float _direction = Util.RotateObjectByDirection(cannon_holder.transform, rot_target.transform.position, 1);
-		if (Mathf.Abs(cannon_angle - _direction) > 2)
+		float target_angle = Util.RotateObjectByDirection(cannon_holder.transform, rot_target.transform.position, 1);
+		if (Mathf.Abs(cannon_angle - target_angle) > 2)
 		{
-			float direction = (Mathf.Abs(cannon_angle - _direction) / (cannon_angle - _direction)) * 2;
-			cannon_angle = cannon_angle - direction;
-			Util.RotateObjectByDirection(cannon_holder.transform, rot_target.transform.position, direction);
+			float step = (Mathf.Abs(cannon_angle - target_angle) / (cannon_angle - target_angle)) * 2;
+			cannon_angle = cannon_angle - step;
+			Util.RotateObjectByDirection(cannon_holder.transform, rot_target.transform.position, step);
 		}
 		else
 		{
-			cannon_angle = _direction;
+			cannon_angle = target_angle;
 		}
 	}
 	
@@ -709,20 +709,20 @@ public class DomeBehaviourScript : MonoBehaviour
 		
 		Units -= (int)Mathf.Round(Units * Constants.UnitsPart);
 		
-		SquadBS data_cmp = lastUnit.GetComponent<SquadBS>();
-		data_cmp.SetMoveAble(true);
+		SquadBS squad = lastUnit.GetComponent<SquadBS>();
+		squad.SetMoveAble(true);
 		if (attack_manager != null)
 		{
-			attack_manager.SendMessage("ConnectSquad", data_cmp);
+			attack_manager.SendMessage("ConnectSquad", squad);
 		}
 
 		if(dome_ == null)
 			return;
 
 		if (!dome_.aa_exist &&
-		    data_cmp.Owner == SquadData.OwnerType.ENEMY &&
+		    squad.Owner == SquadData.OwnerType.ENEMY &&
 		    dome_.Owner == SquadData.OwnerType.PLAYER &&
-		    dome_.IsSquadStronger(data_cmp))
+		    dome_.IsSquadStronger(squad))
 		{
 			dome_.ShowAAAnimation();
 		}
@@ -848,9 +848,9 @@ public class DomeBehaviourScript : MonoBehaviour
 		Util.RotateObjectByDirectionInst(arrow.transform, point, 0);
 		if (scale)
 		{
-			float _sc = Vector3.Distance(this.transform.position, point);
-			float _tsc = this.transform.localScale.x * (14);
-			arrow.transform.localScale = new Vector3(0.1f, 0.1f, ((_sc / _tsc) > 0.8f ? 0.8f : _sc / _tsc));
+			float _length = Vector3.Distance(this.transform.position, point);
+			float _full_length = this.transform.localScale.x * (14);
+			arrow.transform.localScale = new Vector3(0.1f, 0.1f, ((_length / _full_length) > 0.8f ? 0.8f : _length / _full_length));
 		}
 	}
 
@@ -870,9 +870,9 @@ public class DomeBehaviourScript : MonoBehaviour
 		Vector3 v = hit.point - this.transform.position;
 		v.Normalize();
 		v.y = 0;
-		Vector3 Vpoint = hit.point + v * 50;
-		bool canGo = NAIManager.instance.CanGoFromTo(this, Vpoint);
-		GameObject _target = NAIManager.instance.ObjectBetweenPos(this.transform.position, Vpoint, Type);
+		Vector3 aim_point = hit.point + v * 50;
+		bool canGo = NAIManager.instance.CanGoFromTo(this, aim_point);
+		GameObject _target = NAIManager.instance.ObjectBetweenPos(this.transform.position, aim_point, Type);
 		if (!canGo)
 		{
 			if (_target.name != "Wall")
@@ -898,7 +898,7 @@ public class DomeBehaviourScript : MonoBehaviour
 		DomeBehaviourScript data_dome = null;
 		if(_target.name.ToLower().IndexOf("thorns")>-1&&Type == SquadData.SquadType.AIR)
 		{
-			_target = NAIManager.instance.ObjectBetweenPos(_target.transform.position, Vpoint);
+			_target = NAIManager.instance.ObjectBetweenPos(_target.transform.position, aim_point);
 		}
 		if(_target == null)
 		{
@@ -911,29 +911,29 @@ public class DomeBehaviourScript : MonoBehaviour
 				data_dome = _target.GetComponent<DomeBehaviourScript>();
 
 				Util.RotateObjectByDirectionInst(arrow.transform, data_dome.arrow.transform.position, 0);
-				float _s = Vector3.Distance(this.transform.position, hit.point);
-				float _ts = Vector3.Distance(this.transform.position, data_dome.transform.position);
-				float _tss = this.transform.localScale.x * (10);
-				if (_s > _ts)
+				float _length = Vector3.Distance(this.transform.position, hit.point);
+				float _dome_distance = Vector3.Distance(this.transform.position, data_dome.transform.position);
+				float _full_length = this.transform.localScale.x * (10);
+				if (_length > _dome_distance)
 				{
-					_s = _ts * 0.7f;
+					_length = _dome_distance * 0.7f;
 				}
-				arrow.transform.localScale = new Vector3(0.1f, 0.1f, ((_s / _tss) > 0.8f ? 0.8f : _s / _tss));
+				arrow.transform.localScale = new Vector3(0.1f, 0.1f, ((_length / _full_length) > 0.8f ? 0.8f : _length / _full_length));
 				RotateScaleArrow(data_dome.arrow.transform.position, false);
 				last_send_point = data_dome.arrow.transform.position;
 				break;
 
 			case "teleport_trigger_collider":
-				TeleportBS team = _target.GetComponent<TeleportBS>();
-				GameObject team2 = team.GetHitDataFrom(this.gameObject).toObj;
-				data_dome = team2.GetComponent<DomeBehaviourScript>();
-				Util.RotateObjectByDirectionInst(arrow.transform, team.transform.position, 0);
+				TeleportBS teleport = _target.GetComponent<TeleportBS>();
+				GameObject exit_target = teleport.GetHitDataFrom(this.gameObject).toObj;
+				data_dome = exit_target.GetComponent<DomeBehaviourScript>();
+				Util.RotateObjectByDirectionInst(arrow.transform, teleport.transform.position, 0);
 				
-				_s = Vector3.Distance(this.transform.position, hit.point);
-				_tss = this.transform.localScale.x * (10);
-				arrow.transform.localScale = new Vector3(0.1f, 0.1f, ((_s / _tss) > 0.8f ? 0.8f : _s / _tss));
-				RotateScaleArrow(team.transform.position, false);
-				last_send_point = team.transform.position;
+				_length = Vector3.Distance(this.transform.position, hit.point);
+				_full_length = this.transform.localScale.x * (10);
+				arrow.transform.localScale = new Vector3(0.1f, 0.1f, ((_length / _full_length) > 0.8f ? 0.8f : _length / _full_length));
+				RotateScaleArrow(teleport.transform.position, false);
+				last_send_point = teleport.transform.position;
 				break;
 		}
 
