@@ -213,17 +213,17 @@ public class SquadBS : MonoBehaviour
 		return 0;
 	}
 
-	public void MoveTo(Vector3 _direction)
+	public void MoveTo(Vector3 target)
 	{
-		CreateUnit(Units, _direction);
+		CreateUnit(Units, target);
 
-		_distance_direction = Vector3.Normalize(_direction - transform.position);
+		_distance_direction = Vector3.Normalize(target - transform.position);
 		_distance_direction.y = 0;
-		rotate_angle = Util.RotateObjectByDirection(transform, _direction, -90f, 0f) ;
+		rotate_angle = Util.RotateObjectByDirection(transform, target, -90f, 0f) ;
 
 		foreach(GameObject obj in _unit_list)
 		{
-			Util.RotateObjectByDirection(obj.transform, _direction, 180 + (10f - rotate_angle), 0f) ;
+			Util.RotateObjectByDirection(obj.transform, target, 180 + (10f - rotate_angle), 0f) ;
 		}
 		transform.localEulerAngles = new Vector3(0,rotate_angle, 0);
 
@@ -335,8 +335,7 @@ public class SquadBS : MonoBehaviour
 	void SetData(DomeBehaviourScript dbs)
 	{
 		_parent_dome = dbs;
-		float units = dbs.Units;
-		_dataobj.Units =  Mathf.Round(units * Constants.UnitsPart);
+		_dataobj.Units =  Mathf.Round(dbs.Units * Constants.UnitsPart);
 		_dataobj.Owner = dbs.Owner;
 		_dataobj.Type = dbs.Type;
 		setTF();
@@ -377,28 +376,28 @@ public class SquadBS : MonoBehaviour
 	public Object shootingPref = null;
 	public Object meleePref = null;
 
-	void CreateUnit(float nmbr, Vector3 _direction)
+	void CreateUnit(float count, Vector3 target)
 	{
-		_units_not_out = (int)nmbr;
+		_units_not_out = (int)count;
 
 		//перфоманс
-		float minNmbr = nmbr > 20 ? 20 :nmbr;
+		float shown_count = count > 20 ? 20 :count;
 		if((FPSCounter.GetFPS() >= 0 && FPSCounter.GetFPS() <= 20) )
 		{
-			minNmbr = minNmbr*0.5f;
+			shown_count = shown_count*0.5f;
 		}
 
 
-		minNmbr = (int)minNmbr;
-		minNmbr = Mathf.Max(minNmbr, 1);
+		shown_count = (int)shown_count;
+		shown_count = Mathf.Max(shown_count, 1);
 
-		int num = 0;
+		int index = 0;
 
-		while((minNmbr -= 1) > -1)
+		while((shown_count -= 1) > -1)
 		{
-			num++;
+			index++;
 
-			Vector3 pos = GetNeedPos(num, (int)nmbr, 2.5f, _direction);
+			Vector3 pos = GetNeedPos(index, (int)count, 2.5f, target);
 			UnitBS ubs =  null;
 
 			switch(Type)
@@ -436,7 +435,7 @@ public class SquadBS : MonoBehaviour
 		}
 	}
 
-	Vector3 GetNeedPos(int currNum, int totalNum, float distance, Vector3 _direction)
+	Vector3 GetNeedPos(int currNum, int totalNum, float distance, Vector3 target)
 	{
 		int pos = (totalNum % 3 == 0)? 3 : (((totalNum + 1) % 3 == 0) ? 2 : 1) ;
 		Vector3 result = new Vector3();
@@ -521,10 +520,10 @@ public class SquadBS : MonoBehaviour
 		Units -= data_.UnitsDamage;
 
 		ArrayList list = data_.Stun;
-		int num = list.Count;
-		while((num-=1) > -1)
+		int i = list.Count;
+		while((i-=1) > -1)
 		{
-			_stun_list.Add(list[num]);
+			_stun_list.Add(list[i]);
 		}
 
 		UpdateUnits();
@@ -535,10 +534,10 @@ public class SquadBS : MonoBehaviour
 		Units -= data_.UnitsDamage;
 
 		ArrayList list = data_.Stun;
-		int num = list.Count;
-		while((num-=1) > -1)
+		int i = list.Count;
+		while((i-=1) > -1)
 		{
-			_stun_list.Add(list[num]);
+			_stun_list.Add(list[i]);
 		}
 		UpdateUnits();
 	}
@@ -728,15 +727,15 @@ public class SquadBS : MonoBehaviour
 	{
 		if(_unit_list.Count - Units <= 0) return;
 		ArrayList new_list = new ArrayList();
-		int num = (int)(_unit_list.Count - Units);
+		int dead_count = (int)(_unit_list.Count - Units);
 
 		for(int i = 0; i < _unit_list.Count; i++)
 		{
 			GameObject obj = _unit_list[i] as GameObject;
-			if(i < num)
+			if(i < dead_count)
 			{
-				UnitBS t = obj.GetComponent<UnitBS>();
-				t.Kill();
+				UnitBS unit = obj.GetComponent<UnitBS>();
+				unit.Kill();
 			}else
 			{
 				new_list.Add(obj);
