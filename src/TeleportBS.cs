@@ -12,8 +12,8 @@ public class TeleportBS : MonoBehaviour {
         }
         NAIManager.ConnectTeleport(this);
 
-        GameObject p = transform.parent.Find("Teleport_portal_prt3").gameObject;
-        p.renderer.material.SetColor("_TintColor", color);
+        GameObject portal = transform.parent.Find("Teleport_portal_prt3").gameObject;
+        portal.renderer.material.SetColor("_TintColor", color);
     }
 
     bool connected = false;
@@ -60,24 +60,23 @@ public class TeleportBS : MonoBehaviour {
         _way_out.SendMessage("Transport", c.gameObject);
     }
 
-    public void Transport(GameObject g) {
-        Vector3 p = new Vector3(transform.position.x, transform.position.y, transform.position.z );
-        g.gameObject.transform.position = p;
+    public void Transport(GameObject squad_object) {
+        squad_object.transform.position = transform.position;
 
 
 
-        SquadBS squad = g.GetComponent<SquadBS>();
+        SquadBS squad = squad_object.GetComponent<SquadBS>();
         if(squad==null) return;
         squad.can_kill = false;
 
-        StartCoroutine("SetCanKill", g);
+        StartCoroutine("SetCanKill", squad_object);
 
         SendMessage("WalkOut", squad);
     }
 
-    IEnumerator SetCanKill(GameObject sq) {
+    IEnumerator SetCanKill(GameObject squad_object) {
         yield return new WaitForSeconds(0.5f);
-        if (sq != null) sq.GetComponent<SquadBS>().can_kill = true;
+        if (squad_object != null) squad_object.GetComponent<SquadBS>().can_kill = true;
     }
 
     public struct TeleportHitData
@@ -95,10 +94,10 @@ public class TeleportBS : MonoBehaviour {
         data.fromObj = g;
         Transform t = g.transform;
 
-        Vector3 dPos = _way_out.transform.position + Vector3.Normalize(transform.position - t.position) * 200;
+        Vector3 ray_end = _way_out.transform.position + Vector3.Normalize(transform.position - t.position) * 200;
         gameObject.collider.isTrigger = false;
         RaycastHit hit;
-        if (!Physics.Linecast(_way_out.transform.position, dPos, out hit)) {
+        if (!Physics.Linecast(_way_out.transform.position, ray_end, out hit)) {
             gameObject.collider.isTrigger = true;
             return data;
         }
@@ -108,7 +107,7 @@ public class TeleportBS : MonoBehaviour {
         GameObject obj = hit.collider.gameObject;
         while (obj.name == SquadBS.COLLIDER_NAME1 || obj.name.ToLower().IndexOf("squad") > -1)
         {
-            if (!Physics.Linecast(obj.transform.position, dPos, out hit))
+            if (!Physics.Linecast(obj.transform.position, ray_end, out hit))
             {
                 gameObject.collider.isTrigger = true;
                 return data;
