@@ -27,16 +27,16 @@ public class UnitsPool : MonoBehaviour
             Init();
         }
 
-        ArrayList p = null;
-        if (pool.TryGetValue(type, out p))
+        ArrayList free_units = null;
+        if (pool.TryGetValue(type, out free_units))
         {
             GameObject result = null;
 
             bool using_free = false;
-            if (p.Count > 0)
+            if (free_units.Count > 0)
             {
-                result = p[0] as GameObject;
-                p.RemoveAt(0);
+                result = free_units[0] as GameObject;
+                free_units.RemoveAt(0);
 
 
                 if (result.transform != null)
@@ -86,7 +86,7 @@ public class UnitsPool : MonoBehaviour
 
             if (!using_free)
             {
-                float scale_my = 1.3f;
+                float scale_factor = 1.3f;
                 result = Instantiate(prefabs[type], position, rotation) as GameObject;
                 all_units.Add(result); 
 
@@ -95,15 +95,15 @@ public class UnitsPool : MonoBehaviour
                 switch(type)
                 {
                     case(SquadType.AIR):
-                        air_scale = new Vector3(0.5f*scale_my,0.5f*scale_my,0.5f*scale_my);
+                        air_scale = new Vector3(0.5f*scale_factor,0.5f*scale_factor,0.5f*scale_factor);
                         result.transform.localScale = air_scale; 
                         break;
                     case(SquadType.MELEE):
-                        melee_scale = new Vector3(0.57f*scale_my,0.57f*scale_my,0.57f*scale_my);
+                        melee_scale = new Vector3(0.57f*scale_factor,0.57f*scale_factor,0.57f*scale_factor);
                         result.transform.localScale = melee_scale; 
                         break;
                     case(SquadType.SHOOTING):
-                        shooting_scale = new Vector3(0.5f*scale_my,0.5f*scale_my,0.5f*scale_my);
+                        shooting_scale = new Vector3(0.5f*scale_factor,0.5f*scale_factor,0.5f*scale_factor);
                         result.transform.localScale = shooting_scale; 
                         break;
                 }
@@ -125,15 +125,15 @@ public class UnitsPool : MonoBehaviour
     {
         if (all_units != null)
         {
-            foreach (GameObject o in all_units)
+            foreach (GameObject unit in all_units)
             {
-                if (o == null)
+                if (unit == null)
                 {
                     continue;
                 }
-                if (o.GetComponent<UnitBS>()._owner == owner)
+                if (unit.GetComponent<UnitBS>()._owner == owner)
                 {
-                    if (Vector3.Distance(o.transform.position, new Vector3(-1000f, -1000f, -1000f)) > 1e2)
+                    if (Vector3.Distance(unit.transform.position, new Vector3(-1000f, -1000f, -1000f)) > 1e2)
                     {
                         //unit out
                         return true;
@@ -169,8 +169,8 @@ public class UnitsPool : MonoBehaviour
             Init();
         }
 
-        ArrayList p = null;
-        if (pool.TryGetValue(type, out p))
+        ArrayList free_units = null;
+        if (pool.TryGetValue(type, out free_units))
         {
 
             if (unit.collider)
@@ -179,12 +179,12 @@ public class UnitsPool : MonoBehaviour
             }
             unit.transform.position = new Vector3(-1000, -1000, -1000);		
         
-            if (p.Contains(unit))
+            if (free_units.Contains(unit))
             {
                 return;
             }
 
-            p.Add(unit);
+            free_units.Add(unit);
 
             unit.animation.Stop();
             Util.ActivateObject(unitsPool);
