@@ -14,7 +14,7 @@ public class LevelTimer : MonoBehaviour {
 	private float _pause_time = 0;
 	private float _pause_full_time = 0;
 	
-	private UILabel tf;
+	private UILabel label;
 	
 	private bool _stopped;
 	
@@ -29,7 +29,7 @@ public class LevelTimer : MonoBehaviour {
 		_pause_time = 0;
 		_pause_full_time = 0;
 		_stopped = true;
-		tf = gameObject.GetComponent<UILabel>();
+		label = gameObject.GetComponent<UILabel>();
 	}
 	
 	void FixedUpdate(){
@@ -43,11 +43,11 @@ public class LevelTimer : MonoBehaviour {
 			if(UserDataStorage.mode != Level.LevelMode.COLONIZATION)
 				_delta_time = 0;
 					
-			float tmp_current_time = ((float)_direction_coef) * _current_time + _delta_time;
+			float shown_time = _direction_coef * _current_time + _delta_time;
 			
-			_time_text = GetString(tmp_current_time);
+			_time_text = GetString(shown_time);
 			 
-			tf.text = _time_text;
+			label.text = _time_text;
 		}else{
 			_pause_time = Time.time - _pause_start_time;
 		}
@@ -118,7 +118,7 @@ public class LevelTimer : MonoBehaviour {
 	
 	public static float GetLevelTime(){
 		if(_instance == null) return 0;
-		return Mathf.FloorToInt(((float)_direction_coef) * _instance._current_time + _delta_time);
+		return Mathf.FloorToInt(_direction_coef * _instance._current_time + _delta_time);
 	}
 	
 	public static float GetFactTime(){
