@@ -164,11 +164,11 @@ public class CurrentLevelData {
 	}
 
 	public static int GetRecaptured() {
-		int n = 0;
+		int max = 0;
 		foreach (KeyValuePair<DomeBehaviourScript, int> pair in current.tower_recaptured) {
-			if (pair.Value > n) n = pair.Value;
+			if (pair.Value > max) max = pair.Value;
 		}
-		return n;
+		return max;
 	}
 
 	public static void SetScores(int _player, int _enemy) {
@@ -270,7 +270,7 @@ public class CurrentLevelData {
             UserDataStorage.AddQuestProgress(QuestsData.QUEST_TYPE.COMPLETE_MODES, 1, (int)UserDataStorage.mode, current.real_level_number);
         }
 
-		int res = 0;
+		int crystals = 0;
 		gows.AddLineData(Localization.instance.Get("#Time"), LevelTimer.GetString(LevelTimer.GetFactTime()), 0, false, true);
         gows.max_star_number = Mathf.Clamp(LevelData.MaxStarCountForLevelMode(current.level_number, UserDataStorage.mode), 0, 3);
         gows.star_number = Mathf.Clamp(LevelData.GetStarsByLevelMode(current.level_number, UserDataStorage.mode, LevelTimer.GetFactTime(), LevelTimer.GetLevelTime()), 0,gows.max_star_number);
@@ -280,54 +280,54 @@ public class CurrentLevelData {
         int reward_ways_num = 0;
         if (!is_captured)
         {
-            res += AddData(gows, "#level_completed", 0, RewardLevelData.GetDefaultCrystalCount(Level.GetRealNumber(current.level_number), UserDataStorage.mode));
+            crystals += AddData(gows, "#level_completed", 0, RewardLevelData.GetDefaultCrystalCount(Level.GetRealNumber(current.level_number), UserDataStorage.mode));
             reward_ways_num++;
         }
 
         int[] addPair = RewardLevelData.GetMoreCrystalCount("#Units_created", current.produced);
         if (addPair[0] > 0)
         {
-            res += AddData(gows, "#Units_created", addPair[1], addPair[0]);
+            crystals += AddData(gows, "#Units_created", addPair[1], addPair[0]);
             reward_ways_num++;
         }
 
         addPair = RewardLevelData.GetMoreCrystalCount("#Enemy_destroyed", current.killed);
         if (addPair[0] > 0)
         {
-            res += AddData(gows, "#Enemy_destroyed", addPair[1], addPair[0]);
+            crystals += AddData(gows, "#Enemy_destroyed", addPair[1], addPair[0]);
             reward_ways_num++;
         }
 
         addPair = RewardLevelData.GetMoreCrystalCount("#Tower_captured", current.towers_captured);
         if (addPair[0] > 0)
         {
-            res += AddData(gows, "#Tower_captured", addPair[1], addPair[0]);
+            crystals += AddData(gows, "#Tower_captured", addPair[1], addPair[0]);
             reward_ways_num++;
         }
 
         addPair = RewardLevelData.GetMoreCrystalCount("#Tower_recaptured", GetRecaptured());
         if (addPair[0] > 0)
         {
-            res += AddData(gows, "#Tower_recaptured", addPair[1], addPair[0]);
+            crystals += AddData(gows, "#Tower_recaptured", addPair[1], addPair[0]);
             reward_ways_num++;
         }
         addPair = RewardLevelData.GetLessCrystalCount("#No_lost_towers", current.towers_lost);
         if (addPair[0] > 0)
         {
-            res += AddData(gows, "#No_lost_towers", addPair[1], addPair[0]);
+            crystals += AddData(gows, "#No_lost_towers", addPair[1], addPair[0]);
             reward_ways_num++;
         }
 
         addPair = RewardLevelData.GetLessCrystalCount("#Units_lost", current.lost);
         if (addPair[0] > 0 && reward_ways_num < 6)
         {
-            res += AddData(gows, "#Units_lost", addPair[1], addPair[0]);
+            crystals += AddData(gows, "#Units_lost", addPair[1], addPair[0]);
             reward_ways_num++;
         }
 
         if (current.birds_hited > 0 && reward_ways_num < 6)
         {
-            res += current.birds_hited;
+            crystals += current.birds_hited;
             AddData(gows, "#Birds_Hited", current.birds_hited, current.birds_hited);
             reward_ways_num++;
         }
@@ -337,7 +337,7 @@ public class CurrentLevelData {
             addPair = RewardLevelData.GetMoreCrystalCount("#Boss_eat_enemy", current.enemy_killed_by_boss);
             if (addPair[0] > 0)
             {
-                res += AddData(gows, "#Boss_eat_enemy", addPair[1], addPair[0]);
+                crystals += AddData(gows, "#Boss_eat_enemy", addPair[1], addPair[0]);
                 reward_ways_num++;
             }
         }
@@ -347,11 +347,11 @@ public class CurrentLevelData {
             addPair = RewardLevelData.GetMoreCrystalCount("#Level_completed_times", UserDataStorage.GetLevelCompeleNumber(current.level_number));
             if (addPair[0] > 0)
             {
-                res += AddData(gows, "#Level_comleted_times", addPair[1], addPair[0]);
+                crystals += AddData(gows, "#Level_comleted_times", addPair[1], addPair[0]);
                 reward_ways_num++;
             }
         }
-        gows.AddLineData(Localization.instance.Get("#Total"), string.Empty, res, true, true);
+        gows.AddLineData(Localization.instance.Get("#Total"), string.Empty, crystals, true, true);
 
         if (winner)
         {
@@ -360,10 +360,10 @@ public class CurrentLevelData {
             newAddStarCount = Mathf.Max(0, newAddStarCount);
             UserDataStorage.stars += newAddStarCount;
             UserDataStorage.AddLevelModeFinished(current.level_number, UserDataStorage.mode, newStarCount);
-            UserDataStorage.crystals += res;
+            UserDataStorage.crystals += crystals;
         }
 
-	    current.total_scores = res;
+	    current.total_scores = crystals;
         WindowManager.ShowWindow("GameOverWindow", true);
         
 
@@ -377,13 +377,9 @@ public class CurrentLevelData {
 	}
 
 	private static int AddData(GameOverWindowScript gows, string key, int val, int _win_crystals, bool need = true) {
-		int res = _win_crystals;
+		gows.AddLineData(Util.GetLocalizedStringWithValue(key,val), string.Empty + val, _win_crystals, false, false);
 
-        int to_add = need ? 0 : 0;
-		res += Mathf.Max(to_add, 0);
-		gows.AddLineData(Util.GetLocalizedStringWithValue(key,val), string.Empty + val, res, false, false);
-
-		return res;
+		return _win_crystals;
 	}
 
 	public static void CreateAchieves() {
