@@ -138,7 +138,7 @@ public class MouseClickInfo : MonoBehaviour {
 
     GameObject[] GetClickedObjects() 
     {
-        GameObject[] gmos = new GameObject[Mathf.Max(up_objects.Length, down_objects.Length)];
+        GameObject[] matches = new GameObject[Mathf.Max(up_objects.Length, down_objects.Length)];
         int count = 0;
         for (int i = 0; i < up_objects.Length; i++)
         {
@@ -146,18 +146,18 @@ public class MouseClickInfo : MonoBehaviour {
             {
                 if (up_objects[i] == down_objects[j]) 
                 {
-                    gmos[count] = up_objects[i];
+                    matches[count] = up_objects[i];
                     count++;
                 }
             }
         }
-        GameObject[] _gmos = new GameObject[count];
+        GameObject[] clicked = new GameObject[count];
         for (int i = 0; i < count; i++) 
         {
-            _gmos[i] = gmos[i];
+            clicked[i] = matches[i];
         }
 
-        return _gmos;
+        return clicked;
     }
 
     public static GameObject GetUpperDownObject() 
