@@ -71,18 +71,18 @@ public class PauseWindowScript : BaseWindowScript
         Color curCol = _active ? new Color(1, 1, 1, 0) : new Color(1, 1, 1, 1);
         Color goalCol = _active ? new Color(1, 1, 1, 1) : new Color(1, 1, 1, 0);
         for (int i = 0; i < spritesContainer.transform.childCount; i++) {
-            Transform tmInfo = spritesContainer.transform.GetChild(i);
-            if (tmInfo.childCount > 0) {
-                setCenterSpritesActive(_active, _hideLabels, tmInfo.gameObject);
+            Transform child = spritesContainer.transform.GetChild(i);
+            if (child.childCount > 0) {
+                setCenterSpritesActive(_active, _hideLabels, child.gameObject);
             }
-            if (tmInfo.GetComponent<UISprite>() != null) {
-                tmInfo.GetComponent<UISprite>().color = curCol;
-                tmInfo.active = true;
-                Holoville.HOTween.HOTween.To(tmInfo.GetComponent<UISprite>(), 1f, new Holoville.HOTween.TweenParms().Prop("color", goalCol));
+            if (child.GetComponent<UISprite>() != null) {
+                child.GetComponent<UISprite>().color = curCol;
+                child.active = true;
+                Holoville.HOTween.HOTween.To(child.GetComponent<UISprite>(), 1f, new Holoville.HOTween.TweenParms().Prop("color", goalCol));
             }
-            if (tmInfo.GetComponent<UILabel>() != null && _hideLabels) {
-                tmInfo.active = true;
-                tmInfo.GetComponent<UILabel>().color = goalCol;
+            if (child.GetComponent<UILabel>() != null && _hideLabels) {
+                child.active = true;
+                child.GetComponent<UILabel>().color = goalCol;
             }
 
         }
