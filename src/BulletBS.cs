@@ -5,7 +5,7 @@ public class BulletBS : MonoBehaviour
     private Vector3 _distance_direction;
     private bool _splash;
 
-    private GameObject _gmo;
+    private GameObject _model;
     private GameObject _rotation_target;
 
     public Object arch;
@@ -33,30 +33,30 @@ public class BulletBS : MonoBehaviour
         _life_timer = Time.time + _life_timer;
     }
 
-    private void SetData(BulletData.BulletType data_)
+    private void SetData(BulletData.BulletType type)
     {
-        _dataobj.Type = data_;
-        _gmo = null;
-        switch (data_)
+        _dataobj.Type = type;
+        _model = null;
+        switch (type)
         {
             case BulletData.BulletType.FROZEN:
             case BulletData.BulletType.HYDRANT:
 
-                _gmo = Instantiate(hydrant, gameObject.transform.position, transform.rotation) as GameObject;
-                _rotation_target = _gmo;
+                _model = Instantiate(hydrant, gameObject.transform.position, transform.rotation) as GameObject;
+                _rotation_target = _model;
                 _splash_eff = hydrant_eff;
                 break;
             case BulletData.BulletType.SNIPER:
             case BulletData.BulletType.CACTUS:
-                _gmo = Instantiate(cactus, gameObject.transform.position, transform.rotation) as GameObject;
-                _rotation_target = _gmo;
+                _model = Instantiate(cactus, gameObject.transform.position, transform.rotation) as GameObject;
+                _rotation_target = _model;
                 _splash_eff = cactus_eff;
                 break;
             case BulletData.BulletType.SPLASH:
             case BulletData.BulletType.GARBAGE:
 
-                _gmo = Instantiate(garbage, gameObject.transform.position, transform.rotation) as GameObject;
-                _rotation_target = _gmo;
+                _model = Instantiate(garbage, gameObject.transform.position, transform.rotation) as GameObject;
+                _rotation_target = _model;
                 _splash_eff = garbage_eff;
                 break;
         }
@@ -66,11 +66,11 @@ public class BulletBS : MonoBehaviour
         if (myCollision.gameObject.name == SquadBS.COLLIDER_NAME)
         {
 
-            SquadBS sbs = myCollision.gameObject.GetComponent<SquadBS>();
+            SquadBS squad = myCollision.gameObject.GetComponent<SquadBS>();
 
-            if (sbs != null)
+            if (squad != null)
             {
-                sbs.ApplyBullet(_dataobj);
+                squad.ApplyBullet(_dataobj);
             }
 
             if (!_splash)
@@ -91,14 +91,14 @@ public class BulletBS : MonoBehaviour
     }
     private void Destroyer()
     {
-        Destroy(_gmo);
+        Destroy(_model);
         Destroy(gameObject);
         Destroy(this);
     }
 
     private void Splash()
     {
-        Destroy(_gmo);
+        Destroy(_model);
         gameObject.rigidbody.useGravity = false;
         gameObject.transform.rigidbody.velocity = new Vector3(0.0f, 0.0f, 0.0f);
         _splash = true;
@@ -117,14 +117,13 @@ public class BulletBS : MonoBehaviour
             return;
         }
 
-        if (_gmo != null)
-            _gmo.transform.position = transform.position;
+        if (_model != null)
+            _model.transform.position = transform.position;
 
         if (_splash)
         {
             SphereCollider sph_coll = gameObject.GetComponent<SphereCollider>();
-            float r = sph_coll.radius + Time.deltaTime;
-            sph_coll.radius = r;
+            sph_coll.radius += Time.deltaTime;
             if (sph_coll.radius >= 1.5 * (1f + _dataobj.DamageRadius / 100f))
                 Destroyer();
         }
