@@ -11,8 +11,8 @@ public class CollisionKiller : MonoBehaviour
         if (c.gameObject.name == SquadBS.COLLIDER_NAME && _last_collision != c.gameObject)
         {
             _last_collision = c.gameObject;
-            SquadBS sqc = c.gameObject.GetComponent<SquadBS>();
-            if (sqc.Type == SquadData.SquadType.AIR)return;
+            SquadBS squad = c.gameObject.GetComponent<SquadBS>();
+            if (squad.Type == SquadData.SquadType.AIR)return;
             if (name.ToLower().IndexOf("thorns") > -1)
                 SoundManager.Play(SoundManager.THORNS, 10, false, 0.2f, null);
 
@@ -31,8 +31,8 @@ public class CollisionKiller : MonoBehaviour
         if (c.gameObject.name == SquadBS.COLLIDER_NAME && _last_collision != c.gameObject)
         {
             _last_collision = c.gameObject;
-            SquadBS sqc = c.gameObject.GetComponent<SquadBS>();
-            if (sqc.Type == SquadData.SquadType.AIR) return;
+            SquadBS squad = c.gameObject.GetComponent<SquadBS>();
+            if (squad.Type == SquadData.SquadType.AIR) return;
             if (name.ToLower().IndexOf("thorns") > -1)
                 SoundManager.Play(SoundManager.THORNS, 10, false, 1f, null);
             ChessModeTimer.SwitchTurn();
