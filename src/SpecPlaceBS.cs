@@ -6,10 +6,10 @@ public class SpecPlaceBS : MonoBehaviour {
 	// Called when another collider hits
 	void OnTriggerEnter (Collider c) {
 		if(c.gameObject.name == "SquadPref(Clone)") {
-			SquadBS _connect_to = c.gameObject.GetComponent<SquadBS>();
+			SquadBS squad = c.gameObject.GetComponent<SquadBS>();
 			_dataobj = new SpecPlaceData();
 			_dataobj.Type = _type;
-			_connect_to.ApplySpecPlace(_dataobj);
+			squad.ApplySpecPlace(_dataobj);
 		}
 	}	
 }
