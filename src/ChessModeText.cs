@@ -55,7 +55,6 @@ public class ChessModeText : MonoBehaviour {
 	/// Shows the waiting text in the owner's color. Unlike ShowTime, it leaves loc.key unchanged.
 	/// </summary>
 	public static void ShowWait(SquadData.OwnerType type) {
-		string str = string.Empty;
 		if (_instance == null)
 			return;
 		Util.ActivateObject(_instance);
@@ -64,7 +63,6 @@ public class ChessModeText : MonoBehaviour {
 		} else {
 			label.color = playerCol;
 		}
-		str = Localization.instance.Get("#Waiting");
-		label.text = str;
+		label.text = Localization.instance.Get("#Waiting");
 	}
 }
