@@ -107,8 +107,7 @@ public class SkillLevel : MonoBehaviour
             SkillData sd = (SkillData)entry.Value;
             if (sd.skillGO != null)
             {
-                SkillData data = (SkillData) entry.Value;
-                data.skillGO.GetComponent<SkillScript>().SetData((SkillData)entry.Value);
+                sd.skillGO.GetComponent<SkillScript>().SetData(sd);
             }
         }
     }
