@@ -201,7 +201,7 @@ public class UnitBS : MonoBehaviour
         Util.ActivateObject(gameObject);
         // The death effect spawns at the unit's final position and rotation, before the unit
         // itself is pooled.
-        GameObject p = Instantiate(death_prefab, transform.position, transform.rotation) as GameObject;
+        Instantiate(death_prefab, transform.position, transform.rotation);
         Push();
     }
 
@@ -228,9 +228,9 @@ public class UnitBS : MonoBehaviour
         {
             tr.renderer.material = mat;
         }
-        foreach (Transform tr_ in tr)
+        foreach (Transform child in tr)
         {
-            DestroyMaterials(tr_, mat);
+            DestroyMaterials(child, mat);
         }
     }
 
