@@ -8,7 +8,7 @@ public class DomeInfoHolder : MonoBehaviour {
 	public Camera _cam;
 
 	private ArrayList domes_info = new ArrayList();
-	private Dictionary<SquadTooltippBS, int> posd = new Dictionary<SquadTooltippBS, int>();
+	private Dictionary<SquadTooltippBS, int> number_depths = new Dictionary<SquadTooltippBS, int>();
 
 	// Use this for initialization
 	void Start () {
@@ -73,10 +73,10 @@ public class DomeInfoHolder : MonoBehaviour {
 		
 		bs.transform.parent = this.transform;
 
-		if(!posd.ContainsKey(bs))
-			posd.Add(bs, Random.Range(100, 250)); 
+		if(!number_depths.ContainsKey(bs))
+			number_depths.Add(bs, Random.Range(100, 250)); 
 
-		bs.transform.position = (vector + new Vector3(0, 0, posd[bs]));
+		bs.transform.position = (vector + new Vector3(0, 0, number_depths[bs]));
 	}
 
 	public static DomeInfoHolder GetInstance() {
