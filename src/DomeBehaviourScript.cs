@@ -1202,7 +1202,7 @@ public class DomeBehaviourScript : MonoBehaviour
 			
 			if (Owner == SquadData.OwnerType.NEUTRAL && king && UserDataStorage.mode == Level.LevelMode.KING_OF_THE_HILL)
 			{
-				CurrentLevelData.ShowGameOver(_opponentOwner == SquadData.OwnerType.PLAYER ? true : false);
+				CurrentLevelData.ShowGameOver(_opponentOwner == SquadData.OwnerType.PLAYER);
 			}
 
 			opponent.Units = result;
