@@ -161,13 +161,13 @@ public class Level : MonoBehaviour {
 	
 	private int completed_modes{
 		get{
-			int cm = 0;
+			int count = 0;
 			for( int i = 0; i< modes.Length; i++){
 				if( UserDataStorage.GetLevelModeStarsNumber(number, modes[i]) > 0 ){
-					cm++;
+					count++;
 				}
 			}
-			return cm;
+			return count;
 		}
 	}
 	
@@ -228,19 +228,19 @@ public class Level : MonoBehaviour {
 		
 		for(int i = 0; i< level_modes.Count; i++ )
 		{
-			UISprite tmp_sprt = level_modes[i];
+			UISprite sprite = level_modes[i];
 			
-			Vector3 localPos_tmp_sprt = tmp_sprt.transform.localPosition;
+			Vector3 localPos_sprite = sprite.transform.localPosition;
 			
-			Vector3 localScale_tmp_sprt = tmp_sprt.transform.localScale;
+			Vector3 localScale_sprite = sprite.transform.localScale;
 			
-			tmp_sprt.enabled = i < modes.Length;
+			sprite.enabled = i < modes.Length;
 			
-			tmp_sprt.spriteName = i < completed_modes ? modeSprName : modeNullSprName;
+			sprite.spriteName = i < completed_modes ? modeSprName : modeNullSprName;
 			
-			tmp_sprt.transform.localPosition = localPos_tmp_sprt;
+			sprite.transform.localPosition = localPos_sprite;
 			
-			tmp_sprt.transform.localScale = localScale_tmp_sprt;
+			sprite.transform.localScale = localScale_sprite;
 		}
 	}
 	
