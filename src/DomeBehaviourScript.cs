@@ -77,10 +77,10 @@ public class DomeBehaviourScript : MonoBehaviour
 			if (_domes == null)
 			{
 				_domes = new System.Collections.Generic.List<DomeBehaviourScript>();
-				GameObject doms = GameObject.Find("Domes");
-				for (int i = 0; i < doms.transform.childCount; i++)
+				GameObject domes_object = GameObject.Find("Domes");
+				for (int i = 0; i < domes_object.transform.childCount; i++)
 				{
-					DomeBehaviourScript script = doms.transform.GetChild(i).gameObject.GetComponent<DomeBehaviourScript>();
+					DomeBehaviourScript script = domes_object.transform.GetChild(i).gameObject.GetComponent<DomeBehaviourScript>();
 					if (script != null)
 					{
 						_domes.Add(script);
@@ -867,10 +867,10 @@ public class DomeBehaviourScript : MonoBehaviour
 
 		RotateScaleArrow(hit.point, true);
 
-		Vector3 v = hit.point - this.transform.position;
-		v.Normalize();
-		v.y = 0;
-		Vector3 aim_point = hit.point + v * 50;
+		Vector3 direction = hit.point - this.transform.position;
+		direction.Normalize();
+		direction.y = 0;
+		Vector3 aim_point = hit.point + direction * 50;
 		bool canGo = NAIManager.instance.CanGoFromTo(this, aim_point);
 		GameObject _target = NAIManager.instance.ObjectBetweenPos(this.transform.position, aim_point, Type);
 		if (!canGo)
