@@ -18,7 +18,7 @@ public class BossCollisionChecker : MonoBehaviour {
 	}
 
 	void OnCollision(GameObject c) {
-		if (c.gameObject.name == "SquadPref(Clone)" && _last_collision != c.gameObject) {
+		if (c.gameObject.name == SquadBS.COLLIDER_NAME && _last_collision != c.gameObject) {
 			_last_collision = c.gameObject;
 			SquadBS squad = c.gameObject.GetComponent<SquadBS>();
 			if (!squad.can_kill)

@@ -547,7 +547,7 @@ public class NAIManager : MonoBehaviour
         RaycastHit hit;
         if (!Physics.Linecast(start, end, out hit))
             return null;
-        if (hit.collider.gameObject.name == "Trigger" || hit.collider.gameObject.name == "SquadPref(Clone)")
+        if (hit.collider.gameObject.name == "Trigger" || hit.collider.gameObject.name == SquadBS.COLLIDER_NAME)
             return ObjectBetweenPos(hit.collider.transform.position, end, type);
 		if (hit.collider.gameObject.name.ToLower().IndexOf("thorns") > -1 && type == SquadData.SquadType.AIR)
 			return ObjectBetweenPos(hit.collider.transform.position, end, type);

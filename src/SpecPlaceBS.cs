@@ -5,7 +5,7 @@ public class SpecPlaceBS : MonoBehaviour {
 	SpecPlaceData _dataobj;
 	// Called when another collider hits
 	void OnTriggerEnter (Collider c) {
-		if(c.gameObject.name == "SquadPref(Clone)") {
+		if(c.gameObject.name == SquadBS.COLLIDER_NAME) {
 			SquadBS squad = c.gameObject.GetComponent<SquadBS>();
 			_dataobj = new SpecPlaceData();
 			_dataobj.Type = _type;
