@@ -166,21 +166,21 @@ public class SkillLevel : MonoBehaviour
     private static float GetSkillTime(Type type, SquadData.OwnerType owner) {
         switch (type) {
             case Type.BOOST_PRODUCTION: {
-                    float r = UserDataStorage.GetLabItemBonus("timeBorn");
-                    if (r > 0 && owner == SquadData.OwnerType.PLAYER)
-                        return skillBornTime + r;
+                    float bonus = UserDataStorage.GetLabItemBonus("timeBorn");
+                    if (bonus > 0 && owner == SquadData.OwnerType.PLAYER)
+                        return skillBornTime + bonus;
                     return skillBornTime;
                 }
             case Type.BOOST_UNIT: {
-                    float r = UserDataStorage.GetLabItemBonus("timeX2");
-                    if (r > 0 && owner == SquadData.OwnerType.PLAYER)
-                        return skillX2Time + r;
+                    float bonus = UserDataStorage.GetLabItemBonus("timeX2");
+                    if (bonus > 0 && owner == SquadData.OwnerType.PLAYER)
+                        return skillX2Time + bonus;
                     return skillX2Time;
                 }
             case Type.TOWER_GOD_MODE: {
-                    float r = UserDataStorage.GetLabItemBonus("timeShield");
-                    if (r > 0 && owner == SquadData.OwnerType.PLAYER)
-                        return skillShieldTime + r;
+                    float bonus = UserDataStorage.GetLabItemBonus("timeShield");
+                    if (bonus > 0 && owner == SquadData.OwnerType.PLAYER)
+                        return skillShieldTime + bonus;
                     return skillShieldTime;
                 }
         }
@@ -193,23 +193,23 @@ public class SkillLevel : MonoBehaviour
         {
             case Type.BOOST_PRODUCTION:
                 {
-                    float r = UserDataStorage.GetLabItemBonus("cdBorn");
-                    if (r > 0 && owner == SquadData.OwnerType.PLAYER)
-                        return skillBornCD - r;
+                    float bonus = UserDataStorage.GetLabItemBonus("cdBorn");
+                    if (bonus > 0 && owner == SquadData.OwnerType.PLAYER)
+                        return skillBornCD - bonus;
                     return skillBornCD;
                 }
             case Type.BOOST_UNIT:
                 {
-                    float r = UserDataStorage.GetLabItemBonus("cdX2");
-                    if (r > 0 && owner == SquadData.OwnerType.PLAYER)
-                        return skillX2CD - r;
+                    float bonus = UserDataStorage.GetLabItemBonus("cdX2");
+                    if (bonus > 0 && owner == SquadData.OwnerType.PLAYER)
+                        return skillX2CD - bonus;
                     return skillX2CD;
                 }
             case Type.TOWER_GOD_MODE:
                 {
-                    float r = UserDataStorage.GetLabItemBonus("cdShield");
-                    if (r > 0 && owner == SquadData.OwnerType.PLAYER)
-                        return skillShieldCD - r;
+                    float bonus = UserDataStorage.GetLabItemBonus("cdShield");
+                    if (bonus > 0 && owner == SquadData.OwnerType.PLAYER)
+                        return skillShieldCD - bonus;
                     return skillShieldCD;
                 }
         }
