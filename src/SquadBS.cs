@@ -197,16 +197,16 @@ public class SquadBS : MonoBehaviour
 			switch(Type)
 			{
 			case(SquadData.SquadType.AIR):{
-				float tbonus = UserDataStorage.GetLabItemBonus("spAir");
-				return tbonus * defaultSpeed;
+				float bonus = UserDataStorage.GetLabItemBonus("spAir");
+				return bonus * defaultSpeed;
 			}
 			case(SquadData.SquadType.SHOOTING):{
-				float tbonus = UserDataStorage.GetLabItemBonus("spSho");
-				return tbonus * defaultSpeed;
+				float bonus = UserDataStorage.GetLabItemBonus("spSho");
+				return bonus * defaultSpeed;
 			}
 			case(SquadData.SquadType.MELEE):{
-				float tbonus = UserDataStorage.GetLabItemBonus("spMele");
-				return tbonus * defaultSpeed;
+				float bonus = UserDataStorage.GetLabItemBonus("spMele");
+				return bonus * defaultSpeed;
 			}
 			}
 		}
