@@ -502,9 +502,9 @@ public class DomeBehaviourScript : MonoBehaviour
 						if (obj_inf.gameObj == this.gameObject)
 						{
 							bool _anySelect = true;
-							foreach (DomeBehaviourScript data_ in domes)
+							foreach (DomeBehaviourScript dome in domes)
 							{
-								if (data_.selected && data_ != this)
+								if (dome.selected && dome != this)
 								{
 									_anySelect = false;
 									break;
@@ -1016,10 +1016,10 @@ public class DomeBehaviourScript : MonoBehaviour
 			}
 			SendSquad(last_send_point, data_dome);
 		}
-		foreach (DomeBehaviourScript data_ in domes)
+		foreach (DomeBehaviourScript dome in domes)
 		{
-			data_.onOverArrow = false;
-			data_.ClearDome();
+			dome.onOverArrow = false;
+			dome.ClearDome();
 		}
 		arrow.transform.localScale = new Vector3(0, 0, 0);
 	}
