@@ -376,7 +376,7 @@ public class CurrentLevelData {
         FlurryAndroid.logEvent(eventName, param, false);
 	}
 
-	private static int AddData(GameOverWindowScript gows, string key, int val, int _win_crystals, bool need = true) {
+	private static int AddData(GameOverWindowScript gows, string key, int val, int _win_crystals) {
 		gows.AddLineData(Util.GetLocalizedStringWithValue(key,val), string.Empty + val, _win_crystals, false, false);
 
 		return _win_crystals;
